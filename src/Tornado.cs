@@ -1,0 +1,141 @@
+using UnityEngine;
+using Spine;
+using Spine.Unity;
+
+/// <summary>
+/// Hero whose basic attack is a four-hit combo; per-hero data comes from skill-distance slots 8 to
+/// 11 and skill-table rows 9 to 11.
+/// </summary>
+public class Tornado : PlayerControl
+{
+    private int maxAttack = 4;
+
+    public override void Start()
+    {
+        // Set before base.Start so the base setup sees this hero's own movement animation name.
+        move = "yidong02";
+        base.Start();
+    }
+
+    public override void GetDamageData()
+    {
+        base.GetDamageData();
+
+        // Index is 1-based here, so Index 1 reads lstInfo[0]; an Index of 0 would fall outside the
+        // list.
+        int dmgSkill0 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill1;
+        int dmgSkill1 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill2;
+        int dmgSkill2 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill3;
+        // The basic attack always uses level 1, while the three skills scale with the levels
+        // stored for this hero.
+        DamageBasic = HeroRecipe.Instance.getSkillDamage(0, damagePlayer, 1);
+        DamageSkill[0] = HeroRecipe.Instance.getSkillDamage(1, damagePlayer, dmgSkill0);
+        DamageSkill[1] = HeroRecipe.Instance.getSkillDamage(2, damagePlayer, dmgSkill1);
+        DamageSkill[2] = HeroRecipe.Instance.getSkillDamage(3, damagePlayer, dmgSkill2);
+        // Slot 8 is the basic attack range and 9 to 11 the three skill ranges; these must line up
+        // with the rows read for cooldowns below.
+        minDistanceAttack = HeroRecipe.Instance.getSkillDistance(8);
+        minDistanceSkill[0] = HeroRecipe.Instance.getSkillDistance(9);
+        minDistanceSkill[1] = HeroRecipe.Instance.getSkillDistance(10);
+        minDistanceSkill[2] = HeroRecipe.Instance.getSkillDistance(11);
+        for (int i = 0; i < 3; i++)
+        {
+            // Skill rows 9, 10 and 11 hold this hero's three skill cooldowns (i + 9 for i = 0..2).
+            maxCoolDownTimeComSkill[i] = DataControl.Instance._dataSkill.Skill[i + 9].CD;
+        }
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+
+    public override void PlayerMove(Vector2 dir)
+    {
+        base.PlayerMove(dir);
+    }
+
+    public override void AnimComplete(TrackEntry entry)
+    {
+        base.AnimComplete(entry);
+
+        if (entry.Animation.Name == attack1
+            || entry.Animation.Name == attack2
+            || entry.Animation.Name == attack3
+            || entry.Animation.Name == attack4)
+        {
+            // After the fourth hit the combo restarts from attack1; the hit counter itself is
+            // advanced outside this class.
+            if (countAttack >= maxAttack)
+            {
+                countAttack = 0;
+
+                // Only a computer-driven hero stops attacking and waits out the combo cooldown; a
+                // player's combo simply loops.
+                if (!isPlayer)
+                {
+                    isAttack = false;
+                    isAttacking = false;
+                    coolDownTimeIsComAttack = maxCoolDownTimeIsComAttack;
+                }
+            }
+        }
+    }
+
+    public override void OnEvent(TrackEntry entry, Event e)
+    {
+        base.OnEvent(entry, e);
+    }
+
+    #region Attack funciton
+    public override void PlayerAttack()
+    {
+        base.PlayerAttack();
+    }
+
+    public override void ComboAttack()
+    {
+        // countAttack picks which of the four hits plays; a value of 4 or more plays nothing but
+        // still resets the one-second delay below.
+        if (isAttack && CountDownTimeDelayAttack())
+        {
+            switch (countAttack)
+            {
+                case 0:
+                    SetAnim(attack1, false);
+                    break;
+                case 1:
+                    SetAnim(attack2, false);
+                    break;
+                case 2:
+                    SetAnim(attack3, false);
+                    break;
+                case 3:
+                    SetAnim(attack4, false);
+                    break;
+            }
+            coolDownTimeIsPlayerAttack = 1f;
+        }
+    }
+    #endregion
+
+    #region Skill function
+    public override void PlayerSkill1()
+    {
+        base.PlayerSkill1();
+    }
+
+    public override void PlayerSkill2()
+    {
+        base.PlayerSkill2();
+    }
+
+    public override void PlayerSkill3()
+    {
+        base.PlayerSkill3();
+    }
+
+
+
+    #endregion
+}
