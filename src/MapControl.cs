@@ -1514,7 +1514,7 @@ public class MapControl : MonoBehaviour {
             int heroExp = DataControl.Instance.GetExp(hero);
             numberExp += heroExp;
 
-            long maxExp = HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
+            long maxExp = (long)HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
             int level = (int)numberExp / (int)maxExp;
             if (level > 0) {
                 for (int k = 0; k < level + 1; k++) {
@@ -1522,7 +1522,7 @@ public class MapControl : MonoBehaviour {
                         numberExp -= (int)maxExp;
                         DataControl.Instance.SetLevel(hero);
                         heroLvl++;
-                        maxExp = HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
+                        maxExp = (long)HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
                     } else {
                         DataControl.Instance.SetExp(hero, numberExp);
                     }
@@ -1541,7 +1541,7 @@ public class MapControl : MonoBehaviour {
                 int heroExp = DataControl.Instance.GetExp(hero);
                 numberExp2 += heroExp;
 
-                long maxExp = HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
+                long maxExp = (long)HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
                 int level = (int)numberExp2 / (int)maxExp;
                 if (level > 0) {
                     for (int k = 0; k < level + 1; k++) {
@@ -1549,7 +1549,7 @@ public class MapControl : MonoBehaviour {
                             numberExp2 -= (int)maxExp;
                             DataControl.Instance.SetLevel(hero);
                             heroLvl++;
-                            maxExp = HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
+                            maxExp = (long)HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
                         } else {
                             DataControl.Instance.SetExp(hero, numberExp2);
                         }

@@ -1,0 +1,32 @@
+// The scenes and prefabs of the game, built in code as Unity's player builds them from the scene files:
+// the game's own components on objects named after them, their inspector fields wired (see Wiring).
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public static void Register()
+    {
+        EngineLoop.RegisterScene("LoadingFirst", LoadingFirst);
+        EngineLoop.RegisterScene("Loading", Loading);
+    }
+
+    // The title: intro animation, version, login dialog, title music, and the persistent controllers.
+    static void LoadingFirst()
+    {
+        Wiring.Fill(Wiring.Add<SaveGameController>("SaveGameController"));
+        Wiring.Fill(Wiring.Add<FirstAudio>("FirstAudio"));
+        var title = Wiring.Add<LoadingMain>("Title");
+        var login = Wiring.Add<LoginDialog>("_dialogLogin", title.transform);
+        login.gameObject.SetActive(false);
+        title._dialogLogin = login.gameObject;
+        Wiring.Fill(login, "_dialogLoading");
+        Wiring.Fill(title, "_txtTap _txtBtn");
+        title._mainAnim.startingAnimation = "fengmiandonghua";
+    }
+
+    // The loading screen: one of five heroes with its name, description and skills.
+    static void Loading()
+    {
+        Wiring.Fill(Wiring.Add<LoadingController>("Loading"), "", "_spriteLoading=5 txtSkills=3");
+    }
+}

@@ -1,0 +1,71 @@
+// Fills the fields a scene or prefab would set in Unity's inspector: each empty GameObject, UI element or art
+// field gets a placeholder child or asset named after the field; arrays get the length the code indexes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Wiring
+{
+    // Objects named in `inactive` start hidden, as closed panels do; `lengths` gives "field=count" for arrays.
+    public static T Fill<T>(T c, string inactive = "", string lengths = "") where T : Component
+    {
+        var hidden = new HashSet<string>(inactive.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+        Dictionary<string, int> sizes = lengths.Split(' ', StringSplitOptions.RemoveEmptyEntries)
+            .Select(s => s.Split('=')).ToDictionary(s => s[0], s => int.Parse(s[1]));
+        for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                Type type = f.FieldType;
+                if (type.IsArray && sizes.TryGetValue(f.Name, out int n) && (f.GetValue(c) as Array)?.Length != n)
+                {
+                    Type element = type.GetElementType();
+                    Array array = Array.CreateInstance(element, n);
+                    for (int i = 0; i < n; i++) array.SetValue(Make(element, f.Name + i, c.transform, hidden.Contains(f.Name)), i);
+                    f.SetValue(c, array);
+                }
+                else if (!type.IsArray && f.GetValue(c) as Object == null)
+                {
+                    object value = Make(type, f.Name, c.transform, hidden.Contains(f.Name));
+                    if (value != null) f.SetValue(c, value);
+                }
+            }
+        }
+        return c;
+    }
+
+    // Game classes (no namespace) are wired by the builders themselves; engine and plug-in types get placeholders.
+    static object Make(Type type, string name, Transform parent, bool hidden)
+    {
+        if (type == typeof(GameObject)) return Child(name, parent, hidden);
+        if (typeof(Component).IsAssignableFrom(type) && type.Namespace != null && !type.IsAbstract)
+        {
+            GameObject go = Child(name, parent, hidden);
+            return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
+        }
+        if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(Object) && !type.IsAbstract)
+        {
+            var asset = (Object)Activator.CreateInstance(type);
+            asset.name = name;
+            return asset;
+        }
+        return null;
+    }
+
+    public static GameObject Child(string name, Transform parent, bool hidden = false)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        if (hidden) go.SetActive(false);
+        return go;
+    }
+
+    public static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        return Child(name, parent).AddComponent<T>();
+    }
+}
