@@ -14,6 +14,8 @@ public static partial class Scenes
     static void LoadingFirst()
     {
         Wiring.Fill(Wiring.Add<SaveGameController>("SaveGameController"));
+        Wiring.Fill(Wiring.Add<AdsVideoController>("AdsVideoController"));
+        Wiring.Fill(Wiring.Add<PayManager>("PayManager"));
         Wiring.Fill(Wiring.Add<FirstAudio>("FirstAudio"));
         var title = Wiring.Add<LoadingMain>("Title");
         var login = Wiring.Add<LoginDialog>("_dialogLogin", title.transform);
