@@ -8,6 +8,26 @@ public static partial class Scenes
     {
         EngineLoop.RegisterScene("LoadingFirst", LoadingFirst);
         EngineLoop.RegisterScene("Loading", Loading);
+        EngineLoop.RegisterScene("Main", () => BuildMain());
+        EngineLoop.RegisterScene("Map", () => BuildMap());
+        EngineLoop.RegisterScene("GamePlay", () => BuildGamePlay());
+        EngineLoop.RegisterScene("LoadBoss", () => { });
+        RegisterDialogPrefabs();
+        RegisterFightPrefabs();
+    }
+
+    // Each in its own file.
+    static partial void BuildMain();
+    static partial void BuildMap();
+    static partial void BuildGamePlay();
+    static partial void RegisterDialogPrefabs();
+    static partial void RegisterFightPrefabs();
+
+    // One hero selection shared by the Main, Map and GamePlay scenes, as the scenes share the prefab asset.
+    static SelectHero selectHero;
+    public static SelectHero SharedSelectHero
+    {
+        get { return selectHero ?? (selectHero = EngineLoop.BuildAsset(() => new GameObject("SelectHero")).AddComponent<SelectHero>()); }
     }
 
     // The title: intro animation, version, login dialog, title music, and the persistent controllers.

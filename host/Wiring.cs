@@ -28,9 +28,9 @@ public static class Wiring
                     for (int i = 0; i < n; i++) array.SetValue(Make(element, f.Name + i, c.transform, hidden.Contains(f.Name)), i);
                     f.SetValue(c, array);
                 }
-                else if (!type.IsArray && f.GetValue(c) as Object == null)
+                else if (f.GetValue(c) == null)
                 {
-                    object value = Make(type, f.Name, c.transform, hidden.Contains(f.Name));
+                    object value = Make(type, f.Name, c.transform, hidden.Contains(f.Name)) ?? Empty(type);
                     if (value != null) f.SetValue(c, value);
                 }
             }
@@ -53,6 +53,17 @@ public static class Wiring
             asset.name = name;
             return asset;
         }
+        return null;
+    }
+
+    // A scene never holds null in a serialized array, list, string or [Serializable] class field.
+    static object Empty(Type type)
+    {
+        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+        if (type == typeof(string)) return "";
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+        if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null)
+            return Activator.CreateInstance(type);
         return null;
     }
 
