@@ -152,7 +152,12 @@ namespace UnityEngine
         {
             var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
             c.stack.Push(routine);
-            if (!owner.gameObject.activeInHierarchy) { c.done = true; return c; }
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                c.done = true;
+                return c;
+            }
             coroutines.Add(c);
             Step(c);
             return c;

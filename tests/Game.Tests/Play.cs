@@ -26,6 +26,16 @@ public static class Play
         EngineLoop.Run(1f);
     }
 
+    static GameServer.Server server;
+
+    // The server stand-in, started once in this process on a free loopback port; the game is pointed at it.
+    public static void Online(string userId)
+    {
+        server = server ?? GameServer.Server.Start(0);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
+        Environment.SetEnvironmentVariable("GAME_USER_ID", userId);
+    }
+
     public static string Do(string command)
     {
         string answer = Commands.Run(command);
