@@ -45,7 +45,7 @@ public static class Wiring
         if (typeof(Component).IsAssignableFrom(type) && type.Namespace != null && !type.IsAbstract)
         {
             GameObject go = Child(name, parent, hidden);
-            return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
+            return type == typeof(Transform) ? go.transform : go.AddComponent(type);
         }
         if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(Object) && !type.IsAbstract)
         {

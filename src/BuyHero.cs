@@ -53,7 +53,7 @@ public class BuyHero : MonoBehaviour
                 // hero2package.
                 if (PayManager.m_StoreController != null)
                 {
-                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID("com.example.superhero.fight.hero2package").metadata.localizedPriceString);
+                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID(PayManager.hero2Package).metadata.localizedPriceString);
                 }
                 bigImage.sprite = bigSprite[0];
                 bigImageEffect.sprite = bigSprite[0];
@@ -86,7 +86,7 @@ public class BuyHero : MonoBehaviour
                 priceImage.SetNativeSize();
                 if (PayManager.m_StoreController != null)
                 {
-                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID("com.example.superhero.fight.hero3package").metadata.localizedPriceString);
+                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID(PayManager.hero3Package).metadata.localizedPriceString);
                 }
                 bigImage.sprite = bigSprite[1];
                 bigImageEffect.sprite = bigSprite[1];
@@ -114,7 +114,7 @@ public class BuyHero : MonoBehaviour
                 priceImage.SetNativeSize();
                 if (PayManager.m_StoreController != null)
                 {
-                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID("com.example.superhero.fight.hero4package").metadata.localizedPriceString);
+                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID(PayManager.hero4Package).metadata.localizedPriceString);
                 }
                 priceImage.SetNativeSize();
                 bigImage.sprite = bigSprite[2];
@@ -144,7 +144,7 @@ public class BuyHero : MonoBehaviour
                 priceImage.SetNativeSize();
                 if (PayManager.m_StoreController != null)
                 {
-                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID("com.example.superhero.fight.hero5package").metadata.localizedPriceString);
+                    _priceHero.text = string.Format(CultureInfo.GetCultureInfo("de-DE"), "{0:n0}", PayManager.m_StoreController.products.WithID(PayManager.hero5Package).metadata.localizedPriceString);
                 }
                 bigImage.sprite = bigSprite[3];
                 bigImageEffect.sprite = bigSprite[3];

@@ -697,7 +697,7 @@ public class LeftFrameControl : MonoBehaviour
 	/// </summary>
 	public void ButtonBuyVip()
 	{
-		PayManager.Buy("com.example.game.vip");
+		PayManager.Buy(PayManager.vip);
 		AudioManager.Instance.PlayAudioWow();
 	}
 

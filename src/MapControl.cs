@@ -1085,7 +1085,7 @@ public class MapControl : MonoBehaviour {
             OpenPanelDialogUnlogHero();
             ButtonClosePanelBuyHero();
         } else {
-            PayManager.Buy("com.examplestudio.superhero.fight.hero2package");
+            PayManager.Buy(PayManager.hero2Package);
         }
     }
 
@@ -1104,7 +1104,7 @@ public class MapControl : MonoBehaviour {
             OpenPanelDialogUnlogHero();
             ButtonClosePanelBuyHero();
         } else {
-            PayManager.Buy("com.examplestudio.superhero.fight.hero3package");
+            PayManager.Buy(PayManager.hero3Package);
         }
     }
 
@@ -1115,7 +1115,7 @@ public class MapControl : MonoBehaviour {
     }
 
     private void UnlockHero4() {
-        PayManager.Buy("com.examplestudio.superhero.fight.hero4package");
+        PayManager.Buy(PayManager.hero4Package);
     }
 
     public void BuySuccessHero4() {
@@ -1133,7 +1133,7 @@ public class MapControl : MonoBehaviour {
             OpenPanelDialogUnlogHero();
             ButtonClosePanelBuyHero();
         } else {
-            PayManager.Buy("com.examplestudio.superhero.fight.hero5package");
+            PayManager.Buy(PayManager.hero5Package);
         }
     }
 

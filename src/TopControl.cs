@@ -187,7 +187,7 @@ public class TopControl : MonoBehaviour
 
     public void ButtonBuyPromotionalRune()
     {
-        PayManager.Buy("com.examplegames.superhero.fight.runepackage");
+        PayManager.Buy(PayManager.runePackage);
         AudioManager.Instance.PlayAudioButton();
     }
 
@@ -226,7 +226,7 @@ public class TopControl : MonoBehaviour
 
     public void ButtonBuyPromotionItem()
     {
-        PayManager.Buy("com.examplegames.superhero.fight.starterpackage");
+        PayManager.Buy(PayManager.starterPackage);
         AudioManager.Instance.PlayAudioButton();
     }
 
@@ -260,7 +260,7 @@ public class TopControl : MonoBehaviour
 
     public void ButtonBuyPromotionalGoldDiamond()
     {
-        PayManager.Buy("com.examplegames.superhero.fight.valuepackage");
+        PayManager.Buy(PayManager.valuePackage);
         AudioManager.Instance.PlayAudioButton();
     }
 
@@ -325,7 +325,7 @@ public class TopControl : MonoBehaviour
 
     public void ButtonBuyAllHero()
     {
-        PayManager.Buy("com.examplegames.superhero.fight.epicpackage");
+        PayManager.Buy(PayManager.epicPackage);
         AudioManager.Instance.PlayAudioButton();
     }
 

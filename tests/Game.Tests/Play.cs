@@ -13,6 +13,7 @@ public static class Play
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir);
+        PlayerPrefs.Reload();
         return dir;
     }
 
