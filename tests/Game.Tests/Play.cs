@@ -37,6 +37,17 @@ public static class Play
         Environment.SetEnvironmentVariable("GAME_USER_ID", userId);
     }
 
+    // Starts the game on the current save with the tutorial done and goes from the title to Main.
+    public static MainControl ToMain()
+    {
+        if (!CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("Tut")) CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Tut", 8);
+        Start();
+        Do("call LoadingMain.StartGame");
+        Do("wait 3");
+        Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        return Live<MainControl>();
+    }
+
     public static string Do(string command)
     {
         string answer = Commands.Run(command);

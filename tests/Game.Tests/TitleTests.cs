@@ -33,4 +33,15 @@ public class TitleTests
         Play.Start();
         Assert.True(Play.Live<LoadingMain>()._dialogLogin.activeSelf);
     }
+
+    [Fact]
+    public void BackToMenuReturnsToTheTitle()
+    {
+        Play.NewSave();
+        Play.ToMain();
+        Play.Do("call TopControl.ButtonBackToMenu");
+        Assert.Equal("LoadingFirst", SceneManager.GetActiveScene().name);
+        Play.Do("wait 0.1");
+        Assert.True(AudioManager.Instance == null);
+    }
 }
