@@ -6,6 +6,7 @@ public static partial class Scenes
 {
     public static void Register()
     {
+        selectHero = null;
         EngineLoop.RegisterScene("LoadingFirst", LoadingFirst);
         EngineLoop.RegisterScene("Loading", Loading);
         EngineLoop.RegisterScene("Main", () => BuildMain());

@@ -1,0 +1,78 @@
+// The Map scene: the stage map (12 stages of 5 level buttons) and the counterpart maps, with the hero select panel
+// (drops, sweep, stars, hero unlock), the stage chest and the free diamond (MapControl), and the singletons it reads.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static partial void BuildMap()
+    {
+        Wiring.Fill(Wiring.Add<ListItem>("ListItem"));
+        Wiring.Fill(Wiring.Add<SpriteControl>("SpriteControl"), "", "itemSprites=120");
+        Wiring.Add<HeroRecipe>("HeroRecipe");
+        Wiring.Add<EnemyRecipe>("EnemyRecipe");
+
+        var map = Wiring.Add<MapControl>("MapControl");
+        map._SelectHero = SharedSelectHero;
+        Wiring.Fill(map, "panelMap panelMapCounterPart panelSelectHero panelSweep panelDialogNotSweep panelGiftDialog panelBuyHero " +
+            "panelDialogUnlockHero dialogNeedLevel panelTut3 panelShopGold panelShopDiamond panelDialogFreeDiamond " +
+            "arrowTut effectGiftObject effectFree redPointFreeDiamond imgSelectHero selectedEffectObject stagePoint sweepObject starShow",
+            "levelButton=5 numberLevelText=5 starLevelObject=5 levelPoint=5 line=5 buttonPoint=20 stagePoint=20 selectedEffectObject=5 " +
+            "btnSelectHero=5 imgSelectHero=5 anim=5 unlockHeroImage=5 priceHeroObject=5 powerHeroText=5 starShow=3 " +
+            "dropItemObj=5 dropItemImage=5 dropIteNameText=5 buttonSweepObject=2 lockSweepObject=2 " +
+            "sweepObject=5 itemSweepContent=5 expSweepText=5 goldSweepText=5 diamondSweepText=5 lstImageSweep1=16 " +
+            "lstImageSweep2=16 lstImageSweep3=16 lstImageSweep4=16 lstImageSweep5=16 itemGiftDialogImage=2 " +
+            "itemGiftDialogNumberText=2 itemGiftDialogNameText=2 skillImage=3 nameSkillText=3 titleText=2 " +
+            "heroAsset=4 skillSprite=12 bigSprite=4 sprPrice=4 lockObject=3 numberCounterPartText=3 showObjectTut3=2 showObjectTut6=2");
+
+        // The level buttons are the objects moved onto one of four layouts; each holds three stars.
+        map.buttonObject = Array.ConvertAll(map.levelButton, b => b.gameObject);
+        foreach (Button b in map.levelButton) MapRect(b.gameObject).gameObject.AddComponent<Image>();
+        foreach (GameObject stars in map.starLevelObject)
+            for (int i = 0; i < 3; i++) Wiring.Child("star" + i, stars.transform, true);
+        foreach (GameObject b in map.btnSelectHero) { b.AddComponent<Image>(); b.AddComponent<Button>(); }
+        foreach (GameObject b in map.buttonSweepObject) b.AddComponent<Button>();
+        map.btnFreeDiamond.gameObject.AddComponent<Image>();
+        foreach (GameObject o in map.buttonPoint) MapRect(o);
+        foreach (GameObject o in map.itemSweepContent) MapRect(o);
+        MapRect(map.dropContent);
+        MapRect(map.sweepContent);
+        MapRect(map.stageLevelObject);
+
+        MapInside(map, map.panelMap, "stageLevelObject levelButton numberLevelText starLevelObject levelPoint line buttonPoint stagePoint " +
+            "selectedEffectObject stageText giftButton giftImage giftNumberText effectGiftObject");
+        MapInside(map, map.panelSelectHero, "btnSelectHero imgSelectHero anim unlockHeroImage priceHeroObject powerHeroText numberHeroText " +
+            "dropContent dropItemObj levelShowText starShow numberTimesText buttonSweepObject lockSweepObject");
+        MapInside(map, map.panelSweep, "sweepContent sweepObject itemSweepContent expSweepText goldSweepText diamondSweepText " +
+            "lstImageSweep1 lstImageSweep2 lstImageSweep3 lstImageSweep4 lstImageSweep5");
+        MapInside(map, map.panelMapCounterPart, "lockObject numberCounterPartText btnFreeDiamond timeText redPointFreeDiamond effectFree");
+        MapInside(map, map.panelGiftDialog, "itemGiftDialogImage itemGiftDialogNumberText itemGiftDialogNameText");
+        MapInside(map, map.panelBuyHero, "skillImage nameSkillText bigImage bigImageEffect animBuyHero nameHeroText nameHeroDesText desText titleText priceImage");
+        MapInside(map, map.panelDialogUnlockHero, "animDialogUnlockHero nameDialogUnlockHeroText");
+        MapInside(map, map.panelDialogFreeDiamond, "nameDialogFreeDiamondText numberDialogFreeDiamondText");
+        MapInside(map, map.dialogNeedLevel, "levelDialogNeedLevelText");
+        MapInside(map, map.parentTut.gameObject, "showObjectTut3 showObjectTut6");
+        for (int i = 0; i < map.dropItemObj.Length; i++)
+        {
+            map.dropItemImage[i].transform.SetParent(map.dropItemObj[i].transform, false);
+            map.dropIteNameText[i].transform.SetParent(map.dropItemObj[i].transform, false);
+        }
+    }
+
+    static RectTransform MapRect(GameObject go)
+    {
+        return (RectTransform)go.AddComponent(typeof(RectTransform));
+    }
+
+    // Moves the placeholders of the named MapControl fields (objects or arrays of them) into a panel, as in the scene.
+    static void MapInside(MapControl map, GameObject panel, string fields)
+    {
+        foreach (string name in fields.Split(' '))
+        {
+            object value = typeof(MapControl).GetField(name).GetValue(map);
+            foreach (object o in value as Array ?? new[] { value })
+                (o as GameObject ?? ((Component)o).gameObject).transform.SetParent(panel.transform, false);
+        }
+    }
+}
