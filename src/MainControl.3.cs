@@ -465,10 +465,10 @@ public partial class MainControl : MonoBehaviour
                         // shows them after the delay, so during the animation the displayed rank
                         // is one behind the saved one.
                         _Data.SetStar(heroIndex);
-                        // The recipe amounts are removed from the bag slots found above, fragments
-                        // from id1 and stones from id2.
-                        _Data.SetItem(0, itemReturn[0], 0, id1);
-                        _Data.SetItem(0, itemReturn[1], 0, id2);
+                        // The recipe amounts are removed from the bag positions the fragment and
+                        // the stone hold at the moment of each removal.
+                        _Data.SetItem(0, itemReturn[0], 0, _Data.IDPosition(HeroFragment[heroIndex]));
+                        _Data.SetItem(0, itemReturn[1], 0, _Data.IDPosition(star <= 3 ? starStone[0] : starStone[1]));
                         AudioManager.Instance.PlayAudioLevelUpMain();
                     }
                     else
