@@ -112,7 +112,7 @@ public class AudioManager : MonoBehaviour
     public void PlayEnemyAudioDie(int enemy) { Play(Clip(audioEnemyDie, enemy)); }
 
     /// <summary>
-    /// Hero is 1-based (PlayerControl.Index); the sound is the clip named by the Spine event.
+    /// The Spine event names the clip itself, so the hero (PlayerControl.Index, 1-based) is not needed to find it.
     /// </summary>
     public void PlayPlayerAudio(int hero, string sound)
     {

@@ -309,14 +309,17 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, a behaviour created by another's Start also starts before this frame's Updates.
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in behaviours.ToList())
-            {
-                if (mb.started || !mb.awoken || mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
-                mb.started = true;
-                Call(mb, "Start");
-            }
+            List<MonoBehaviour> due;
+            while ((due = behaviours.Where(mb => !mb.started && mb.awoken && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy).ToList()).Count > 0)
+                foreach (MonoBehaviour mb in due)
+                {
+                    if (mb.started || mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
+                    mb.started = true;
+                    Call(mb, "Start");
+                }
         }
 
         // Runs frames for that much game time (unscaled, so a paused game still passes real time).
