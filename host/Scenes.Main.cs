@@ -101,6 +101,7 @@ public static partial class Scenes
             "itemUpgrateSlotImage itemUpgrateSlotNameText levelItemUpgrateSlotText property1SlotText property2SlotText priceUpgrateSlotText");
         Into(main, main.panelShowPowerUpgrateSlot, "heroImageUpgrateSlotImage powerUpgrateSlotText powerArrowImage");
         Into(main, main.panelSellItem, "toggleItemColor toggleItemLevel priceSellItemSelectedText");
+        foreach (Toggle t in main.toggleItemColor.Concat(main.toggleItemLevel)) t.onValueChanged.AddListener(_ => main.OnChageValueToggleSellItem());
         Into(main, main.panelBag, "bagHeroAnim levelText expBarBagImage infoIndexBagText powerBagText starBagImage redPoint " +
             "contentBag selectBagHeroImage panelDialogSell nameBagHeroText panelInfoItem panelItem2 panelItem3 " +
             "panelDialogMissingFragment slotBagObject effectSlotItem panelInfoSlotItem panelUpgrateItem panelUpgrateSlotItem " +
