@@ -78,14 +78,14 @@ public static partial class Scenes
             + "nameTextTut1=2 shieldButtonCanvas=4 audioSprite=2 musicSprite=2");
         ui.healthHeroObject[1].SetActive(false);
         ui.itemContent.AddComponent<RectTransform>();
-        Under(ui, ui.panelWin.transform, "itemContent btnWatchVideo starWin recivedParent btnOkAndNextLevelObject btnRestartWinObject "
+        Wiring.Into(ui, ui.panelWin, "itemContent btnWatchVideo starWin recivedParent btnOkAndNextLevelObject btnRestartWinObject "
             + "expText goldText diamondText x2VipObject");
-        Under(ui, ui.itemContent.transform, "itemRecivedImage");
-        Under(ui, ui.panelGameOver.transform, "expGameOverText goldGameOverText diamondGameOverText loseX2VipObject "
+        Wiring.Into(ui, ui.itemContent, "itemRecivedImage");
+        Wiring.Into(ui, ui.panelGameOver, "expGameOverText goldGameOverText diamondGameOverText loseX2VipObject "
             + "itemContentLose btnOkAndRestartLoseObject");
-        Under(ui, ui.itemContentLose, "itemReceivedImageLose");
-        Under(ui, ui.panelPause.transform, "btnAudioImage btnMusicImage");
-        Under(ui, ui.panelTut1.transform, "bgChat heroImageTut1 bgNameImageTut1 nameTextTut1 chatText bgTut tutText");
+        Wiring.Into(ui, ui.itemContentLose.gameObject, "itemReceivedImageLose");
+        Wiring.Into(ui, ui.panelPause, "btnAudioImage btnMusicImage");
+        Wiring.Into(ui, ui.panelTut1, "bgChat heroImageTut1 bgNameImageTut1 nameTextTut1 chatText bgTut tutText");
 
         // The PvP result shows its own OK button in place of the stage's buttons.
         pvp.buttonWinObject = ui.btnOkAndNextLevelObject.Append(ui.btnRestartWinObject)
@@ -120,16 +120,5 @@ public static partial class Scenes
     static GameObject[] Many<T>(Transform parent, string name, int count) where T : Component
     {
         return Enumerable.Range(0, count).Select(i => With<T>(parent, name + i)).ToArray();
-    }
-
-    // Nests the objects of the named fields (single or arrays) under a panel, as the scene does.
-    static void Under(Component owner, Transform panel, string fields)
-    {
-        foreach (string name in fields.Split(' '))
-        {
-            object value = owner.GetType().GetField(name).GetValue(owner);
-            foreach (object o in value is Array array ? array : new[] { value })
-                (o as GameObject ?? ((Component)o).gameObject).transform.SetParent(panel, false);
-        }
     }
 }

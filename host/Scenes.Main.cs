@@ -78,44 +78,44 @@ public static partial class Scenes
             "buttonInfoSkillHeroImage=5 frameHeroUnlocked=2 frameHeroNotUnlock=2 frameSkillNotUnlock=3 " +
             "headHeroButtonSprite=5 priceHeroObject=4 itemFreeImage=2 nameFreeText=2 numberFreeText=2 redPointMain=13 effectFree=5");
         // Panels hold their parts, inner panels first.
-        Into(main, main.panelCheckHeroSkill, "checkHeroSkillAnim");
-        Into(main, main.panelIndexUpgrateStar, "preIndexUpgrateStarText curIndexUpgrateStarText");
-        Into(main, main.panelMissingItem, "missingItemImage nameMissingText numberMissingItemText");
-        Into(main, main.panelHero, "heroDescriptionText heroTopImage lstImageScroll animHeroScroll lockObject panelCheckHeroSkill " +
+        Wiring.Into(main, main.panelCheckHeroSkill, "checkHeroSkillAnim");
+        Wiring.Into(main, main.panelIndexUpgrateStar, "preIndexUpgrateStarText curIndexUpgrateStarText");
+        Wiring.Into(main, main.panelMissingItem, "missingItemImage nameMissingText numberMissingItemText");
+        Wiring.Into(main, main.panelHero, "heroDescriptionText heroTopImage lstImageScroll animHeroScroll lockObject panelCheckHeroSkill " +
             "chooseHeroBgObj btnHeroSkill nameSkillText nameSkillNotUnlockText starPoint starParent btnUpgrateStar " +
             "btnUpgrateAndPriceStarObject priceUpgrateStarText smallStarHero bigStarHero itemUprateStar1 itemUprateStar2 " +
             "nameAndNumberItemUpgrateStar1 nameAndNumberItemUpgrateStar2 panelIndexUpgrateStar panelMissingItem " +
             "frameHeroUnlocked frameHeroNotUnlock frameSkillNotUnlock nameHeroText nameHeroFrameNotUnlockText " +
             "nameHeroFrameUnlockedText priceHeroObject heroObject btnFreeHeroFragment timeHeroFragmentText");
-        Into(main, main.panelDialogSell, "priceSellDialogText");
-        Into(main, main.panelItem2, "itemBagSellText2 itemBagNameText2 itemBagNumberText2 itemBagImage2");
-        Into(main, main.panelItem3, "itemBagSellText3 itemBagNameText3 itemBagNumberText3 itemBagImage3 newItemImage " +
+        Wiring.Into(main, main.panelDialogSell, "priceSellDialogText");
+        Wiring.Into(main, main.panelItem2, "itemBagSellText2 itemBagNameText2 itemBagNumberText2 itemBagImage2");
+        Wiring.Into(main, main.panelItem3, "itemBagSellText3 itemBagNameText3 itemBagNumberText3 itemBagImage3 newItemImage " +
             "nameNewItemText levelNewItemText propertyNewItemText1 propertyNewItemText2");
-        Into(main, main.panelInfoItem, "itemBagName itemBagSellText itemLevelText itemBagImage itemBagInfoText " +
+        Wiring.Into(main, main.panelInfoItem, "itemBagName itemBagSellText itemLevelText itemBagImage itemBagInfoText " +
             "itemRDPropertyText itemBagCompareText itemBagCompareImage compareObject");
-        Into(main, main.panelInfoSlotItem, "itemSlotBagName itemSlotInfoText levelSlotItemText itemSlotImage itemSlotSellText " +
+        Wiring.Into(main, main.panelInfoSlotItem, "itemSlotBagName itemSlotInfoText levelSlotItemText itemSlotImage itemSlotSellText " +
             "itemRdPropertySlotText");
-        Into(main, main.panelUpgrateItem, "property2Obj btnUpgrateObject priceUpgrateObject btnOpenPanelHero itemUpgrateImage " +
+        Wiring.Into(main, main.panelUpgrateItem, "property2Obj btnUpgrateObject priceUpgrateObject btnOpenPanelHero itemUpgrateImage " +
             "itemUpgrateNameText levelItemUpgrateText property1Text property2Text priceUpgrateText");
-        Into(main, main.panelUpgrateSlotItem, "property2SlotObj btnUpgrateSlotObject priceUpgrateSlotObject btnOpenPanelHeroSlot " +
+        Wiring.Into(main, main.panelUpgrateSlotItem, "property2SlotObj btnUpgrateSlotObject priceUpgrateSlotObject btnOpenPanelHeroSlot " +
             "itemUpgrateSlotImage itemUpgrateSlotNameText levelItemUpgrateSlotText property1SlotText property2SlotText priceUpgrateSlotText");
-        Into(main, main.panelShowPowerUpgrateSlot, "heroImageUpgrateSlotImage powerUpgrateSlotText powerArrowImage");
-        Into(main, main.panelSellItem, "toggleItemColor toggleItemLevel priceSellItemSelectedText");
+        Wiring.Into(main, main.panelShowPowerUpgrateSlot, "heroImageUpgrateSlotImage powerUpgrateSlotText powerArrowImage");
+        Wiring.Into(main, main.panelSellItem, "toggleItemColor toggleItemLevel priceSellItemSelectedText");
         foreach (Toggle t in main.toggleItemColor.Concat(main.toggleItemLevel)) t.onValueChanged.AddListener(_ => main.OnChageValueToggleSellItem());
-        Into(main, main.panelBag, "bagHeroAnim levelText expBarBagImage infoIndexBagText powerBagText starBagImage redPoint " +
+        Wiring.Into(main, main.panelBag, "bagHeroAnim levelText expBarBagImage infoIndexBagText powerBagText starBagImage redPoint " +
             "contentBag selectBagHeroImage panelDialogSell nameBagHeroText panelInfoItem panelItem2 panelItem3 " +
             "panelDialogMissingFragment slotBagObject effectSlotItem panelInfoSlotItem panelUpgrateItem panelUpgrateSlotItem " +
             "panelShowPowerUpgrateSlot panelSellItem buttonBagHeroImage leftBagObject rightBagObject");
-        Into(main, main.panelCheckSkill, "checkSkillAnim");
-        Into(main, main.panelInfoSkill, "infoSkillHeroAnim expBarInfoSkillImage starInfoSkillImage infoInfoSkillText " +
+        Wiring.Into(main, main.panelCheckSkill, "checkSkillAnim");
+        Wiring.Into(main, main.panelInfoSkill, "infoSkillHeroAnim expBarInfoSkillImage starInfoSkillImage infoInfoSkillText " +
             "powerInfoSkillText levelInfoSkillText selectInfoSkillHeroImage panelDialogMaxLevelSkill nameSkillInfoText " +
             "nameInfoHeroText slotInfoSkillImage panelCheckSkill btnSkill infoSkill1text infoSkill2text infoSkill3text " +
             "btnUpgrateSkillObject priceUpgrateSkillobject buttonInfoSkillHeroImage leftInfoSkillObject rightInfoSkillObject");
-        Into(main, main.panelRunePower, "runePowerText runeHeroPowerGameObject");
-        Into(main, main.panelRune, "runeObject runeIndexText runeLevelText runeNameText runeTopImage indexPlusText nameIndexText " +
+        Wiring.Into(main, main.panelRunePower, "runePowerText runeHeroPowerGameObject");
+        Wiring.Into(main, main.panelRune, "runeObject runeIndexText runeLevelText runeNameText runeTopImage indexPlusText nameIndexText " +
             "runeBotImage preRuneNumber curRuneNumber frameUpgrateRune panelRunePower effectRune runeUpgrateEffect btnUpgrateRune " +
             "runeEffectObject btnFreeRune timeRuneText");
-        Into(main, main.panelDialogFree, "itemFreeImage nameFreeText numberFreeText");
+        Wiring.Into(main, main.panelDialogFree, "itemFreeImage nameFreeText numberFreeText");
 
         // The shop with its store price labels, the hero purchase dialog and the free gold.
         Wiring.Fill(shop, "panelShop dialogObject dialogObjectTemp panelDialogUnlockHero",
@@ -123,18 +123,18 @@ public static partial class Scenes
         foreach (string id in new[] { PayManager.diamond_60, PayManager.diamond_300, PayManager.diamond_800,
                      PayManager.coin_20000, PayManager.coin_66666, PayManager.coin_150000 })
             Price(id, shop.panelShop.transform);
-        Into(shop, shop.panelShop, "timeText receiveFreeGoldButton");
-        Into(shop, shop.dialogObject, "itemImage nameText numberText");
-        Into(shop, shop.panelDialogUnlockHero, "animDialogUnlockHero nameDialogUnlockHeroText");
+        Wiring.Into(shop, shop.panelShop, "timeText receiveFreeGoldButton");
+        Wiring.Into(shop, shop.dialogObject, "itemImage nameText numberText");
+        Wiring.Into(shop, shop.panelDialogUnlockHero, "animDialogUnlockHero nameDialogUnlockHeroText");
 
         // The top bar: settings, bundles, buy-all-heroes, contest and PvP (their dialogs are Resources prefabs).
         top.buttonBuyAllHeroObject = main.buttonBuyAllHeroObject;
         Wiring.Fill(top, "dialogObjectTemp panelBuyed panelSetting panelBuyAllHero panelDialogAllHero contestTemp pvpSelect",
             "itemBuyedObject=6 itemImageBuyed=6 itemNumberText=6 musicSprite=2 audioSprite=2 itemUnlockAllHero=4 " +
             "nameUnlockAllHeroText=4 numberUnlockAllHeroText=4");
-        Into(top, top.panelBuyed, "itemBuyedObject itemImageBuyed itemNumberText");
-        Into(top, top.panelSetting, "btnMusicImage btnAudioImage");
-        Into(top, top.panelDialogAllHero, "itemUnlockAllHero nameUnlockAllHeroText numberUnlockAllHeroText");
+        Wiring.Into(top, top.panelBuyed, "itemBuyedObject itemImageBuyed itemNumberText");
+        Wiring.Into(top, top.panelSetting, "btnMusicImage btnAudioImage");
+        Wiring.Into(top, top.panelDialogAllHero, "itemUnlockAllHero nameUnlockAllHeroText numberUnlockAllHeroText");
 
         // The left frame: ten missions, the 30 sign-in days, VIP, gift code and the dial.
         SignRewardControl[] days = Ui<SignRewardControl>("loginMissionDay", 30, left.transform);
@@ -153,15 +153,15 @@ public static partial class Scenes
             "itemImage=10 nameMission=10 infomationMission=10 taskValueNumber=10 missionButton=10 missionBaseImage=10 " +
             "textButtonMissionText=10 itemDialogSignRewardObject=3 itemDialogSignRewardImage=3 numberDialogSignRewardText=3 " +
             "nameDialogSignRewardText=3 itemBuyedObject=10 itemBuyedImage=10 itemNameBuyedText=10");
-        Into(left, left.panelReceived, "itemReceivedImage itemReceivedText");
-        Into(left, left.panelMission, "itemImage nameMission infomationMission taskValueNumber missionButton missionBaseImage " +
+        Wiring.Into(left, left.panelReceived, "itemReceivedImage itemReceivedText");
+        Wiring.Into(left, left.panelMission, "itemImage nameMission infomationMission taskValueNumber missionButton missionBaseImage " +
             "textButtonMissionText panelReceived");
-        Into(left, left.panelDialogSignReward, "itemDialogSignRewardObject itemDialogSignRewardImage numberDialogSignRewardText " +
+        Wiring.Into(left, left.panelDialogSignReward, "itemDialogSignRewardObject itemDialogSignRewardImage numberDialogSignRewardText " +
             "nameDialogSignRewardText");
-        Into(left, left.panelLoginMission, "loginMissionDay numberDayText panelDialogSignReward");
-        Into(left, left.panelGiftCode, "_txtUserID");
-        Into(left, left.panelShowBuyedItem, "itemBuyedObject itemBuyedImage itemNameBuyedText");
-        Into(left, left.panelBuyItem, "freeDialGoldTimeText freeGoldText freeDialDiamondTimeText freeDiamondText panelShowBuyedItem");
+        Wiring.Into(left, left.panelLoginMission, "loginMissionDay numberDayText panelDialogSignReward");
+        Wiring.Into(left, left.panelGiftCode, "_txtUserID");
+        Wiring.Into(left, left.panelShowBuyedItem, "itemBuyedObject itemBuyedImage itemNameBuyedText");
+        Wiring.Into(left, left.panelBuyItem, "freeDialGoldTimeText freeGoldText freeDialDiamondTimeText freeDiamondText panelShowBuyedItem");
 
         // The item shop: three sets in a carousel, the buy result and the free fragment.
         Wiring.Fill(itemShop, "panelItemShop panelSuccess",
@@ -170,8 +170,8 @@ public static partial class Scenes
         foreach (GameObject set in itemShop.lstImage) set.AddComponent<Canvas>();
         foreach (string id in new[] { PayManager.item1Package, PayManager.item2Package, PayManager.item3Package })
             Price(id, itemShop.panelItemShop.transform);
-        Into(itemShop, itemShop.panelSuccess, "successItemImage successItemNameText");
-        Into(itemShop, itemShop.panelItemShop, "lstImage itemImage itemIdexText nameRightFrameText txtDes botDesText panelSuccess " +
+        Wiring.Into(itemShop, itemShop.panelSuccess, "successItemImage successItemNameText");
+        Wiring.Into(itemShop, itemShop.panelItemShop, "lstImage itemImage1 itemImage2 itemImage3 itemImage4 itemIdexText1 itemIdexText2 itemIdexText3 itemIdexText4 nameRightFrameText txtDes botDesText panelSuccess " +
             "starImage btnFreeFragment timeText");
 
         // The bag: one cell prefab per bag entry, spawned into the bag's content.
@@ -194,7 +194,7 @@ public static partial class Scenes
         tut.showObjectTut8 = Marks("showObjectTut8", 5, tt);
         tut.parentObjectTut8 = Marks("parentObjectTut8", 5, tt);
         Wiring.Fill(tut, "panelTut2 bgTut diamlogReceiveRune tempObject tempObjectTut5", "heroSprite=5");
-        Into(tut, tut.panelTut2, "arrowTut posTut2 posTut5 posTut8 parentObject showObject showObjectTut5 parentObjectTut5 " +
+        Wiring.Into(tut, tut.panelTut2, "arrowTut posTut2 posTut5 posTut8 parentObject showObject showObjectTut5 parentObjectTut5 " +
             "showObjectTut8 parentObjectTut8 bgTut tutText diamlogReceiveRune runeTutObject");
 
         // Every UI button has its image, as Unity's buttons do.
@@ -241,14 +241,5 @@ public static partial class Scenes
     {
         var price = Ui<Text>(id, parent).gameObject.AddComponent<InappLocalPrice>();
         price.id = id;
-    }
-
-    // Moves the placeholders of the named fields (array elements included) under their panel.
-    static void Into(Component owner, GameObject panel, string fields)
-    {
-        foreach (string field in fields.Split(' '))
-            foreach (Transform t in owner.transform)
-                if (t.name.StartsWith(field) && t.name.Substring(field.Length).All(char.IsDigit))
-                    t.SetParent(panel.transform, false);
     }
 }

@@ -40,19 +40,19 @@ public static partial class Scenes
         MapRect(map.sweepContent);
         MapRect(map.stageLevelObject);
 
-        MapInside(map, map.panelMap, "stageLevelObject levelButton numberLevelText starLevelObject levelPoint line buttonPoint stagePoint " +
+        Wiring.Into(map, map.panelMap, "stageLevelObject levelButton numberLevelText starLevelObject levelPoint line buttonPoint stagePoint " +
             "selectedEffectObject stageText giftButton giftImage giftNumberText effectGiftObject");
-        MapInside(map, map.panelSelectHero, "btnSelectHero imgSelectHero anim unlockHeroImage priceHeroObject powerHeroText numberHeroText " +
+        Wiring.Into(map, map.panelSelectHero, "btnSelectHero imgSelectHero anim unlockHeroImage priceHeroObject powerHeroText numberHeroText " +
             "dropContent dropItemObj levelShowText starShow numberTimesText buttonSweepObject lockSweepObject");
-        MapInside(map, map.panelSweep, "sweepContent sweepObject itemSweepContent expSweepText goldSweepText diamondSweepText " +
+        Wiring.Into(map, map.panelSweep, "sweepContent sweepObject itemSweepContent expSweepText goldSweepText diamondSweepText " +
             "lstImageSweep1 lstImageSweep2 lstImageSweep3 lstImageSweep4 lstImageSweep5");
-        MapInside(map, map.panelMapCounterPart, "lockObject numberCounterPartText btnFreeDiamond timeText redPointFreeDiamond effectFree");
-        MapInside(map, map.panelGiftDialog, "itemGiftDialogImage itemGiftDialogNumberText itemGiftDialogNameText");
-        MapInside(map, map.panelBuyHero, "skillImage nameSkillText bigImage bigImageEffect animBuyHero nameHeroText nameHeroDesText desText titleText priceImage");
-        MapInside(map, map.panelDialogUnlockHero, "animDialogUnlockHero nameDialogUnlockHeroText");
-        MapInside(map, map.panelDialogFreeDiamond, "nameDialogFreeDiamondText numberDialogFreeDiamondText");
-        MapInside(map, map.dialogNeedLevel, "levelDialogNeedLevelText");
-        MapInside(map, map.parentTut.gameObject, "showObjectTut3 showObjectTut6");
+        Wiring.Into(map, map.panelMapCounterPart, "lockObject numberCounterPartText btnFreeDiamond timeText redPointFreeDiamond effectFree");
+        Wiring.Into(map, map.panelGiftDialog, "itemGiftDialogImage itemGiftDialogNumberText itemGiftDialogNameText");
+        Wiring.Into(map, map.panelBuyHero, "skillImage nameSkillText bigImage bigImageEffect animBuyHero nameHeroText nameHeroDesText desText titleText priceImage");
+        Wiring.Into(map, map.panelDialogUnlockHero, "animDialogUnlockHero nameDialogUnlockHeroText");
+        Wiring.Into(map, map.panelDialogFreeDiamond, "nameDialogFreeDiamondText numberDialogFreeDiamondText");
+        Wiring.Into(map, map.dialogNeedLevel, "levelDialogNeedLevelText");
+        Wiring.Into(map, map.parentTut.gameObject, "showObjectTut3 showObjectTut6");
         for (int i = 0; i < map.dropItemObj.Length; i++)
         {
             map.dropItemImage[i].transform.SetParent(map.dropItemObj[i].transform, false);
@@ -63,16 +63,5 @@ public static partial class Scenes
     static RectTransform MapRect(GameObject go)
     {
         return (RectTransform)go.AddComponent(typeof(RectTransform));
-    }
-
-    // Moves the placeholders of the named MapControl fields (objects or arrays of them) into a panel, as in the scene.
-    static void MapInside(MapControl map, GameObject panel, string fields)
-    {
-        foreach (string name in fields.Split(' '))
-        {
-            object value = typeof(MapControl).GetField(name).GetValue(map);
-            foreach (object o in value as Array ?? new[] { value })
-                (o as GameObject ?? ((Component)o).gameObject).transform.SetParent(panel.transform, false);
-        }
     }
 }

@@ -67,6 +67,17 @@ public static class Wiring
         return null;
     }
 
+    // Nests the placeholders of the named fields (single objects or arrays) under a panel, as the scene does.
+    public static void Into(Component owner, GameObject panel, string fields)
+    {
+        foreach (string name in fields.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+        {
+            object value = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+            foreach (object o in value as Array ?? new[] { value })
+                (o as GameObject ?? ((Component)o).gameObject).transform.SetParent(panel.transform, false);
+        }
+    }
+
     public static GameObject Child(string name, Transform parent, bool hidden = false)
     {
         var go = new GameObject(name);

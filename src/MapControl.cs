@@ -600,6 +600,7 @@ public class MapControl : MonoBehaviour {
     }
 
     private void RandomDropItem(int _level) {
+        ListItem.Instance.lstItem.Clear();
         if (DataControl.Instance._dataStageDrop.Drop[_level - 1].Library.Length > 0) {
             for (int i = 0; i < DataControl.Instance._dataStageDrop.Drop[_level - 1].Library.Length; i++) {
                 if (DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Min == DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Max && DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Max != 0) {
@@ -1392,8 +1393,8 @@ public class MapControl : MonoBehaviour {
         int exp = 0;
         int lv = DataControl.Instance._dataStage.EnemyLevel;
         for (int i = 0; i < DataControl.Instance._dataStage.Stage.Length; i++) {
-            for (int j = 0; j < DataControl.Instance._dataStage.Stage[0].EnemyCollection.Length; j++) {
-                int id = DataControl.Instance._dataStage.Stage[0].EnemyCollection[j];
+            for (int j = 0; j < DataControl.Instance._dataStage.Stage[i].EnemyCollection.Length; j++) {
+                int id = DataControl.Instance._dataStage.Stage[i].EnemyCollection[j] - 1;
                 gold += EnemyRecipe.Instance.getNpcDropGoldNum(id, lv) * EnemyRecipe.Instance.getNpcDropGold(id, lv);
                 diamond += EnemyRecipe.Instance.getNpcDropDiamond(id, lv);
                 exp += (int)EnemyRecipe.Instance.getNpcDropExp(id, lv);
@@ -1478,8 +1479,8 @@ public class MapControl : MonoBehaviour {
 
             int lv = DataControl.Instance._dataStage.EnemyLevel;
             for (int i = 0; i < DataControl.Instance._dataStage.Stage.Length; i++) {
-                for (int k = 0; k < DataControl.Instance._dataStage.Stage[0].EnemyCollection.Length; k++) {
-                    int id = DataControl.Instance._dataStage.Stage[0].EnemyCollection[k];
+                for (int k = 0; k < DataControl.Instance._dataStage.Stage[i].EnemyCollection.Length; k++) {
+                    int id = DataControl.Instance._dataStage.Stage[i].EnemyCollection[k] - 1;
                     gold += EnemyRecipe.Instance.getNpcDropGoldNum(id, lv) * EnemyRecipe.Instance.getNpcDropGold(id, lv);
                     diamond += EnemyRecipe.Instance.getNpcDropDiamond(id, lv);
                     exp += (int)EnemyRecipe.Instance.getNpcDropExp(id, lv);
