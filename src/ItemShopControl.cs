@@ -292,10 +292,10 @@ public class ItemShopControl : MonoBehaviour
             case 0:
                 PayManager.Buy("com.starlight.superhero.fight.item3package");
                 break;
-            case 2:
+            case 1:
                 PayManager.Buy("com.starlight.superhero.fight.item2package");
                 break;
-            case 3:
+            case 2:
                 PayManager.Buy("com.starlight.superhero.fight.item1package");
                 break;
         }
