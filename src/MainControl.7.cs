@@ -140,6 +140,7 @@ public partial class MainControl : MonoBehaviour
         TimeSpan span = DateTime.Now - oldDate;
 
         SaveFreeGift save = _Data.GetFreeGift();
+        if (save.freeData[0] >= 10) return;
 
         // freeData[0] counts diamond rewards already claimed and picks the row of timeData. Column
         // 0 holds the minutes and column 1 the seconds.
@@ -297,6 +298,7 @@ public partial class MainControl : MonoBehaviour
         TimeSpan span = DateTime.Now - oldDate;
 
         SaveFreeGift save = _Data.GetFreeGift();
+        if (save.freeData[2] >= 5) return;
 
         minutesFreeRune = timeRune[save.freeData[2], 0];
         secondsFreeRune = timeRune[save.freeData[2], 1];
@@ -413,6 +415,7 @@ public partial class MainControl : MonoBehaviour
         TimeSpan span = DateTime.Now - oldDate;
 
         SaveFreeGift save = _Data.GetFreeGift();
+        if (save.freeData[4] >= 5) return;
 
         // This uses timeHeroFragment, while ShowRedPointHeroFragment reads timeRune for the same
         // count.
@@ -584,6 +587,7 @@ public partial class MainControl : MonoBehaviour
         TimeSpan span = DateTime.Now - oldDate;
 
         SaveFreeGift save = _Data.GetFreeGift();
+        if (save.freeData[4] >= 5) return;
 
         minutesFreeHeroFragment = timeRune[save.freeData[4], 0];
         secondsFreeHeroFragment = timeRune[save.freeData[4], 1];
@@ -757,6 +761,7 @@ public partial class MainControl : MonoBehaviour
 
         TimeSpan span = DateTime.Now - oldDate;
         SaveFreeGift saveFree = _Data.GetFreeGift();
+        if (saveFree.freeData[2] >= 5) return false;
 
         minutesFreeRune = timeRune[saveFree.freeData[2], 0];
 
@@ -819,6 +824,7 @@ public partial class MainControl : MonoBehaviour
         TimeSpan span = currentDate - oldDate;
 
         SaveFreeGift save = _Data.GetFreeGift();
+        if (save.freeData[1] >= 5) return;
 
         double minutesFreeGold = _Shop.timeData[save.freeData[1], 0];
 
@@ -844,6 +850,7 @@ public partial class MainControl : MonoBehaviour
         // This reads freeData[3] for the fragment shop. Like the other shop checks, it never
         // clears the dot.
         SaveFreeGift save = DataControl.Instance.GetFreeGift();
+        if (save.freeData[3] >= 5) return;
 
         double minuteFreeFragment = _ItemShop.timeFragment[save.freeData[3], 0];
 
