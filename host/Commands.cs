@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    const string Help = "Commands: call Class.Method [args] | wait SECONDS | scene NAME | show | quit";
+    const string Help = "Commands: call Class.Method [args] (Class[n] for the n-th) | wait SECONDS | scene NAME | show | quit";
 
     public static string Run(string line)
     {
@@ -47,9 +47,16 @@ public static class Commands
         int dot = words[1].LastIndexOf('.');
         if (dot < 0) return "Write call Class.Method [args].";
         string className = words[1].Substring(0, dot), methodName = words[1].Substring(dot + 1);
+        // Class[n] picks the n-th live object of the class (0-based), as a tap on one of several alike buttons.
+        int index = 0, bracket = className.IndexOf('[');
+        if (bracket > 0)
+        {
+            index = int.Parse(className.Substring(bracket + 1).TrimEnd(']'));
+            className = className.Substring(0, bracket);
+        }
         Type type = typeof(LoadingMain).Assembly.GetType(className);
         if (type == null) return "No class named '" + className + "'.";
-        Component target = EngineLoop.LiveComponents(type).FirstOrDefault();
+        Component target = EngineLoop.LiveComponents(type).Skip(index).FirstOrDefault();
         if (target == null) return "No live " + className + " in scene " + SceneManager.GetActiveScene().name + ".";
         string[] args = words.Skip(2).ToArray();
         MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
