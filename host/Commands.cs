@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    const string Help = "Commands: call Class.Method [args] (Class[n] for the n-th) | wait SECONDS | scene NAME | show | quit";
+    const string Help = "Commands: call Class.Method [args] (Class[n] for the n-th) | type FIELD TEXT | wait SECONDS | scene NAME | show | quit";
 
     public static string Run(string line)
     {
@@ -22,6 +22,7 @@ public static class Commands
             switch (words[0])
             {
                 case "call": return Call(words);
+                case "type": return Type(words);
                 case "wait":
                     EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                     return "ok, scene " + SceneManager.GetActiveScene().name;
@@ -70,6 +71,16 @@ public static class Commands
         if (result is System.Collections.IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
         EngineLoop.Frame();
         return EngineLoop.Exceptions.Count > errors ? "exception: " + EngineLoop.Exceptions.Last().Message : "ok";
+    }
+
+    // Types the text into the active input field of that name, as the player's keyboard would.
+    static string Type(string[] words)
+    {
+        InputField field = EngineLoop.LiveObjects().Where(g => g.activeInHierarchy && g.name == words[1])
+            .Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null);
+        if (field == null) return "No input field named '" + words[1] + "'.";
+        field.text = string.Join(" ", words.Skip(2));
+        return "ok";
     }
 
     // Each active object's path, with its text where it has one.

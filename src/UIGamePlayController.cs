@@ -1678,7 +1678,7 @@ public class UIGamePlayController : MonoBehaviour
     {
         loadingTemp.SetActive(true);
         string userID = SaveGameController.userId;
-        int compareRank = DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[DataControl.Instance.lstPvP[0]].rankMode1;
+        int compareRank = typeMode == 0 ? DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[DataControl.Instance.lstPvP[0]].rankMode1 : DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[DataControl.Instance.lstPvP[0]].rankMode2;
         StartCoroutine(SendResult(typeMode, userID, compareRank, victory));
     }
 

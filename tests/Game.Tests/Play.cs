@@ -20,6 +20,10 @@ public static class Play
     // Starts (or restarts) the game on the current save folder.
     public static void Start()
     {
+        // A new run of the app starts with the game's static state fresh.
+        SaveGameController.userId = SaveGameController.userName = string.Empty;
+        LoadingController.typeLoading = 0;
+        MNPopup.Last = null;
         PlayerPrefs.Reload();
         EngineLoop.Reset();
         Scenes.Register();
