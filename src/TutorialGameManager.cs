@@ -233,7 +233,7 @@ public class TutorialGameManager : MonoBehaviour
         _Camera.ChangeCameraMoveTarget(_UIGame._Player.gameObject);
         // Tutorial 1 shows the AI straight away and plays no entrance animation, unlike tutorials
         // 4 and 7.
-        _UIGame.DelayShowAI();
+        _UIGame.StartCoroutine(_UIGame.DelayShowAI());
     }
 
 
@@ -398,7 +398,7 @@ public class TutorialGameManager : MonoBehaviour
         _UIGame.ChangeImageSkillAndHeadImagePlayer(_player);
 
         _Camera.ChangeCameraMoveTarget(_UIGame._Player.gameObject);
-        _UIGame.DelayShowAI();
+        _UIGame.StartCoroutine(_UIGame.DelayShowAI());
 
         StartCoroutine(DelayAnimTut7(_player));
     }

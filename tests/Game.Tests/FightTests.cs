@@ -1,0 +1,315 @@
+// Jobs J23 and J25 (issue 13): stages played from the map to a win or a loss, and a new player's tutorial, by a
+// player who walks with the joystick (UIGamePlayController.OnMove/End), taps the attack button (an EasyTouch touch
+// on it, then ButtonAttack.ButtonUp), the skills when their buttons are ready, and the tutorial's screen.
+using System;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using HedgehogTeam.EasyTouch;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class FightTests
+{
+    // One beat of the player: walks toward the nearest enemy (none left: the nearest drop in reach, else to the right), and
+    // beside an enemy taps a skill whose button is ready, or the attack button.
+    static void Beat(UIGamePlayController hud)
+    {
+        PlayerControl player = hud._Player;
+        Transform hero = player.transform;
+        var drops = EngineLoop.LiveObjects().Where(g => (g.GetComponent<GoldControl>() || g.GetComponent<DiamondControl>() || g.GetComponent<DropItemControl>())
+            && g.transform.position.x > player.minclampX - 0.5f && g.transform.position.x < player.maxClampX + 0.5f);
+        GameObject target = (hud.lstEnemy.Count > 0 ? hud.lstEnemy : drops).OrderBy(g => Mathf.Abs(g.transform.position.x - hero.position.x)).FirstOrDefault();
+        float gap = target == null ? 1 : target.transform.position.x - hero.position.x;
+        if (target == null || Mathf.Abs(gap) > (hud.lstEnemy.Count > 0 ? 2f : 0.2f))
+        {
+            Frames(hud, 9, Mathf.Sign(gap));
+            Play.Do("call UIGamePlayController.End");
+            return;
+        }
+        if (hud.lstEnemy.Count > 0)
+        {
+            int skill = Array.FindIndex(hud.btnSkillObject, b => b.GetComponent<Button>().enabled);
+            if (skill >= 0) Play.Do("call UIGamePlayController.ButtonSkill" + (skill + 1));
+            else Attack(hud);
+        }
+        Frames(hud, 9);
+    }
+
+    // Up to n frames, the joystick held toward `dir` if given; they stop once a result panel shows.
+    static void Frames(UIGamePlayController hud, int n, float dir = 0)
+    {
+        for (int i = 0; i < n && !hud.panelWin.activeSelf && !hud.panelGameOver.activeSelf; i++)
+        {
+            if (dir != 0) hud.OnMove(new Vector2(dir, 0));
+            EngineLoop.Frame();
+        }
+    }
+
+    static void Attack(UIGamePlayController hud)
+    {
+        EasyTouch.RaiseTouchDown(new Gesture { isOverGui = true, pickedUIElement = hud.btnAttackObject });
+        Play.Do("call ButtonAttack.ButtonUp");
+    }
+
+    static UIGamePlayController Fight(Func<UIGamePlayController, bool> until)
+    {
+        var hud = Play.Live<UIGamePlayController>();
+        for (int i = 0; i < 500 && !until(hud); i++) Beat(hud);
+        Assert.True(until(hud));
+        return hud;
+    }
+
+    static bool Won(UIGamePlayController hud) { return hud.panelWin.activeSelf; }
+
+    // From the map's level panel (hero picked): the Go button, then the loading screen.
+    static UIGamePlayController Go()
+    {
+        Play.Do("call MapControl.ButtonOpenGamePlay");
+        Play.Do("wait 6");
+        Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);
+        return Play.Live<UIGamePlayController>();
+    }
+
+    // From the title (tutorial done) to Main, the map, the taps there, then Go.
+    static UIGamePlayController ToFight(params string[] mapTaps)
+    {
+        Play.ToMain();
+        Play.Do("call MainControl.ButtonOpenMap");
+        Play.Do("wait 3");
+        foreach (string tap in mapTaps) Play.Do("call MapControl." + tap);
+        return Go();
+    }
+
+    // Exp, gold and diamonds as counted in the fight.
+    static string[] Counts(GameManager game)
+    {
+        return new[] { game.countExp, game.countGold, game.countDiamond }.Select(n => n.ToString()).ToArray();
+    }
+
+    static void TapScreen(int times)
+    {
+        for (int i = 0; i < times; i++) Play.Do("call UIGamePlayController.ButtonTutClickOnScreen");
+    }
+
+    [Fact]
+    public void LevelOneIsWonAlone_GoldStarsAndProgressAreSaved_NextLevelOpensLevelTwo()
+    {
+        Play.NewSave();
+        UnityEngine.Random.InitState(1);
+        UIGamePlayController hud = ToFight("ButtonLevel1");
+        GameManager game = Play.Live<GameManager>();
+        Assert.Equal((1, "Lava(Clone)"), (game.LevelIndex, hud.lstTrooper.Single().name));
+
+        Fight(Won);
+        DataControl data = DataControl.Instance;
+        Assert.Equal(Counts(game), new[] { hud.expText, hud.goldText, hud.diamondText }.Select(t => t.text));
+        Assert.Equal((game.countGold, game.countDiamond), (ObscuredPrefs.GetInt("Gold"), ObscuredPrefs.GetInt("Diamond")));
+        Assert.Equal(hud.itemRecivedImage.Count(i => i.gameObject.activeSelf), data.GetItemBag().lstItems.Sum(i => i.numberItem));
+        // Stars by the life left: over 60 % three, over 30 % two (the level's _starData row).
+        var row = data._starData.Star[0];
+        float life = game.curHpPlayer / game.maxHpPlayer;
+        int stars = life > row.star3 ? 3 : life > row.star2 ? 2 : life > row.star1 ? 1 : 0;
+        Assert.Equal(stars, hud.starWin.Count(s => s.activeSelf));
+        Assert.Equal(stars, data.GetStarGamePlay().starNumber[0]);
+        Assert.Equal((2, 1), (ObscuredPrefs.GetInt("LevelGamePlay"), data.GetMission(2)));
+
+        Play.Do("call UIGamePlayController.ButtonNextLevel");
+        Play.Do("wait 1");
+        MapControl map = Play.Live<MapControl>();
+        Assert.Equal((2, "1 - 2", true), (map.LevelIndex, map.levelShowText.text, map.panelSelectHero.activeSelf));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void BossLevelIsWonWithTwoHeroesRoomByRoom_ThePartnerFightsAlone_SwapAndPause()
+    {
+        // A player who has won levels 1 to 4 and owns Tsunami picks both heroes for level 5.
+        Play.NewSave();
+        UnityEngine.Random.InitState(4);
+        ObscuredPrefs.SetInt("LevelGamePlay", 5);
+        ObscuredPrefs.SetString("UnlockHero", "{\"hero\":[1,1,0,0,0]}");
+        UIGamePlayController hud = ToFight("ButtonLevel5", "ButtonSelectHero2");
+        GameManager game = Play.Live<GameManager>();
+        Assert.Equal(new[] { "Lava(Clone)", "Tsunami(Clone)" }, hud.lstTrooper.Select(t => t.name));
+        Assert.IsType<Lava>(hud._Player);
+
+        // Left alone, the player stands while the partner kills on its own.
+        Play.Do("wait 15");
+        Assert.True(game.countExp > 0);
+        // The heroes swap (30 s before the next swap); the game is paused and resumed.
+        Play.Do("call UIGamePlayController.ChangeHero");
+        Assert.IsType<Tsunami>(hud._Player);
+        Assert.Equal(("Player", "Trooper"), (hud._Player.tag, hud.lstTrooper.Single(t => t != hud._Player.gameObject).tag));
+        Assert.Equal((false, "30"), (hud.btnChange.GetComponent<Button>().enabled, hud.timeChangeText.text));
+        Play.Do("call UIGamePlayController.ButtonPause");
+        float time = Time.time;
+        Play.Do("wait 2");
+        Assert.Equal((time, true), (Time.time, hud.panelPause.activeSelf));
+        Play.Do("call UIGamePlayController.ButtonClose");
+        Assert.Equal((1f, false), (Time.timeScale, hud.panelPause.activeSelf));
+
+        // Three waves in the first room, the walk right into the second, the boss's warning and wave, the win.
+        bool warned = false;
+        Fight(h => (warned |= game.bossWaringObject.activeSelf) && Won(h));
+        Assert.Equal(1, Play.Live<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DRooms>().CurrentRoomIndex);
+        Assert.Equal(4, game.currentIndexWave);
+        Assert.Equal((game.countGold, 6), (ObscuredPrefs.GetInt("Gold"), ObscuredPrefs.GetInt("LevelGamePlay")));
+        Assert.True(DataControl.Instance.GetStarGamePlay().starNumber[4] > 0);
+        Play.Do("call UIGamePlayController.ButtonHome");
+        Play.Do("wait 6");
+        Assert.Equal(ObscuredPrefs.GetInt("Gold").ToString(), Play.Live<MainControl>().goldText.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ReplayingAWonLevelWithLessLifeLeft_ShowsFewerStars_KeepsTheBestAndOpensNoLevel()
+    {
+        // A player who has won levels 1 and 2, level 1 with three stars.
+        Play.NewSave();
+        UnityEngine.Random.InitState(5);
+        ObscuredPrefs.SetInt("LevelGamePlay", 3);
+        ObscuredPrefs.SetString("StarGamePlay", "{\"starNumber\":[3" + string.Concat(Enumerable.Repeat(",0", 71)) + "]}");
+        UIGamePlayController hud = ToFight("ButtonLevel1");
+        GameManager game = Play.Live<GameManager>();
+        // The player lets the first wave hit the hero down to half its life, then fights.
+        for (int i = 0; i < 200 && hud._Player.healthNow > game.maxHpPlayer / 2; i++) Play.Do("wait 1");
+        Fight(Won);
+        Assert.InRange(game.curHpPlayer / game.maxHpPlayer, 0.3f, 0.5f);
+        Assert.Equal(2, hud.starWin.Count(s => s.activeSelf));
+        Assert.Equal((3, 3, 1), (DataControl.Instance.GetStarGamePlay().starNumber[0], ObscuredPrefs.GetInt("LevelGamePlay"), DataControl.Instance.GetMission(2)));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void StandingStillAfterTheFirstKillLosesTheStage_TheGameOverShowsWhatWasGained()
+    {
+        Play.NewSave();
+        UnityEngine.Random.InitState(2);
+        UIGamePlayController hud = ToFight("ButtonLevel1");
+        GameManager game = Play.Live<GameManager>();
+        Fight(h => game.countExp > 0);
+
+        for (int i = 0; i < 180 && !hud.panelGameOver.activeSelf; i++) Play.Do("wait 5");
+        Assert.True(hud.panelGameOver.activeSelf);
+        Assert.False(hud.panelWin.activeSelf);
+        Assert.Equal(Counts(game), new[] { hud.expGameOverText, hud.goldGameOverText, hud.diamondGameOverText }.Select(t => t.text));
+        Assert.Equal(game.countGold, ObscuredPrefs.GetInt("Gold"));
+        Assert.Equal((1, 0, 0), (ObscuredPrefs.GetInt("LevelGamePlay"), DataControl.Instance.GetStarGamePlay().starNumber[0], DataControl.Instance.GetMission(2)));
+        Assert.True(hud.btnOkAndRestartLoseObject.All(b => b.activeSelf));
+
+        // Restart: the same level again, a fresh hero and nothing counted yet.
+        Play.Do("call UIGamePlayController.ButtonRestart");
+        Play.Do("wait 6");
+        hud = Play.Live<UIGamePlayController>();
+        game = Play.Live<GameManager>();
+        Assert.Equal((1, 0, false), (game.LevelIndex, game.countGold, hud.panelGameOver.activeSelf));
+        Assert.Single(hud.lstTrooper);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void NewPlayerIsTakenThroughTheTutorialsEightPartsToItsEnd()
+    {
+        Play.NewSave();
+        UnityEngine.Random.InitState(3);
+        Play.Start();
+        Play.Do("call LoadingMain.StartGame");
+        Play.Do("wait 8");
+
+        // Part 1: the first fight. Chat, then move left and right, attack, skill; two waves; chat; the win.
+        UIGamePlayController hud = Play.Live<UIGamePlayController>();
+        Assert.Equal((0, "tutorial_chat_2"), (TutorialIndex.Instance.TutIndex, hud.chatText.text));
+        TapScreen(4);
+        Assert.Equal("tutorial_log_1", hud.tutText.text);
+        hud.OnMove(Vector2.left);
+        Assert.Equal("tutorial_log_2", hud.tutText.text);
+        hud.OnMove(Vector2.right);
+        Assert.Equal("tutorial_log_3", hud.tutText.text);
+        Attack(hud);
+        Assert.Equal("tutorial_log_4", hud.tutText.text);
+        Play.Do("call UIGamePlayController.ButtonSkill1");
+        Play.Do("wait 3");
+        Assert.Equal(4, hud.lstEnemy.Count);
+        Fight(h => h.countTut1 == 10);
+        Play.Do("wait 4");
+        Assert.Equal("tutorial_chat_5", hud.chatText.text);
+        TapScreen(3);
+        Assert.True(Won(hud));
+        Assert.Equal((2, 3), (ObscuredPrefs.GetInt("LevelGamePlay"), DataControl.Instance.GetStarGamePlay().starNumber[0]));
+        Play.Do("call UIGamePlayController.ButtonHome");
+        Play.Do("wait 6");
+        Assert.Equal(("Main", 1), (SceneManager.GetActiveScene().name, ObscuredPrefs.GetInt("Tut")));
+
+        // Part 2: the bag. Item 92 is given and put on; part 3: the map's level 2.
+        Play.Do("call MainControl.ButtonOpenPanelBag");
+        Play.Do("call ItemBagControl.ButtonClickItem");
+        Play.Do("call MainControl.ButtonAddItemToSlot");
+        Play.Do("call MainControl.ButtonClosePanelBag");
+        Assert.Equal("tutorial_log_8", TutorialIndex.Instance.tutText.text);
+        Assert.Contains(DataControl.Instance.GetHeroSlotObject().lstItemSlots[0].lstSlot, s => s.idItem == 92);
+        Play.Do("call MainControl.ButtonOpenMap");
+        Play.Do("wait 3");
+        Play.Do("call MapControl.ButtonLevel2");
+
+        // Part 4: the second fight, with Tornado.
+        hud = Go();
+        Assert.Equal(3, TutorialIndex.Instance.TutIndex);
+        TapScreen(3);
+        Play.Do("wait 5");
+        Assert.IsType<Tornado>(hud._Player);
+        Fight(h => h.countTut4 == 5);
+        Play.Do("wait 4");
+        TapScreen(3);
+        Assert.True(Won(hud));
+        Play.Do("call UIGamePlayController.ButtonHome");
+        Play.Do("wait 6");
+        Assert.Equal(4, ObscuredPrefs.GetInt("Tut"));
+
+        // Part 5: the hero offer, the shop's free gold, the sign-in's day 1; part 6: the map's level 3.
+        Play.Do("call ShopControl.ButtonClosePanelBuyHero");
+        Play.Do("call ShopControl.ButtonOpenShop");
+        Play.Do("call ShopControl.ButtonReceiveGold");
+        Play.Do("call MainControl.ButtonCloseDialogFree");
+        Play.Do("call ShopControl.ButtonCloseShop");
+        Play.Do("call LeftFrameControl.ButtonOpenPanelLoginMission");
+        Play.Do("call SignRewardControl.ButtonClick");
+        Play.Do("call LeftFrameControl.ButtonCloseDialogSignReward");
+        Play.Do("call LeftFrameControl.ButtonClosePanelLoginMission");
+        Assert.Equal((9, 1), (TutorialIndex.Instance.countTut5, DataControl.Instance.GetSignReward().signReward[0]));
+        Play.Do("call MainControl.ButtonOpenMap");
+        Play.Do("wait 3");
+        Play.Do("call MapControl.ButtonLevel3");
+
+        // Part 7: the third fight, with Atlas.
+        hud = Go();
+        Assert.Equal(6, TutorialIndex.Instance.TutIndex);
+        TapScreen(3);
+        Play.Do("wait 5");
+        Assert.IsType<Atils>(hud._Player);
+        Fight(h => h.countTut7 == 6);
+        Play.Do("wait 4");
+        TapScreen(3);
+        Assert.True(Won(hud));
+        Play.Do("call UIGamePlayController.ButtonHome");
+        Play.Do("wait 6");
+        Assert.Equal(7, ObscuredPrefs.GetInt("Tut"));
+
+        // Part 8: runes. The gift of rune debris, the Atlas offer, the life rune upgraded; a tap ends the tutorial.
+        Play.Do("call TutorialIndex.ButtonCloseReceiveRuneTut");
+        Play.Do("call ShopControl.ButtonClosePanelBuyHero");
+        Play.Do("call MainControl.ButtonOpenPanelRune");
+        Play.Do("call RuneControl.ButtonClick");
+        Play.Do("call MainControl.ButtonUpgrateRune");
+        Play.Do("call MainControl.ButtonClosePanelRune");
+        Assert.Equal((1, "tutorial_log_16"), (DataControl.Instance.GetRune().level[0], TutorialIndex.Instance.tutText.text));
+        Assert.Equal(0, Enumerable.Range(0, 5).Sum(DataControl.Instance.GetExp));
+        Play.Do("call TutorialIndex.ButtonClickOnScreen");
+        Play.Do("wait 6");
+        Assert.Equal(("Main", 8), (SceneManager.GetActiveScene().name, ObscuredPrefs.GetInt("Tut")));
+        Assert.False(TutorialIndex.Instance.isTut);
+        Assert.False(TutorialIndex.Instance.panelTut2.activeInHierarchy);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
