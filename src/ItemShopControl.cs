@@ -362,6 +362,7 @@ public class ItemShopControl : MonoBehaviour
         System.TimeSpan differenceMoth = DateTime.Now - oldDate2;
 
         SaveFreeGift sFG = DataControl.Instance.GetFreeGift();
+        if (sFG.freeData[3] >= 5) return;
         minutesFreeFragment = timeFragment[sFG.freeData[3], 0];
         secondsFreeFragment = timeFragment[sFG.freeData[3], 1];
 

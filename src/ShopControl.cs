@@ -299,8 +299,8 @@ public class ShopControl : MonoBehaviour {
         TimeSpan differenceDate = currentDate - oldTime;
         SaveFreeGift data = _Data.GetFreeGift ();
         // freeData[1] picks a row of timeData and goldData, so it must stay in 0..4. Once it
-        // reaches 5, ButtonReceiveGold hides the button and this lookup is no longer meant to be
-        // reached through it.
+        // reaches 5, ButtonReceiveGold hides the button and there is no countdown to show.
+        if (data.freeData[1] >= 5) return;
         mintunesFreeGold = timeData[data.freeData[1], 0];
         secondFreeGold = timeData[data.freeData[1], 1];
 

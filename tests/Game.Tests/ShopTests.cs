@@ -81,6 +81,9 @@ public class ShopTests
             Play.Do("call ShopControl.ButtonCloseShop");
             Play.Do("call ShopControl.ButtonOpenShop");
         }
+        // At the cap the shop still opens, with no countdown to show.
+        Play.Do("call ShopControl.ButtonCloseShop");
+        Play.Do("call ShopControl.ButtonOpenShop");
         Assert.False(shop.receiveFreeGoldButton.gameObject.activeSelf);
         Assert.Equal(5, DataControl.Instance.GetFreeGift().freeData[1]);
         Assert.Empty(EngineLoop.Exceptions);
@@ -111,6 +114,10 @@ public class ShopTests
         Assert.False(itemShop.btnFreeFragment.enabled);
         Play.Do("wait 1");
         Assert.Matches(@"^1[34] : \d+$", itemShop.timeText.text);
+
+        // After the fifth fragment of the day the item shop still opens.
+        for (int claim = 1; claim < 5; claim++) DataControl.Instance.SetFreeGift(3);
+        Play.Do("call ItemShopControl.ButtonOpenPanelItemShop");
         Assert.Empty(EngineLoop.Exceptions);
     }
 
