@@ -47,11 +47,11 @@ namespace UnityEngine
             return prefabs[path] = BuildAsset(build);
         }
 
-        // Ends every object and forgets time, coroutines and cached prefabs: a fresh start of the player.
+        // Ends every object as quitting the app does, and forgets time, coroutines and cached prefabs: a fresh start
+        // of the player.
         public static void Reset()
         {
-            foreach (GameObject g in objects.ToList()) g.destroyed = true;
-            foreach (MonoBehaviour b in behaviours) b.destroyed = true;
+            foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear();
             prefabs.Clear(); Exceptions.Clear();
             pendingScene = null;

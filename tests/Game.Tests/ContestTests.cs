@@ -94,7 +94,7 @@ public class ContestTests
     public void TheNextDayGivesTheTurnsBackAndAFailedRollPaysNothing()
     {
         Play.NewSave();
-        ObscuredPrefs.SetString("ResetTime", DateTime.Now.AddDays(-1).ToBinary().ToString());
+        Play.Ago("ResetTime", TimeSpan.FromDays(1));
         ObscuredPrefs.SetString("Contest", JsonUtility.ToJson(new ContestData(new[] {
             new ContestMap(new List<int> { 1 }, 2, 0, false, false), new ContestMap(new List<int>(), 0, 0, false, false),
             new ContestMap(new List<int>(), 0, 0, false, false) })));

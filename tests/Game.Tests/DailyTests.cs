@@ -8,12 +8,6 @@ using Xunit;
 // Issue 11: daily sign-in, free gifts, missions, video reward, rating, gift code and red dots, from the start.
 public class DailyTests
 {
-    // A date stored by the game, moved back as a phone whose day or hour has changed.
-    static void Ago(string key, TimeSpan span)
-    {
-        ObscuredPrefs.SetString(key, DateTime.Now.Subtract(span).ToBinary().ToString());
-    }
-
     static SignRewardControl Day(int n) { return Play.Live<LeftFrameControl>().loginMissionDay[n - 1].GetComponent<SignRewardControl>(); }
 
     [Fact]
@@ -42,7 +36,7 @@ public class DailyTests
         Assert.False(Day(2).GetComponent<Button>().enabled);
 
         // The next day: day 2 is offered and unlocks hero 1.
-        Ago("SaveSign", TimeSpan.FromDays(1));
+        Play.Ago("SaveSign", TimeSpan.FromDays(1));
         main = Play.ToMain();
         Play.Do("call LeftFrameControl.ButtonOpenPanelLoginMission");
         Assert.True(Day(2).GetComponent<Button>().enabled);
@@ -78,7 +72,7 @@ public class DailyTests
 
         // The tenth gift of the day hides the button; the next day brings it back.
         ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[9,0,0,0,0,0,0,0]}");
-        Ago("FreeDiamond", TimeSpan.FromMinutes(25));
+        Play.Ago("FreeDiamond", TimeSpan.FromMinutes(25));
         main = Play.ToMain();
         Assert.True(main.btnFreeDiamond.enabled);
         Play.Do("call MainControl.ButtonReceiveFreeDiamond");
@@ -89,7 +83,7 @@ public class DailyTests
         Assert.False(main.btnFreeDiamond.gameObject.activeSelf);
         Assert.Empty(EngineLoop.Exceptions);
 
-        Ago("ResetTime", TimeSpan.FromDays(1));
+        Play.Ago("ResetTime", TimeSpan.FromDays(1));
         main = Play.ToMain();
         Assert.True(main.btnFreeDiamond.gameObject.activeSelf);
         Assert.Equal(0, main._Data.GetFreeGift().freeData[0]);
@@ -116,7 +110,7 @@ public class DailyTests
         Assert.False(main.btnFreeRune.enabled);
         Assert.StartsWith("7 : ", main.timeRuneText.text);
         ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[0,0,4,0,0,0,0,0]}");
-        Ago("FreeRune", TimeSpan.FromMinutes(21));
+        Play.Ago("FreeRune", TimeSpan.FromMinutes(21));
         Play.Do("call MainControl.ButtonClosePanelRune");
         Play.Do("call MainControl.ButtonOpenPanelRune");
         Assert.True(main.btnFreeRune.enabled);
@@ -211,35 +205,19 @@ public class DailyTests
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    static Component Nearest<T>(Transform from) where T : Component
-    {
-        return EngineLoop.LiveComponents(typeof(T)).Where(c => c.gameObject.activeInHierarchy)
-            .OrderBy(c => Mathf.Abs(c.transform.position.x - from.position.x)).FirstOrDefault();
-    }
-
     [Fact]
     public void VideoAfterAWonStagePaysItsGoldAgainAndTheFifthResultAsksForARating()
     {
         Play.NewSave();
         ObscuredPrefs.SetInt("CountADS", 5);
-        UnityEngine.Random.InitState(5); // a fight whose enemies drop gold
+        UnityEngine.Random.InitState(1); // a fight whose enemies drop gold
         Play.ToMain();
         Play.Do("call MainControl.ButtonOpenMap");
         Play.Do("wait 3");
         Play.Do("call MapControl.ButtonOpenpanelSelectHero 1");
         Play.Do("call MapControl.ButtonOpenGamePlay");
         Play.Do("wait 8");
-        UIGamePlayController hud = Play.Live<UIGamePlayController>();
-        // The player holds the move button towards the nearest enemy and strikes it, then picks up the gold.
-        for (int i = 0; i < 5000 && !hud.panelWin.activeSelf && !hud.panelGameOver.activeSelf; i++)
-        {
-            Transform hero = hud._Player.transform;
-            Component target = Nearest<EnemyControl>(hero) ?? Nearest<GoldControl>(hero);
-            float dx = target == null ? 1 : target.transform.position.x - hero.position.x;
-            if (!(target is EnemyControl) || Mathf.Abs(dx) > 1.5f) hud.OnMove(new Vector2(Mathf.Sign(dx), 0));
-            else { hud.End(); hud._Player.PlayerAttack(); }
-            EngineLoop.Frame();
-        }
+        UIGamePlayController hud = Fighter.Fight(h => h.panelWin.activeSelf || h.panelGameOver.activeSelf);
         Assert.True(hud.btnWatchVideo.activeSelf);
         Assert.Equal(1, ObscuredPrefs.GetInt("Rate"));
         GameManager game = Play.Live<GameManager>();

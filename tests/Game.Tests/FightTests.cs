@@ -1,10 +1,8 @@
-// Jobs J23 and J25 (issue 13): stages played from the map to a win or a loss, and a new player's tutorial, by a
-// player who walks with the joystick (UIGamePlayController.OnMove/End), taps the attack button (an EasyTouch touch
-// on it, then ButtonAttack.ButtonUp), the skills when their buttons are ready, and the tutorial's screen.
+// Jobs J23 and J25 (issue 13): stages played from the map to a win or a loss by the Fighter, and a new player's
+// tutorial, with the taps on the tutorial's screen.
 using System;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -12,55 +10,6 @@ using Xunit;
 
 public class FightTests
 {
-    // One beat of the player: walks toward the nearest enemy (none left: the nearest drop in reach, else to the right), and
-    // beside an enemy taps a skill whose button is ready, or the attack button.
-    static void Beat(UIGamePlayController hud)
-    {
-        PlayerControl player = hud._Player;
-        Transform hero = player.transform;
-        var drops = EngineLoop.LiveObjects().Where(g => (g.GetComponent<GoldControl>() || g.GetComponent<DiamondControl>() || g.GetComponent<DropItemControl>())
-            && g.transform.position.x > player.minclampX - 0.5f && g.transform.position.x < player.maxClampX + 0.5f);
-        GameObject target = (hud.lstEnemy.Count > 0 ? hud.lstEnemy : drops).OrderBy(g => Mathf.Abs(g.transform.position.x - hero.position.x)).FirstOrDefault();
-        float gap = target == null ? 1 : target.transform.position.x - hero.position.x;
-        if (target == null || Mathf.Abs(gap) > (hud.lstEnemy.Count > 0 ? 2f : 0.2f))
-        {
-            Frames(hud, 9, Mathf.Sign(gap));
-            Play.Do("call UIGamePlayController.End");
-            return;
-        }
-        if (hud.lstEnemy.Count > 0)
-        {
-            int skill = Array.FindIndex(hud.btnSkillObject, b => b.GetComponent<Button>().enabled);
-            if (skill >= 0) Play.Do("call UIGamePlayController.ButtonSkill" + (skill + 1));
-            else Attack(hud);
-        }
-        Frames(hud, 9);
-    }
-
-    // Up to n frames, the joystick held toward `dir` if given; they stop once a result panel shows.
-    static void Frames(UIGamePlayController hud, int n, float dir = 0)
-    {
-        for (int i = 0; i < n && !hud.panelWin.activeSelf && !hud.panelGameOver.activeSelf; i++)
-        {
-            if (dir != 0) hud.OnMove(new Vector2(dir, 0));
-            EngineLoop.Frame();
-        }
-    }
-
-    static void Attack(UIGamePlayController hud)
-    {
-        EasyTouch.RaiseTouchDown(new Gesture { isOverGui = true, pickedUIElement = hud.btnAttackObject });
-        Play.Do("call ButtonAttack.ButtonUp");
-    }
-
-    static UIGamePlayController Fight(Func<UIGamePlayController, bool> until)
-    {
-        var hud = Play.Live<UIGamePlayController>();
-        for (int i = 0; i < 500 && !until(hud); i++) Beat(hud);
-        Assert.True(until(hud));
-        return hud;
-    }
-
     static bool Won(UIGamePlayController hud) { return hud.panelWin.activeSelf; }
 
     // From the map's level panel (hero picked): the Go button, then the loading screen.
@@ -102,7 +51,7 @@ public class FightTests
         GameManager game = Play.Live<GameManager>();
         Assert.Equal((1, "Lava(Clone)"), (game.LevelIndex, hud.lstTrooper.Single().name));
 
-        Fight(Won);
+        Fighter.Fight(Won);
         DataControl data = DataControl.Instance;
         Assert.Equal(Counts(game), new[] { hud.expText, hud.goldText, hud.diamondText }.Select(t => t.text));
         Assert.Equal((game.countGold, game.countDiamond), (ObscuredPrefs.GetInt("Gold"), ObscuredPrefs.GetInt("Diamond")));
@@ -152,7 +101,7 @@ public class FightTests
 
         // Three waves in the first room, the walk right into the second, the boss's warning and wave, the win.
         bool warned = false;
-        Fight(h => (warned |= game.bossWaringObject.activeSelf) && Won(h));
+        Fighter.Fight(h => (warned |= game.bossWaringObject.activeSelf) && Won(h));
         Assert.Equal(1, Play.Live<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DRooms>().CurrentRoomIndex);
         Assert.Equal(4, game.currentIndexWave);
         Assert.Equal((game.countGold, 6), (ObscuredPrefs.GetInt("Gold"), ObscuredPrefs.GetInt("LevelGamePlay")));
@@ -175,7 +124,7 @@ public class FightTests
         GameManager game = Play.Live<GameManager>();
         // The player lets the first wave hit the hero down to half its life, then fights.
         for (int i = 0; i < 200 && hud._Player.healthNow > game.maxHpPlayer / 2; i++) Play.Do("wait 1");
-        Fight(Won);
+        Fighter.Fight(Won);
         Assert.InRange(game.curHpPlayer / game.maxHpPlayer, 0.3f, 0.5f);
         Assert.Equal(2, hud.starWin.Count(s => s.activeSelf));
         Assert.Equal((3, 3, 1), (DataControl.Instance.GetStarGamePlay().starNumber[0], ObscuredPrefs.GetInt("LevelGamePlay"), DataControl.Instance.GetMission(2)));
@@ -189,7 +138,7 @@ public class FightTests
         UnityEngine.Random.InitState(2);
         UIGamePlayController hud = ToFight("ButtonLevel1");
         GameManager game = Play.Live<GameManager>();
-        Fight(h => game.countExp > 0);
+        Fighter.Fight(h => game.countExp > 0);
 
         for (int i = 0; i < 180 && !hud.panelGameOver.activeSelf; i++) Play.Do("wait 5");
         Assert.True(hud.panelGameOver.activeSelf);
@@ -227,12 +176,12 @@ public class FightTests
         Assert.Equal("tutorial_log_2", hud.tutText.text);
         hud.OnMove(Vector2.right);
         Assert.Equal("tutorial_log_3", hud.tutText.text);
-        Attack(hud);
+        Fighter.Attack(hud);
         Assert.Equal("tutorial_log_4", hud.tutText.text);
         Play.Do("call UIGamePlayController.ButtonSkill1");
         Play.Do("wait 3");
         Assert.Equal(4, hud.lstEnemy.Count);
-        Fight(h => h.countTut1 == 10);
+        Fighter.Fight(h => h.countTut1 == 10);
         Play.Do("wait 4");
         Assert.Equal("tutorial_chat_5", hud.chatText.text);
         TapScreen(3);
@@ -259,7 +208,7 @@ public class FightTests
         TapScreen(3);
         Play.Do("wait 5");
         Assert.IsType<Tornado>(hud._Player);
-        Fight(h => h.countTut4 == 5);
+        Fighter.Fight(h => h.countTut4 == 5);
         Play.Do("wait 4");
         TapScreen(3);
         Assert.True(Won(hud));
@@ -288,7 +237,7 @@ public class FightTests
         TapScreen(3);
         Play.Do("wait 5");
         Assert.IsType<Atils>(hud._Player);
-        Fight(h => h.countTut7 == 6);
+        Fighter.Fight(h => h.countTut7 == 6);
         Play.Do("wait 4");
         TapScreen(3);
         Assert.True(Won(hud));

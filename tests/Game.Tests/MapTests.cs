@@ -168,7 +168,7 @@ public class MapTests
     {
         SaveProgress(9);
         ObscuredPrefs.SetString("CounterPart", JsonUtility.ToJson(new CounterPart(map1, map2, 2)));
-        ObscuredPrefs.SetString("CounterPartDay", DateTime.Now.ToBinary().ToString());
+        Play.Ago("CounterPartDay", TimeSpan.Zero);
         MapControl map = OpenMap("RightFrameControl.ButtonOpenPanelCounterPart");
         Assert.True(map.panelMapCounterPart.activeSelf);
         Assert.False(map.panelMap.activeSelf);
@@ -201,7 +201,7 @@ public class MapTests
     {
         SaveProgress(11);
         ObscuredPrefs.SetString("CounterPart", JsonUtility.ToJson(new CounterPart(0, 0, 0)));
-        ObscuredPrefs.SetString("CounterPartDay", DateTime.Now.AddDays(-2).ToBinary().ToString());
+        Play.Ago("CounterPartDay", TimeSpan.FromDays(2));
         MapControl map = OpenMap("RightFrameControl.ButtonOpenPanelCounterPart");
         Assert.All(map.numberCounterPartText, t => Assert.Equal("2 / 2", t.text));
         Play.Do("call MapControl.ButtonCounterPart3");

@@ -52,6 +52,12 @@ public static class Play
         return Live<MainControl>();
     }
 
+    // A date the game stored, moved back as on a phone whose clock has moved on.
+    public static void Ago(string key, TimeSpan span)
+    {
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString(key, DateTime.Now.Subtract(span).ToBinary().ToString());
+    }
+
     public static string Do(string command)
     {
         string answer = Commands.Run(command);

@@ -54,31 +54,12 @@ public class PvPTests
         Play.Do("wait 2");
     }
 
-    // The duel after Start, played as a player would: walk at the nearest opponent, then tap a skill that is ready or
-    // else attack (a touch on the attack button and its release), until a result shows (bounded); the result goes to
-    // the server; the player taps OK and is back on Main.
+    // The duel after Start, played by the Fighter until a result shows; the result goes to the server; the player
+    // taps Home and is back on Main.
     static bool Duel()
     {
         Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);
-        UIGamePlayController hud = Play.Live<UIGamePlayController>();
-        for (int i = 0; i < 900 && !hud.panelWin.activeSelf && !hud.panelGameOver.activeSelf; i++)
-        {
-            Vector3 me = hud._Player.transform.position;
-            GameObject enemy = hud.lstEnemy.OrderBy(e => Vector2.Distance(e.transform.position, me)).FirstOrDefault();
-            int skill = Array.FindIndex(hud.btnSkillObject, b => b.GetComponent<Button>().enabled);
-            if (enemy != null && Mathf.Abs(enemy.transform.position.x - me.x) > hud._Player.minDistanceAttack)
-            {
-                hud.OnMove(new Vector2(enemy.transform.position.x - me.x, 0));
-                Play.Do("wait 0.1");
-                hud.End();
-                continue;
-            }
-            if (enemy != null && skill >= 0) Play.Do("call UIGamePlayController.ButtonSkill" + (skill + 1));
-            else EasyTouch.RaiseTouchDown(new Gesture { isOverGui = true, pickedUIElement = hud.btnAttackObject });
-            Play.Do("wait 0.1");
-            Play.Do("call ButtonAttack.ButtonUp");
-            Play.Do("wait 0.1");
-        }
+        UIGamePlayController hud = Fighter.Fight(h => h.panelWin.activeSelf || h.panelGameOver.activeSelf);
         bool won = hud.panelWin.activeSelf;
         Assert.True(won || hud.panelGameOver.activeSelf);
         Play.Do("wait 1");

@@ -24,12 +24,6 @@ public class ShopTests
         return DataControl.Instance.GetItemBag().lstItems.Where(i => id == 0 || i.idItem == id).Sum(i => i.numberItem);
     }
 
-    // A phone whose clock has moved on: the stamp the cooldown reads lies that many minutes back.
-    static void MinutesAgo(string key, int minutes)
-    {
-        ObscuredPrefs.SetString(key, DateTime.Now.AddMinutes(-minutes).ToBinary().ToString());
-    }
-
     [Theory]
     [InlineData("ButtonBuyFragmentLava", 109, 25, 90)]
     [InlineData("ButtonBuyRuneCrit", 7, 25, 40)]
@@ -73,11 +67,11 @@ public class ShopTests
             Assert.Matches(@"^\d+ : \d+$", shop.timeText.text);
 
             // Not long enough yet, then long enough: the shop opened again offers the next gift.
-            MinutesAgo("TimeShop", waits[claim] - 1);
+            Play.Ago("TimeShop", TimeSpan.FromMinutes(waits[claim] - 1));
             Play.Do("call ShopControl.ButtonCloseShop");
             Play.Do("call ShopControl.ButtonOpenShop");
             Assert.False(shop.receiveFreeGoldButton.enabled);
-            MinutesAgo("TimeShop", waits[claim]);
+            Play.Ago("TimeShop", TimeSpan.FromMinutes(waits[claim]));
             Play.Do("call ShopControl.ButtonCloseShop");
             Play.Do("call ShopControl.ButtonOpenShop");
         }
