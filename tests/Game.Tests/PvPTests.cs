@@ -11,16 +11,12 @@ using Xunit;
 // users, and ranks are read relative to each other.
 public class PvPTests
 {
-    // A phone with a fresh save at stage `level` (heroes at `heroLevel`), the app started anew (no user, popup or
-    // loading type left in memory from the test before) and, unless `user` is a guest (""), signed in with Google on
-    // the title; then on Main.
+    // A phone with a fresh save at stage `level` (heroes at `heroLevel`), the app started anew and, unless `user` is
+    // a guest (""), signed in with Google on the title; then on Main.
     static void Phone(string user, int heroes = 1, int diamonds = 0, int level = 16, int heroLevel = 1)
     {
         Play.Online(user);
         Play.NewSave();
-        SaveGameController.userId = SaveGameController.userName = "";
-        MNPopup.Last = null;
-        LoadingController.typeLoading = 0;
         ObscuredPrefs.SetInt("LevelGamePlay", level);
         ObscuredPrefs.SetInt("Diamond", diamonds);
         if (heroes == 2) ObscuredPrefs.SetString("UnlockHero", "{\"hero\":[1,1,0,0,0]}");
@@ -48,7 +44,7 @@ public class PvPTests
         if (name == null) return;
         PvPManager pvp = Play.Live<PvPManager>();
         Assert.True(pvp.panelRegister.activeSelf);
-        pvp.nameFieldText.text = name;
+        Play.Do("type nameFieldText " + name);
         Play.Do("call PvPManager.ButtonRegister");
         Assert.Equal("pvp_register_success", MNPopup.Last.Message);
         Play.Do("wait 2");
