@@ -9,6 +9,7 @@ public class LoginTests
     {
         Play.Online("cloud-1");
         Play.NewSave();
+        ObscuredPrefs.SetInt("Tut", 8);
         Play.Start();
         ObscuredPrefs.SetInt("Gold", 777);
         Play.Do("call LoadingMain.ShowLoginDialog");
@@ -18,6 +19,8 @@ public class LoginTests
         Assert.Equal(3, ObscuredPrefs.GetInt("isLogin"));
 
         // Each time Loading loads, the signed-in player's save goes up (SetUserData).
+        Play.Do("wait 3");
+        DataControl.Instance.SetUnlockHero(2);
         ObscuredPrefs.SetInt("Diamond", 55);
         Play.Do("scene Loading");
 
@@ -27,9 +30,11 @@ public class LoginTests
         Play.Do("call LoadingMain.ShowLoginDialog");
         Play.Do("call LoginDialog.LoginWithFacebook");
         Play.Do("wait 0.5");
-        Assert.Equal(777, ObscuredPrefs.GetInt("Gold"));
-        Assert.Equal(55, ObscuredPrefs.GetInt("Diamond"));
         Assert.Equal(2, ObscuredPrefs.GetInt("isLogin"));
+        Play.Do("wait 3");
+        MainControl main = Play.Live<MainControl>();
+        Assert.Equal(("777", "55"), (main.goldText.text, main.diamondText.text));
+        Assert.Equal(new[] { 1, 0, 1, 0, 0 }, DataControl.Instance.GetUnlockHero().hero);
     }
 
     [Theory]
