@@ -54,7 +54,7 @@ public static partial class Scenes
         main.slotBagObject = Slots<ItemSlotControl>("slotBagObject", mt).Select(s => s.gameObject).ToArray();
         main.slotInfoSkillImage = Slots<Image>("slotInfoSkillImage", mt);
         RuneControl[] runes = Ui<RuneControl>("runeObject", 4, mt);
-        for (int i = 0; i < 4; i++) { runes[i].runeID = i; runes[i]._Main = main; Wiring.Fill(runes[i]).gameObject.AddComponent<Button>(); }
+        for (int i = 0; i < 4; i++) { runes[i].runeID = i; runes[i].runeName = "Rune/rune_name_" + (i + 1); runes[i]._Main = main; Wiring.Fill(runes[i]).gameObject.AddComponent<Button>(); }
         main.runeObject = runes.Select(r => r.gameObject).ToArray();
         main.runeIndexObject = main.runeObject[0];
         var video = Ui<WatchVideoDialog>("_dialogGoldFree", mt, true);
