@@ -14,7 +14,10 @@ public static partial class Scenes
         var data = Wiring.Add<DataControl>("Data");
         Wiring.Add<HeroRecipe>("HeroRecipe");
         Wiring.Fill(Wiring.Add<SpriteControl>("SpriteControl"), "", "itemSprites=120");
-        Wiring.Fill(Wiring.Add<AudioManager>("AudioManager"), "", "audioBeHit=2 audioOther=3 audioPlayer=5 audioEnemyDie=34");
+        AudioManager audio = Wiring.Fill(Wiring.Add<AudioManager>("AudioManager"), "", "audioBeHit=2 audioOther=3 audioPlayer=5 audioEnemyDie=34");
+        // The heroes' attack sounds, named as the skeletons' soundEvent events name them.
+        audio.audioPlayerAttack = "pugong_01 pugong_02 pugong_03 pugong_04 pugong_05 jineng1 jineng2 jineng3".Split(' ')
+            .Select(n => new AudioClip { name = n }).ToArray();
 
         Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
         RectTransform parentTop = Ui<RectTransform>("parentTop", canvas);
