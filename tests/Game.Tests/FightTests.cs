@@ -37,6 +37,24 @@ public class FightTests
         return new[] { game.countExp, game.countGold, game.countDiamond }.Select(n => n.ToString()).ToArray();
     }
 
+    // A tutorial fight after the map's Go: taps through the chat, fights with the hero the tutorial gives until its
+    // step is reached, taps to the win, and goes home, where the tutorial moves on one part.
+    static void GuidedFight<THero>(int tut, Func<UIGamePlayController, bool> until)
+    {
+        UIGamePlayController hud = Go();
+        Assert.Equal(tut, TutorialIndex.Instance.TutIndex);
+        TapScreen(3);
+        Play.Do("wait 5");
+        Assert.IsType<THero>(hud._Player);
+        Fighter.Fight(until);
+        Play.Do("wait 4");
+        TapScreen(3);
+        Assert.True(Won(hud));
+        Play.Do("call UIGamePlayController.ButtonHome");
+        Play.Do("wait 6");
+        Assert.Equal(tut + 1, ObscuredPrefs.GetInt("Tut"));
+    }
+
     static void TapScreen(int times)
     {
         for (int i = 0; i < times; i++) Play.Do("call UIGamePlayController.ButtonTutClickOnScreen");
@@ -203,18 +221,7 @@ public class FightTests
         Play.Do("call MapControl.ButtonLevel2");
 
         // Part 4: the second fight, with Tornado.
-        hud = Go();
-        Assert.Equal(3, TutorialIndex.Instance.TutIndex);
-        TapScreen(3);
-        Play.Do("wait 5");
-        Assert.IsType<Tornado>(hud._Player);
-        Fighter.Fight(h => h.countTut4 == 5);
-        Play.Do("wait 4");
-        TapScreen(3);
-        Assert.True(Won(hud));
-        Play.Do("call UIGamePlayController.ButtonHome");
-        Play.Do("wait 6");
-        Assert.Equal(4, ObscuredPrefs.GetInt("Tut"));
+        GuidedFight<Tornado>(3, h => h.countTut4 == 5);
 
         // Part 5: the hero offer, the shop's free gold, the sign-in's day 1; part 6: the map's level 3.
         Play.Do("call ShopControl.ButtonClosePanelBuyHero");
@@ -232,18 +239,7 @@ public class FightTests
         Play.Do("call MapControl.ButtonLevel3");
 
         // Part 7: the third fight, with Atlas.
-        hud = Go();
-        Assert.Equal(6, TutorialIndex.Instance.TutIndex);
-        TapScreen(3);
-        Play.Do("wait 5");
-        Assert.IsType<Atils>(hud._Player);
-        Fighter.Fight(h => h.countTut7 == 6);
-        Play.Do("wait 4");
-        TapScreen(3);
-        Assert.True(Won(hud));
-        Play.Do("call UIGamePlayController.ButtonHome");
-        Play.Do("wait 6");
-        Assert.Equal(7, ObscuredPrefs.GetInt("Tut"));
+        GuidedFight<Atils>(6, h => h.countTut7 == 6);
 
         // Part 8: runes. The gift of rune debris, the Atlas offer, the life rune upgraded; a tap ends the tutorial.
         Play.Do("call TutorialIndex.ButtonCloseReceiveRuneTut");
