@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,7 +13,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    const string Help = "Commands: call Class.Method [args] (Class[n] for the n-th) | type FIELD TEXT | touch Class | wait SECONDS | scene NAME | show | quit";
+    const string Help = "Commands: call Class.Method [args] (Class[n] for the n-th) | tap TOGGLE | type FIELD TEXT | touch Class | wait SECONDS | scene NAME | show | quit";
 
     public static string Run(string line)
     {
@@ -25,6 +26,7 @@ public static class Commands
                 case "call": return Call(words);
                 case "type": return Type(words);
                 case "touch": return Touch(words[1]);
+                case "tap": return Tap(words[1]);
                 case "wait":
                     EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                     return "ok, scene " + SceneManager.GetActiveScene().name;
@@ -37,14 +39,17 @@ public static class Commands
                 default: return "Unknown command '" + words[0] + "'. " + Help;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidCastException || e is OverflowException)
         {
             return "Bad arguments for '" + words[0] + "'. " + Help;
         }
     }
 
-    // Calls the handler on the live object of that class, as the tap on the button wired to it would,
-    // then lets one frame pass.
+    // The grants PayManager.BuySuccess hands out after a paid purchase: a finger reaches none of them.
+    static readonly Regex Grant = new Regex(@"^(Pay|Buy|Recharge)\w*Success");
+
+    // Taps the button wired to that handler on the live object of that class, then lets one frame pass. A handler
+    // whose button the code turns off or hides (Wiring.OnClick) goes through that button; the others are called.
     static string Call(string[] words)
     {
         int dot = words[1].LastIndexOf('.');
@@ -54,15 +59,23 @@ public static class Commands
         if (target == null) return missing;
         Type type = typeof(LoadingMain).Assembly.GetType(className.Split('[')[0]);
         string[] args = words.Skip(2).ToArray();
-        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
-        if (method == null) return "No method " + className + "." + methodName + " taking " + args.Length + " arguments.";
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            .FirstOrDefault(m => m.Name == methodName && m.ReturnType == typeof(void) && m.GetParameters().Length == args.Length);
+        if (method == null) return "No button calls " + className + "." + methodName + " with " + args.Length + " arguments.";
+        if (Grant.IsMatch(methodName)) return className + "." + methodName + " is granted by a paid purchase only: buy it in the store.";
         object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
+        Button[] buttons = Wiring.Taps.Where(t => t.button != null && t.handler.Target == target && t.handler.Method.Name == methodName)
+            .Select(t => t.button).ToArray();
+        Button button = buttons.FirstOrDefault(b => b.enabled && b.interactable && b.gameObject.activeInHierarchy);
+        if (buttons.Length > 0 && button == null)
+            return "The button of " + className + "." + methodName + " is " + (buttons.Any(b => b.gameObject.activeInHierarchy) ? "off" : "not shown") + ": nothing happens.";
         int errors = EngineLoop.Exceptions.Count;
-        object result = null;
-        try { result = method.Invoke(target, values); }
-        catch (TargetInvocationException e) { EngineLoop.Report(e.InnerException); }
-        if (result is System.Collections.IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
+        try
+        {
+            if (button != null) button.onClick.Invoke();
+            else method.Invoke(target, values);
+        }
+        catch (Exception e) { EngineLoop.Report(e is TargetInvocationException t ? t.InnerException : e); }
         EngineLoop.Frame();
         return EngineLoop.Exceptions.Count > errors ? "exception: " + EngineLoop.Exceptions.Last().Message : "ok";
     }
@@ -112,14 +125,38 @@ public static class Commands
         return "ok";
     }
 
-    // Each active object's path, with its text where it has one.
+    // A finger on the active toggle of that name: flips it, firing what it is wired to, then one frame.
+    static string Tap(string name)
+    {
+        Toggle toggle = EngineLoop.LiveObjects().Where(g => g.activeInHierarchy && g.name == name)
+            .Select(g => g.GetComponent<Toggle>()).FirstOrDefault(t => t != null);
+        if (toggle == null) return "No toggle named '" + name + "' on the screen.";
+        if (!toggle.enabled || !toggle.interactable) return "The toggle '" + name + "' is off: nothing happens.";
+        int errors = EngineLoop.Exceptions.Count;
+        try { toggle.isOn = !toggle.isOn; }
+        catch (Exception e) { EngineLoop.Report(e); }
+        EngineLoop.Frame();
+        return EngineLoop.Exceptions.Count > errors ? "exception: " + EngineLoop.Exceptions.Last().Message : "ok";
+    }
+
+    // Each active object's path, with what is seen and heard there: its text, its image's sprite, a button that is
+    // off, a toggle's state and the clip a source is playing.
     public static string Show()
     {
         var screen = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
         foreach (GameObject go in EngineLoop.LiveObjects().Where(g => g.activeInHierarchy))
         {
             string text = go.GetComponent<Text>()?.text ?? go.GetComponent<InputField>()?.text;
-            screen.Append(EngineLoop.PathOf(go)).Append(text == null ? "" : ": " + text).Append('\n');
+            screen.Append(EngineLoop.PathOf(go)).Append(text == null ? "" : ": " + text);
+            Sprite sprite = go.GetComponent<Image>()?.sprite;
+            if (sprite != null) screen.Append(" [sprite ").Append(sprite.name).Append(']');
+            Button button = go.GetComponent<Button>();
+            if (button != null && (!button.enabled || !button.interactable)) screen.Append(" [button off]");
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null) screen.Append(toggle.isOn ? " [on]" : " [off]");
+            AudioSource source = go.GetComponent<AudioSource>();
+            if (source != null && source.isPlaying) screen.Append(" [playing ").Append(source.clip.name).Append(']');
+            screen.Append('\n');
         }
         return screen.ToString();
     }

@@ -7,6 +7,7 @@ using System;
 using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -79,7 +80,7 @@ public static partial class Scenes
         ui.healthHeroObject[1].SetActive(false);
         ui.itemContent.AddComponent<RectTransform>();
         Wiring.Into(ui, ui.panelWin, "itemContent btnWatchVideo starWin recivedParent btnOkAndNextLevelObject btnRestartWinObject "
-            + "expText goldText diamondText x2VipObject");
+            + "expText goldText diamondText x2VipObject closeWinTut");
         Wiring.Into(ui, ui.itemContent, "itemRecivedImage");
         Wiring.Into(ui, ui.panelGameOver, "expGameOverText goldGameOverText diamondGameOverText loseX2VipObject "
             + "itemContentLose btnOkAndRestartLoseObject");
@@ -92,6 +93,20 @@ public static partial class Scenes
             .Append(Wiring.Child("btnOkPvP", ui.panelWin.transform, true)).ToArray();
         pvp.buttonLoseObject = ui.btnOkAndRestartLoseObject.Append(Wiring.Child("btnOkPvP", ui.panelGameOver.transform, true)).ToArray();
         ui.btnRestartWinObject.SetActive(false);
+
+        // The buttons the code turns off or hides, wired to their handlers; the pause panel and each result's OK go home.
+        UnityAction[] skills = { ui.ButtonSkill1, ui.ButtonSkill2, ui.ButtonSkill3 };
+        for (int i = 0; i < 3; i++) Wiring.OnClick(ui.btnSkillObject[i], skills[i]);
+        Wiring.OnClick(ui.btnChange, ui.ChangeHero);
+        Wiring.OnClick(ui.panelTut1, ui.ButtonTutClickOnScreen);
+        Wiring.OnClick(ui.pauseObject, ui.ButtonPause);
+        Wiring.OnClick(ui.btnWatchVideo, ui.WatchVideoDouble);
+        Wiring.OnClick(ui.btnOkAndNextLevelObject[1], ui.ButtonNextLevel);
+        Wiring.OnClick(ui.btnOkAndRestartLoseObject[1], ui.ButtonRestart);
+        Wiring.OnClick(ui.btnRestartWinObject, ui.ButtonRestart);
+        foreach (GameObject home in new[] { Wiring.Child("btnHome", ui.panelPause.transform), ui.closeWinTut.gameObject,
+                     ui.btnOkAndNextLevelObject[0], ui.btnOkAndRestartLoseObject[0], pvp.buttonWinObject[3], pvp.buttonLoseObject[2] })
+            Wiring.OnClick(home, ui.ButtonHome);
         Wiring.Fill(game, "nextWaveObj bossWaringObject");
         Wiring.Fill(pvp);
         Wiring.Fill(tutorial);

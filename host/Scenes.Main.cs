@@ -3,6 +3,7 @@
 // hidden and hold their own parts; what the main screen shows at once is active.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -84,9 +85,10 @@ public static partial class Scenes
         Wiring.Into(main, main.panelCheckHeroSkill, "checkHeroSkillAnim");
         Wiring.Into(main, main.panelIndexUpgrateStar, "preIndexUpgrateStarText curIndexUpgrateStarText");
         Wiring.Into(main, main.panelMissingItem, "missingItemImage nameMissingText numberMissingItemText");
+        Wiring.Into(main, main.btnUpgrateAndPriceStarObject, "btnUpgrateStar priceUpgrateStarText");
         Wiring.Into(main, main.panelHero, "heroDescriptionText heroTopImage lstImageScroll animHeroScroll lockObject panelCheckHeroSkill " +
-            "chooseHeroBgObj btnHeroSkill nameSkillText nameSkillNotUnlockText starPoint starParent btnUpgrateStar " +
-            "btnUpgrateAndPriceStarObject priceUpgrateStarText smallStarHero bigStarHero itemUprateStar1 itemUprateStar2 " +
+            "chooseHeroBgObj btnHeroSkill nameSkillText nameSkillNotUnlockText starPoint starParent " +
+            "btnUpgrateAndPriceStarObject smallStarHero bigStarHero itemUprateStar1 itemUprateStar2 " +
             "nameAndNumberItemUpgrateStar1 nameAndNumberItemUpgrateStar2 panelIndexUpgrateStar panelMissingItem " +
             "frameHeroUnlocked frameHeroNotUnlock frameSkillNotUnlock nameHeroText nameHeroFrameNotUnlockText " +
             "nameHeroFrameUnlockedText priceHeroObject heroObject btnFreeHeroFragment timeHeroFragmentText");
@@ -115,8 +117,9 @@ public static partial class Scenes
             "nameInfoHeroText slotInfoSkillImage panelCheckSkill btnSkill infoSkill1text infoSkill2text infoSkill3text " +
             "btnUpgrateSkillObject priceUpgrateSkillobject buttonInfoSkillHeroImage leftInfoSkillObject rightInfoSkillObject");
         Wiring.Into(main, main.panelRunePower, "runePowerText runeHeroPowerGameObject");
+        Wiring.Into(main, main.frameUpgrateRune, "btnUpgrateRune");
         Wiring.Into(main, main.panelRune, "runeObject runeIndexText runeLevelText runeNameText runeTopImage indexPlusText nameIndexText " +
-            "runeBotImage preRuneNumber curRuneNumber frameUpgrateRune panelRunePower effectRune runeUpgrateEffect btnUpgrateRune " +
+            "runeBotImage preRuneNumber curRuneNumber frameUpgrateRune panelRunePower effectRune runeUpgrateEffect " +
             "runeEffectObject btnFreeRune timeRuneText");
         Wiring.Into(main, main.panelDialogFree, "itemFreeImage nameFreeText numberFreeText");
 
@@ -199,6 +202,25 @@ public static partial class Scenes
         Wiring.Fill(tut, "panelTut2 bgTut diamlogReceiveRune tempObject tempObjectTut5", "heroSprite=5");
         Wiring.Into(tut, tut.panelTut2, "arrowTut posTut2 posTut5 posTut8 parentObject showObject showObjectTut5 parentObjectTut5 " +
             "showObjectTut8 parentObjectTut8 bgTut tutText diamlogReceiveRune runeTutObject");
+
+        // The buttons the code turns off or hides, wired to their handlers.
+        Wiring.OnClick(main.btnFreeDiamond.gameObject, main.ButtonReceiveFreeDiamond);
+        Wiring.OnClick(main.btnFreeRune.gameObject, main.ButtonReceiveFreeRune);
+        Wiring.OnClick(main.btnFreeHeroFragment.gameObject, main.ButtonReceiveFreeHeroFragment);
+        Wiring.OnClick(main.btnUpgrateStar.gameObject, main.ButtonUpgrateStar);
+        Wiring.OnClick(main.btnUpgrateRune.gameObject, main.ButtonUpgrateRune);
+        Wiring.OnClick(main.btnUpgrateObject, main.ButtonUpgrateItem);
+        Wiring.OnClick(main.btnUpgrateSlotObject, main.ButtonUpgrateSlotItem);
+        Wiring.OnClick(main.btnOpenPanelHero, main.ButtonOpenPanelHeroStar);
+        Wiring.OnClick(main.btnOpenPanelHeroSlot, main.ButtonOpenPanelHeroStar);
+        Wiring.OnClick(main.btnSetting.gameObject, top.ButtonOpenPanelSetting);
+        Wiring.OnClick(main.buttonBuyAllHeroObject, top.ButtonOpenPanelBuyAllHero);
+        Wiring.OnClick(shop.receiveFreeGoldButton.gameObject, shop.ButtonReceiveGold);
+        Wiring.OnClick(itemShop.btnFreeFragment.gameObject, itemShop.ButtonReceiveFreeFragment);
+        UnityAction[] missions = { left.ButtonReceive1, left.ButtonReceive2, left.ButtonReceive3, left.ButtonReceive4, left.ButtonReceive5,
+            left.ButtonReceive6, left.ButtonReceive7, left.ButtonReceive8, left.ButtonReceive9, left.ButtonReceive10 };
+        for (int i = 0; i < 10; i++) Wiring.OnClick(left.missionButton[i].gameObject, missions[i]);
+        foreach (SignRewardControl day in days) Wiring.OnClick(day.gameObject, day.ButtonClick);
 
         // Every UI button has its image, as Unity's buttons do.
         foreach (Button b in canvas.gameObject.GetComponentsInChildren<Button>(true))

@@ -2,6 +2,7 @@
 // (drops, sweep, stars, hero unlock), the stage chest and the free diamond (MapControl), and the singletons it reads.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -53,6 +54,13 @@ public static partial class Scenes
         Wiring.Into(map, map.panelDialogFreeDiamond, "nameDialogFreeDiamondText numberDialogFreeDiamondText");
         Wiring.Into(map, map.dialogNeedLevel, "levelDialogNeedLevelText");
         Wiring.Into(map, map.parentTut.gameObject, "showObjectTut3 showObjectTut6");
+        // The buttons the code turns off or hides, wired to their handlers.
+        UnityAction[] levels = { map.ButtonLevel1, map.ButtonLevel2, map.ButtonLevel3, map.ButtonLevel4, map.ButtonLevel5 };
+        for (int i = 0; i < 5; i++) Wiring.OnClick(map.levelButton[i].gameObject, levels[i]);
+        Wiring.OnClick(map.buttonSweepObject[0], map.ButtonSweepX1);
+        Wiring.OnClick(map.buttonSweepObject[1], map.ButtonSweepX5);
+        Wiring.OnClick(map.giftButton.gameObject, map.ButtonReceiveGift);
+        Wiring.OnClick(map.btnFreeDiamond.gameObject, map.ButtonReceiveFreeDiamond);
         for (int i = 0; i < map.dropItemObj.Length; i++)
         {
             map.dropItemImage[i].transform.SetParent(map.dropItemObj[i].transform, false);

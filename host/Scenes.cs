@@ -44,6 +44,7 @@ public static partial class Scenes
         title._dialogLogin = login.gameObject;
         Wiring.Fill(login, "_dialogLoading");
         Wiring.Fill(title, "_txtTap _txtBtn");
+        Wiring.OnClick(title._loginBtn, title.ShowLoginDialog);
         title._mainAnim.startingAnimation = "fengmiandonghua";
     }
 

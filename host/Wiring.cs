@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 public static class Wiring
@@ -76,6 +78,18 @@ public static class Wiring
             foreach (object o in value as Array ?? new[] { value })
                 (o as GameObject ?? ((Component)o).gameObject).transform.SetParent(panel.transform, false);
         }
+    }
+
+    // The buttons the code turns off or hides, each wired to its handler as the scene's onClick is; a `call` of that
+    // handler taps through them (Commands.Call).
+    public static readonly List<(Button button, UnityAction handler)> Taps = new List<(Button, UnityAction)>();
+
+    public static void OnClick(GameObject go, UnityAction handler)
+    {
+        Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+        button.onClick.AddListener(handler);
+        Taps.RemoveAll(t => t.button == null);
+        Taps.Add((button, handler));
     }
 
     public static GameObject Child(string name, Transform parent, bool hidden = false)

@@ -138,12 +138,9 @@ public class BagTests
         // Iron Armor (max level 5, sells for 200), Steel Armor (max 10, 500), Mithril Armor (max 15), a fragment (50).
         MainControl main = OpenBag(0, (32, 1), (48, 1), (64, 1), (8, 1));
         Play.Do("call MainControl.ButtonOpenPanelSellItem");
-        // A toggle tap: the change of isOn and the handler its onValueChanged calls (the committed scene wires none).
-        main.toggleItemColor[0].isOn = true;
-        Play.Do("call MainControl.OnChageValueToggleSellItem");
+        Play.Do("tap toggleItemColor0");
         Assert.Equal("200", main.priceSellItemSelectedText.text);
-        main.toggleItemColor[1].isOn = true;
-        Play.Do("call MainControl.OnChageValueToggleSellItem");
+        Play.Do("tap toggleItemColor1");
         Assert.Equal("700", main.priceSellItemSelectedText.text);
         Play.Do("call MainControl.ButtonSellItemBagHero");
         Assert.False(main.panelSellItem.activeSelf);
@@ -179,20 +176,18 @@ public class BagTests
         Play.Do("call MainControl.ButtonRemoveSlotItem");
         Assert.Equal(new[] { 48, 64, 32 }, Ids(main));
         Play.Do("call MainControl.ButtonOpenPanelSellItem");
-        main.toggleItemColor[0].isOn = true;
-        Play.Do("call MainControl.OnChageValueToggleSellItem");
+        Play.Do("tap toggleItemColor0");
         Play.Do("call MainControl.ButtonSellItemBagHero");
         Assert.Equal(200, main._Data.GetGold());
         Assert.Equal(new[] { 48, 64 }, Ids(main));
     }
 
-    // Needs the Main builder to wire the sell toggles' onValueChanged to OnChageValueToggleSellItem.
     [Fact]
     public void ReopenedSellPanelStartsWithNothingSelected()
     {
         MainControl main = OpenBag(0, (32, 1), (48, 1));
         Play.Do("call MainControl.ButtonOpenPanelSellItem");
-        main.toggleItemColor[0].isOn = true;
+        Play.Do("tap toggleItemColor0");
         Assert.Equal("200", main.priceSellItemSelectedText.text);
         Play.Do("call MainControl.ButtonClosePanelSellItem");
         Play.Do("call MainControl.ButtonOpenPanelSellItem");
@@ -255,8 +250,9 @@ public class BagTests
         Play.Do("call MainControl.ButtonUpgrateRune");
         Assert.Equal(16, main._Data.NumberItem(6));
 
-        main.runeObject[1].GetComponent<RuneControl>().ButtonClick();
-        Play.Do("wait 0.1");
+        Play.Do("call RuneControl[1].ButtonClick");
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call MainControl.ButtonUpgrateRune"));
+        Play.Do("wait 0.7");
         Play.Do("call MainControl.ButtonUpgrateRune");
         Assert.Equal("Level:  1", main.runeLevelText.text);
         Assert.Equal("+ 520", main.runePowerText.text);
@@ -268,17 +264,15 @@ public class BagTests
         Assert.Equal(Plus(bare, 410, 52, 0, 0), Stats(main));
         Play.Do("call MainControl.ButtonClosePanelBag");
 
-        // No defence debris: nothing is spent and the rune offer opens. Crit at level 50: nothing happens.
+        // No defence debris: nothing is spent and the rune offer opens. Crit at level 50: its upgrade is not shown.
         Play.Do("call MainControl.ButtonOpenPanelRune");
-        main.runeObject[2].GetComponent<RuneControl>().ButtonClick();
-        Play.Do("wait 0.1");
+        Play.Do("call RuneControl[2].ButtonClick");
+        Play.Do("wait 0.7");
         Play.Do("call MainControl.ButtonUpgrateRune");
         Assert.Equal("PanelPromotionalRune(Clone)", Play.Live<Dialogs>().name);
         Play.Do("call Dialogs.ButtonClose");
-        main.runeObject[3].GetComponent<RuneControl>().ButtonClick();
-        Play.Do("wait 0.1");
-        Assert.False(main.frameUpgrateRune.activeSelf);
-        Play.Do("call MainControl.ButtonUpgrateRune");
+        Play.Do("call RuneControl[3].ButtonClick");
+        Assert.EndsWith("not shown: nothing happens.", Commands.Run("call MainControl.ButtonUpgrateRune"));
         Assert.Equal(new[] { 2, 1, 0, 50 }, main._Data.GetRune().level);
         Assert.Null(Play.Live<Dialogs>());
         Assert.Empty(EngineLoop.Exceptions);

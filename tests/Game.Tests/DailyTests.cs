@@ -158,8 +158,8 @@ public class DailyTests
         Assert.False(main.redPointMain[0].activeSelf);
         Play.Do("call LeftFrameControl.ButtonClosePanelReceived");
 
-        // A claimed mission pays nothing more; an unfinished one leads to the skills panel.
-        Play.Do("call LeftFrameControl.ButtonReceive1");
+        // A claimed mission's button is off and pays nothing more; an unfinished one leads to the skills panel.
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call LeftFrameControl.ButtonReceive1"));
         Assert.Equal(2000, main._Data.GetGold());
         Play.Do("call LeftFrameControl.ButtonOpenPanelMission");
         Assert.Equal("1 / 1", left.taskValueNumber[0].text);

@@ -194,7 +194,7 @@ public class FightTests
         Assert.Equal("tutorial_log_2", hud.tutText.text);
         hud.OnMove(Vector2.right);
         Assert.Equal("tutorial_log_3", hud.tutText.text);
-        Fighter.Attack(hud);
+        Fighter.Attack();
         Assert.Equal("tutorial_log_4", hud.tutText.text);
         Play.Do("call UIGamePlayController.ButtonSkill1");
         Play.Do("wait 3");

@@ -2,7 +2,6 @@
 // the attack button (an EasyTouch touch on it, then ButtonAttack.ButtonUp) and the skills when their buttons are ready.
 using System;
 using System.Linq;
-using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -29,7 +28,7 @@ public static class Fighter
         {
             int skill = Array.FindIndex(hud.btnSkillObject, b => b.GetComponent<Button>().enabled);
             if (skill >= 0) Play.Do("call UIGamePlayController.ButtonSkill" + (skill + 1));
-            else Attack(hud);
+            else Attack();
         }
         Frames(hud, 9);
     }
@@ -44,9 +43,9 @@ public static class Fighter
         }
     }
 
-    public static void Attack(UIGamePlayController hud)
+    public static void Attack()
     {
-        EasyTouch.RaiseTouchDown(new Gesture { isOverGui = true, pickedUIElement = hud.btnAttackObject });
+        Play.Do("touch ButtonAttack");
         Play.Do("call ButtonAttack.ButtonUp");
     }
 

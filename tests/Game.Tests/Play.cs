@@ -62,6 +62,7 @@ public static class Play
     {
         string answer = Commands.Run(command);
         Assert.DoesNotContain("exception", answer);
+        Assert.DoesNotContain("nothing happens", answer);
         return answer;
     }
 

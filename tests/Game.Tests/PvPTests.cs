@@ -84,7 +84,7 @@ public class PvPTests
         Play.Do("wait 1");
         if (name != null)
         {
-            Play.Live<PvPManager>().nameFieldText.text = name;
+            Play.Do("type nameFieldText " + name);
             Play.Do("call PvPManager.ButtonRegister");
             Assert.True(Play.Live<PvPManager>().panelRegister.activeSelf);
         }

@@ -260,7 +260,7 @@ public class ShopTests
         for (int t = 0; t < 900 && picked == 0; t++)
         {
             int gold = ObscuredPrefs.GetInt("Gold"), exp = game.countExp;
-            Play.Do("call PlayerControl.PlayerAttack");
+            Play.Do("touch ButtonAttack");
             Play.Do("wait 0.1");
             if (exp == 0 && game.countExp > 0) Assert.Equal(2 * game.countExp, hero.expNow);
             foreach (GoldControl coin in coins.Keys.Where(c => c == null).ToList())
