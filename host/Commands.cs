@@ -1,4 +1,4 @@
-// The host's commands: a tap on a button (call), a finger on a touch control (touch), time passing (wait), a scene
+// The host's commands: a tap on a button (call) or a toggle (tap), a finger on a touch control (touch), time passing (wait), a scene
 // change (scene) and a look at the screen (show), each done on the live objects as Unity's player would.
 using System;
 using System.Globalization;
@@ -67,6 +67,7 @@ public static class Commands
         Button[] buttons = Wiring.Taps.Where(t => t.button != null && t.handler.Target == target && t.handler.Method.Name == methodName)
             .Select(t => t.button).ToArray();
         Button button = buttons.FirstOrDefault(b => b.enabled && b.interactable && b.gameObject.activeInHierarchy);
+        if (!target.gameObject.activeInHierarchy) return className + " is not shown: nothing happens.";
         if (buttons.Length > 0 && button == null)
             return "The button of " + className + "." + methodName + " is " + (buttons.Any(b => b.gameObject.activeInHierarchy) ? "off" : "not shown") + ": nothing happens.";
         int errors = EngineLoop.Exceptions.Count;

@@ -1,5 +1,5 @@
 // The start: builds the title scene and runs frames, then reads one command a line from standard input
-// (call Class.Method [args], type FIELD TEXT, touch Class, wait SECONDS, scene NAME, show, quit).
+// (call Class.Method [args], tap TOGGLE, type FIELD TEXT, touch Class, wait SECONDS, scene NAME, show, quit).
 using System;
 using UnityEngine;
 
@@ -10,7 +10,7 @@ public static class Program
         Scenes.Register();
         EngineLoop.LoadScene("LoadingFirst");
         EngineLoop.Run(1f);
-        Console.WriteLine("Ready. Commands: call Class.Method [args] | type FIELD TEXT | touch Class | wait SECONDS | scene NAME | show | quit");
+        Console.WriteLine("Ready. Commands: call Class.Method [args] | tap TOGGLE | type FIELD TEXT | touch Class | wait SECONDS | scene NAME | show | quit");
         string line;
         while ((line = Console.ReadLine()) != null)
         {

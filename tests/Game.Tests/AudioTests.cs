@@ -18,8 +18,13 @@ public class AudioTests
         Assert.Equal(played, sounds.playCount);
         Assert.Same(Play.Live<TopControl>().audioSprite[1], Play.Live<TopControl>().btnAudioImage.sprite);
 
+        Assert.Contains("AudioManager/musicSource [playing musicMain]\n", Play.Do("show"));
+        Play.Do("call MainControl.ButtonClosePanelHero");
+        Play.Do("call TopControl.ButtonOpenPanelSetting");
         Play.Do("call TopControl.ButtonMusic");
-        Assert.False(AudioManager.Instance.musicSource.isPlaying);
+        string screen = Play.Do("show");
+        Assert.Contains("AudioManager/musicSource\n", screen);
+        Assert.Contains("/btnMusicImage [sprite musicSprite1]\n", screen);
 
         Play.ToMain();
         sounds = AudioManager.Instance.audioSource;

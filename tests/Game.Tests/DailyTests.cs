@@ -33,14 +33,15 @@ public class DailyTests
         Play.Do("call LeftFrameControl.ButtonCloseDialogSignReward");
         Play.Do("call LeftFrameControl.ButtonOpenPanelLoginMission");
         Assert.Equal(Color.blue, Day(1).GetComponent<Image>().color);
-        Assert.False(Day(2).GetComponent<Button>().enabled);
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call SignRewardControl[1].ButtonClick"));
+        Assert.Equal(0, main._Data.GetUnlockHero().hero[1]);
 
         // The next day: day 2 is offered and unlocks hero 1.
         Play.Ago("SaveSign", TimeSpan.FromDays(1));
         main = Play.ToMain();
         Play.Do("call LeftFrameControl.ButtonOpenPanelLoginMission");
         Assert.True(Day(2).GetComponent<Button>().enabled);
-        Day(2).ButtonClick();
+        Play.Do("call SignRewardControl[1].ButtonClick");
         Play.Do("wait 1");
         Assert.Equal(1, main._Data.GetUnlockHero().hero[1]);
         Assert.True(Play.Live<ShopControl>().panelDialogUnlockHero.activeSelf);
@@ -67,7 +68,8 @@ public class DailyTests
 
         // On cooldown: the button is off and counts down from the second row of the table (1 : 59).
         Play.Do("wait 1");
-        Assert.False(main.btnFreeDiamond.enabled);
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call MainControl.ButtonReceiveFreeDiamond"));
+        Assert.False(main._dialogGoldFree.activeSelf);
         Assert.StartsWith("1 : ", main.timeText.text);
 
         // The tenth gift of the day hides the button; the next day brings it back.

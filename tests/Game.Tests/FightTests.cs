@@ -197,6 +197,7 @@ public class FightTests
         Fighter.Attack();
         Assert.Equal("tutorial_log_4", hud.tutText.text);
         Play.Do("call UIGamePlayController.ButtonSkill1");
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call UIGamePlayController.ButtonSkill1"));
         Play.Do("wait 3");
         Assert.Equal(4, hud.lstEnemy.Count);
         Fighter.Fight(h => h.countTut1 == 10);

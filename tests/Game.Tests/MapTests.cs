@@ -35,14 +35,16 @@ public class MapTests
         MapControl map = OpenMap("MainControl.ButtonOpenMap");
         Assert.Equal("map_ui_stage: 2", map.stageText.text);
         Assert.Equal("2 - 3", map.numberLevelText[2].text);
-        Assert.Equal(new[] { true, true, false, false, false }, map.levelButton.Select(b => b.enabled));
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call MapControl.ButtonLevel3"));
+        Assert.False(map.panelSelectHero.activeSelf);
 
         Play.Do("call MapControl.ButtonLevel2");
         Assert.Equal(7, map.LevelIndex);
         Assert.Equal("2 - 2", map.levelShowText.text);
         Assert.Equal(7, DataControl.Instance._dataStage.EnemyLevel);
         Assert.All(ListItem.Instance.lstItem, id => Assert.Contains(DataControl.Instance._dataStageDrop.Drop[6].Library, d => d.ID == id));
-        Assert.True(map.lockSweepObject[0].activeSelf);
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call MapControl.ButtonSweepX1"));
+        Assert.False(map.panelSweep.activeSelf);
         Play.Do("call MapControl.ButtonSelectHero3");
         Assert.Equal("map_numberHero: 2 / 2", map.numberHeroText.text);
         Play.Do("call MapControl.ButtonSelectHero2");
@@ -81,10 +83,13 @@ public class MapTests
         Play.Do("call MapControl.ButtonLeft");
         Play.Do("wait 1");
         Assert.Equal("map_ui_stage: " + stage, map.stageText.text);
-        Assert.Equal(lastStars == 3, map.giftButton.enabled);
-        if (lastStars < 3) return;
-
-        Play.Do("call MapControl.ButtonReceiveGift");
+        string answer = Commands.Run("call MapControl.ButtonReceiveGift");
+        Assert.Equal(lastStars == 3, answer == "ok");
+        if (lastStars < 3)
+        {
+            Assert.Equal(0, DataControl.Instance.GetDiamond());
+            return;
+        }
         Assert.True(map.panelGiftDialog.activeSelf);
         Assert.Equal(diamonds, DataControl.Instance.GetDiamond());
         Assert.Equal(diamonds.ToString(), map.diamondText.text);
@@ -95,7 +100,7 @@ public class MapTests
         Play.Do("wait 1");
         Play.Do("call MapControl.ButtonLeft");
         Play.Do("wait 1");
-        Assert.False(map.giftButton.enabled);
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call MapControl.ButtonReceiveGift"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -224,7 +224,12 @@ public class ShopTests
         UnityEngine.Purchasing.UnityPurchasing.MakeNextPurchasePaid();
         Play.Do("call LeftFrameControl.ButtonBuyVip");
         Assert.Equal("Payment failed!!!", MNPopup.Last?.Message);
+        // A typed line reaches neither the grant nor a private method, and a bad argument only answers.
+        Assert.EndsWith("is granted by a paid purchase only: buy it in the store.", Commands.Run("call LeftFrameControl.BuyVipSuccess"));
+        Assert.StartsWith("No button calls", Commands.Run("call LeftFrameControl.ReceiveReward 1 1 1 97 99999"));
+        Assert.StartsWith("Bad arguments", Commands.Run("call TopControl.ButtonBuy x"));
         Assert.Equal(0, DataControl.Instance.vip);
+        Assert.Equal(0, DataControl.Instance.GetDiamond());
 
         // What the fight reads for its doubled gold pickups and single-hero exp (GoldControl, PlayerControl).
         PayManager.BuySuccess(PayManager.vip);
