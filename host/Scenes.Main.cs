@@ -86,12 +86,14 @@ public static partial class Scenes
         Wiring.Into(main, main.panelIndexUpgrateStar, "preIndexUpgrateStarText curIndexUpgrateStarText");
         Wiring.Into(main, main.panelMissingItem, "missingItemImage nameMissingText numberMissingItemText");
         Wiring.Into(main, main.btnUpgrateAndPriceStarObject, "btnUpgrateStar priceUpgrateStarText");
+        Wiring.Into(main, main.frameHeroNotUnlock[0], "priceHeroObject nameHeroFrameNotUnlockText");
+        Wiring.Into(main, main.frameHeroNotUnlock[1], "frameSkillNotUnlock");
+        Wiring.Into(main, main.frameHeroUnlocked[0], "nameHeroFrameUnlockedText");
         Wiring.Into(main, main.panelHero, "heroDescriptionText heroTopImage lstImageScroll animHeroScroll lockObject panelCheckHeroSkill " +
             "chooseHeroBgObj btnHeroSkill nameSkillText nameSkillNotUnlockText starPoint starParent " +
             "btnUpgrateAndPriceStarObject smallStarHero bigStarHero itemUprateStar1 itemUprateStar2 " +
             "nameAndNumberItemUpgrateStar1 nameAndNumberItemUpgrateStar2 panelIndexUpgrateStar panelMissingItem " +
-            "frameHeroUnlocked frameHeroNotUnlock frameSkillNotUnlock nameHeroText nameHeroFrameNotUnlockText " +
-            "nameHeroFrameUnlockedText priceHeroObject heroObject btnFreeHeroFragment timeHeroFragmentText");
+            "frameHeroUnlocked frameHeroNotUnlock nameHeroText heroObject btnFreeHeroFragment timeHeroFragmentText");
         Wiring.Into(main, main.panelDialogSell, "priceSellDialogText");
         Wiring.Into(main, main.panelItem2, "itemBagSellText2 itemBagNameText2 itemBagNumberText2 itemBagImage2");
         Wiring.Into(main, main.panelItem3, "itemBagSellText3 itemBagNameText3 itemBagNumberText3 itemBagImage3 newItemImage " +
@@ -121,7 +123,8 @@ public static partial class Scenes
         Wiring.Into(main, main.panelRune, "runeObject runeIndexText runeLevelText runeNameText runeTopImage indexPlusText nameIndexText " +
             "runeBotImage preRuneNumber curRuneNumber frameUpgrateRune panelRunePower effectRune runeUpgrateEffect " +
             "runeEffectObject btnFreeRune timeRuneText");
-        Wiring.Into(main, main.panelDialogFree, "itemFreeImage nameFreeText numberFreeText");
+        Wiring.IntoEach(main, "itemFreeImage", "nameFreeText numberFreeText");
+        Wiring.Into(main, main.panelDialogFree, "itemFreeImage");
 
         // The shop with its store price labels, the hero purchase dialog and the free gold.
         Wiring.Fill(shop, "panelShop dialogObject dialogObjectTemp panelDialogUnlockHero",
@@ -138,9 +141,11 @@ public static partial class Scenes
         Wiring.Fill(top, "dialogObjectTemp panelBuyed panelSetting panelBuyAllHero panelDialogAllHero contestTemp pvpSelect",
             "itemBuyedObject=6 itemImageBuyed=6 itemNumberText=6 musicSprite=2 audioSprite=2 itemUnlockAllHero=4 " +
             "nameUnlockAllHeroText=4 numberUnlockAllHeroText=4");
-        Wiring.Into(top, top.panelBuyed, "itemBuyedObject itemImageBuyed itemNumberText");
+        Wiring.IntoEach(top, "itemBuyedObject", "itemImageBuyed itemNumberText");
+        Wiring.Into(top, top.panelBuyed, "itemBuyedObject");
         Wiring.Into(top, top.panelSetting, "btnMusicImage btnAudioImage");
-        Wiring.Into(top, top.panelDialogAllHero, "itemUnlockAllHero nameUnlockAllHeroText numberUnlockAllHeroText");
+        Wiring.IntoEach(top, "itemUnlockAllHero", "nameUnlockAllHeroText numberUnlockAllHeroText");
+        Wiring.Into(top, top.panelDialogAllHero, "itemUnlockAllHero");
 
         // The left frame: ten missions, the 30 sign-in days, VIP, gift code and the dial.
         SignRewardControl[] days = Ui<SignRewardControl>("loginMissionDay", 30, left.transform);
@@ -162,11 +167,12 @@ public static partial class Scenes
         Wiring.Into(left, left.panelReceived, "itemReceivedImage itemReceivedText");
         Wiring.Into(left, left.panelMission, "itemImage nameMission infomationMission taskValueNumber missionButton missionBaseImage " +
             "textButtonMissionText panelReceived");
-        Wiring.Into(left, left.panelDialogSignReward, "itemDialogSignRewardObject itemDialogSignRewardImage numberDialogSignRewardText " +
-            "nameDialogSignRewardText");
+        Wiring.IntoEach(left, "itemDialogSignRewardObject", "itemDialogSignRewardImage numberDialogSignRewardText nameDialogSignRewardText");
+        Wiring.Into(left, left.panelDialogSignReward, "itemDialogSignRewardObject");
         Wiring.Into(left, left.panelLoginMission, "loginMissionDay numberDayText panelDialogSignReward");
         Wiring.Into(left, left.panelGiftCode, "_txtUserID");
-        Wiring.Into(left, left.panelShowBuyedItem, "itemBuyedObject itemBuyedImage itemNameBuyedText");
+        Wiring.IntoEach(left, "itemBuyedObject", "itemBuyedImage itemNameBuyedText");
+        Wiring.Into(left, left.panelShowBuyedItem, "itemBuyedObject");
         Wiring.Into(left, left.panelBuyItem, "freeDialGoldTimeText freeGoldText freeDialDiamondTimeText freeDiamondText panelShowBuyedItem");
 
         // The item shop: three sets in a carousel, the buy result and the free fragment.

@@ -45,10 +45,13 @@ public static partial class Scenes
             "selectedEffectObject stageText giftButton giftImage giftNumberText effectGiftObject");
         Wiring.Into(map, map.panelSelectHero, "btnSelectHero imgSelectHero anim unlockHeroImage priceHeroObject powerHeroText numberHeroText " +
             "dropContent dropItemObj levelShowText starShow numberTimesText buttonSweepObject lockSweepObject");
-        Wiring.Into(map, map.panelSweep, "sweepContent sweepObject itemSweepContent expSweepText goldSweepText diamondSweepText " +
-            "lstImageSweep1 lstImageSweep2 lstImageSweep3 lstImageSweep4 lstImageSweep5");
+        for (int i = 0; i < 5; i++) Wiring.Into(map, map.itemSweepContent[i], "lstImageSweep" + (i + 1));
+        Wiring.IntoEach(map, "sweepObject", "itemSweepContent expSweepText goldSweepText diamondSweepText");
+        Wiring.Into(map, map.sweepContent, "sweepObject");
+        Wiring.Into(map, map.panelSweep, "sweepContent");
         Wiring.Into(map, map.panelMapCounterPart, "lockObject numberCounterPartText btnFreeDiamond timeText redPointFreeDiamond effectFree");
-        Wiring.Into(map, map.panelGiftDialog, "itemGiftDialogImage itemGiftDialogNumberText itemGiftDialogNameText");
+        Wiring.IntoEach(map, "itemGiftDialogImage", "itemGiftDialogNumberText itemGiftDialogNameText");
+        Wiring.Into(map, map.panelGiftDialog, "itemGiftDialogImage");
         Wiring.Into(map, map.panelBuyHero, "skillImage nameSkillText bigImage bigImageEffect animBuyHero nameHeroText nameHeroDesText desText titleText priceImage");
         Wiring.Into(map, map.panelDialogUnlockHero, "animDialogUnlockHero nameDialogUnlockHeroText");
         Wiring.Into(map, map.panelDialogFreeDiamond, "nameDialogFreeDiamondText numberDialogFreeDiamondText");
@@ -61,11 +64,7 @@ public static partial class Scenes
         Wiring.OnClick(map.buttonSweepObject[1], map.ButtonSweepX5);
         Wiring.OnClick(map.giftButton.gameObject, map.ButtonReceiveGift);
         Wiring.OnClick(map.btnFreeDiamond.gameObject, map.ButtonReceiveFreeDiamond);
-        for (int i = 0; i < map.dropItemObj.Length; i++)
-        {
-            map.dropItemImage[i].transform.SetParent(map.dropItemObj[i].transform, false);
-            map.dropIteNameText[i].transform.SetParent(map.dropItemObj[i].transform, false);
-        }
+        Wiring.IntoEach(map, "dropItemObj", "dropItemImage dropIteNameText");
     }
 
     static RectTransform MapRect(GameObject go)

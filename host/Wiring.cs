@@ -74,11 +74,27 @@ public static class Wiring
     {
         foreach (string name in fields.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
-            object value = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-            foreach (object o in value as Array ?? new[] { value })
-                (o as GameObject ?? ((Component)o).gameObject).transform.SetParent(panel.transform, false);
+            object value = Field(owner, name);
+            foreach (object o in value as Array ?? new[] { value }) Of(o).transform.SetParent(panel.transform, false);
         }
     }
+
+    // Nests the i-th placeholder of each named array under the i-th object of the `rows` array, as a list's rows
+    // (the slots the code shows and hides) hold their parts.
+    public static void IntoEach(Component owner, string rows, string fields)
+    {
+        var slots = (Array)Field(owner, rows);
+        for (int i = 0; i < slots.Length; i++)
+            foreach (string name in fields.Split(' '))
+                Of(((Array)Field(owner, name)).GetValue(i)).transform.SetParent(Of(slots.GetValue(i)).transform, false);
+    }
+
+    static object Field(Component owner, string name)
+    {
+        return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+    }
+
+    static GameObject Of(object o) { return o as GameObject ?? ((Component)o).gameObject; }
 
     // The buttons the code turns off or hides, each wired to its handler as the scene's onClick is; a `call` of that
     // handler taps through them (Commands.Call).

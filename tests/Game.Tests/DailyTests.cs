@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -104,6 +105,7 @@ public class DailyTests
         Assert.InRange(rune.idItem, 4, 7);
         Assert.Equal("ItemInfo/item_name_" + rune.idItem, main.nameFreeText[0].text);
         Assert.Equal("x 1", main.numberFreeText[0].text);
+        Assert.Single(Regex.Matches(Play.Do("show"), "/itemFreeImage\\d/nameFreeText"));
         Assert.Equal(1, main._Data.GetFreeGift().freeData[2]);
         Play.Do("call MainControl.ButtonCloseDialogFree");
 

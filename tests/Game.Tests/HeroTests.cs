@@ -199,6 +199,9 @@ public class HeroTests
         Assert.Equal("main_ui_nameTsunami", main._Shop.nameDialogUnlockHeroText.text);
         Assert.False(main.lockObject[1].activeSelf);
         Play.Do("call ShopControl.ButtonClosePanelDialogUnlockHero");
+        string screen = Play.Do("show");
+        Assert.DoesNotContain("/priceHeroObject", screen);
+        Assert.DoesNotContain("/frameSkillNotUnlock", screen);
 
         Play.Do("call ShopControl.ButtonOpenPanelHero5");
         Play.Do("call BuyHero.ButtonBuyHero");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -131,6 +132,7 @@ public class ShopTests
         Assert.Equal(1, BagUnits());
         Assert.True(left.panelShowBuyedItem.activeSelf);
         Assert.StartsWith("ItemInfo/item_name_", left.itemNameBuyedText[0].text);
+        Assert.Single(Regex.Matches(Play.Do("show"), "/itemBuyedObject\\d/itemBuyedImage"));
         Assert.NotEqual("main_ui_free", kind == "Gold" ? left.freeGoldText.text : left.freeDiamondText.text);
 
         Play.Do("call LeftFrameControl.ButtonRebuy");
@@ -139,7 +141,7 @@ public class ShopTests
         Play.Do("call LeftFrameControl.ButtonOpenTenBy" + kind);
         Assert.Equal(0, ObscuredPrefs.GetInt(kind));
         Assert.Equal(12, BagUnits());
-        Assert.Equal(10, left.itemBuyedObject.Count(o => o.activeSelf));
+        Assert.Equal(10, Regex.Matches(Play.Do("show"), "/itemBuyedObject\\d/itemBuyedImage").Count);
 
         Play.Do("call LeftFrameControl.ButtonRebuy");
         Assert.Equal(0, ObscuredPrefs.GetInt(kind));
