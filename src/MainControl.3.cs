@@ -18,8 +18,6 @@ public partial class MainControl : MonoBehaviour
         switch (_heroIndex)
         {
             case 0:
-                // For hero 0, the skill sprites and names are set, but the description text is
-                // not.
                 btnHeroSkill[0].GetComponent<Image>().sprite = sprSkill[0];
                 btnHeroSkill[1].GetComponent<Image>().sprite = sprSkill[1];
                 btnHeroSkill[2].GetComponent<Image>().sprite = sprSkill[2];
@@ -27,6 +25,7 @@ public partial class MainControl : MonoBehaviour
                 nameSkillText[0].text = I2.Loc.LocalizationManager.GetTranslation("skill_Nava_1");
                 nameSkillText[1].text = I2.Loc.LocalizationManager.GetTranslation("skill_Nava_2");
                 nameSkillText[2].text = I2.Loc.LocalizationManager.GetTranslation("skill_Nava_3");
+                heroDescriptionText.text = I2.Loc.LocalizationManager.GetTranslation("des_Lava");
                 break;
             case 1:
                 btnHeroSkill[0].GetComponent<Image>().sprite = sprSkill[3];
