@@ -170,6 +170,7 @@ public partial class MainControl : MonoBehaviour {
 
 		ShowItemInUpgrade ();
 
+		ChangeHeroSkillImage (heroIndex);
 		ChangeTopHeroImage();
 
 		ShowStar ();

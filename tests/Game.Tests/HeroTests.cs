@@ -54,6 +54,7 @@ public class HeroTests
 
         Play.Do("call MainControl.ButtonClickTopHero2");
         Assert.Equal("main_ui_nameTsunami", main.nameHeroText.text);
+        Assert.Equal("des_Tsunami", main.heroDescriptionText.text);
         Assert.Equal("skill_Tsunami_3", main.nameSkillNotUnlockText[2].text);
         Assert.True(main.frameHeroNotUnlock[0].activeSelf);
         Assert.True(main.priceHeroObject[0].activeSelf);
@@ -73,6 +74,9 @@ public class HeroTests
         Assert.True(main.panelCheckHeroSkill.activeSelf);
         Assert.Same(main.HeroAsset[1], main.checkHeroSkillAnim.skeletonDataAsset);
         Assert.Equal("jineng3", main.checkHeroSkillAnim.state.GetCurrent(0).Animation.Name);
+        Play.Do("call MainControl.ButtonCloseCheckHeroSkill");
+        Play.Do("call MainControl.ButtonClickTopHero1");
+        Assert.Equal("des_Lava", main.heroDescriptionText.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
