@@ -366,7 +366,7 @@ public class ItemShopControl : MonoBehaviour
         minutesFreeFragment = timeFragment[sFG.freeData[3], 0];
         secondsFreeFragment = timeFragment[sFG.freeData[3], 1];
 
-        if (differenceMoth.Minutes >= minutesFreeFragment + 1)
+        if (differenceMoth.TotalMinutes >= minutesFreeFragment + 1)
         {
             timeText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeFragment.enabled = true;

@@ -1022,9 +1022,8 @@ public class LeftFrameControl : MonoBehaviour
 			secondFreeDialGold = freeDialGoldTime[1, 1];
 		}
 
-		// TimeSpan.Minutes is the minutes component (0–59) of the elapsed time. Row 0 gives a
-		// threshold of 0, so the draw is free.
-		if (_timeSpan.Minutes >= minuteFreeDialGold + 1)
+		// Row 0 gives a threshold of 0, so the draw is free.
+		if (_timeSpan.TotalMinutes >= minuteFreeDialGold + 1)
 		{
 			freeGoldText.text = GetTranslation("main_ui_free");
 			freeDialGoldTimeText.text = string.Empty;
@@ -1097,9 +1096,9 @@ public class LeftFrameControl : MonoBehaviour
 		}
 
 		// Uses the same row-0 rule as gold: both thresholds become 0, so the draw is free.
-		if (_timeSpan.Hours >= hourFreeDialDiamond + 1)
+		if (_timeSpan.TotalHours >= hourFreeDialDiamond + 1)
 		{
-			if (_timeSpan.Minutes >= minuteFreeDialDiamond + 1)
+			if (_timeSpan.TotalMinutes >= minuteFreeDialDiamond + 1)
 			{
 				freeDiamondText.text = GetTranslation("main_ui_free");
 				freeDialDiamondTimeText.text = string.Empty;

@@ -128,7 +128,7 @@ public partial class MainControl : MonoBehaviour
     {
         if (ObscuredPrefs.GetString("FreeDiamond") == string.Empty)
         {
-            // A missing key is seeded 59 minutes in the past, so on first launch span.Minutes is
+            // A missing key is seeded 59 minutes in the past, so on first launch the span is
             // 59, and the first reward is ready at once whenever the table minute value is 58 or
             // less.
             ObscuredPrefs.SetString("FreeDiamond", DateTime.Now.AddMinutes(-59).ToBinary().ToString());
@@ -147,10 +147,7 @@ public partial class MainControl : MonoBehaviour
         minutesFreeDiamond = timeData[save.freeData[0], 0];
         secondsFreeDiamond = timeData[save.freeData[0], 1];
 
-        // span.Minutes is only the minutes part of the elapsed time (0-59), not total minutes, so
-        // after 1h05m it reads 5. The button unlocks only when that part reaches the table minutes
-        // plus one, so readiness depends on where in the hour the check runs.
-        if (span.Minutes >= (minutesFreeDiamond + 1))
+        if (span.TotalMinutes >= (minutesFreeDiamond + 1))
         {
             timeText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeDiamond.enabled = true;
@@ -303,7 +300,7 @@ public partial class MainControl : MonoBehaviour
         minutesFreeRune = timeRune[save.freeData[2], 0];
         secondsFreeRune = timeRune[save.freeData[2], 1];
 
-        if (span.Minutes >= (minutesFreeRune + 1))
+        if (span.TotalMinutes >= (minutesFreeRune + 1))
         {
             timeRuneText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeRune.enabled = true;
@@ -422,7 +419,7 @@ public partial class MainControl : MonoBehaviour
         minutesFreeHeroFragment = timeHeroFragment[save.freeData[4], 0];
         secondsFreeHeroFragment = timeHeroFragment[save.freeData[4], 1];
 
-        if (span.Minutes >= (minutesFreeHeroFragment + 1))
+        if (span.TotalMinutes >= (minutesFreeHeroFragment + 1))
         {
             timeHeroFragmentText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeHeroFragment.enabled = true;
@@ -592,7 +589,7 @@ public partial class MainControl : MonoBehaviour
         minutesFreeHeroFragment = timeRune[save.freeData[4], 0];
         secondsFreeHeroFragment = timeRune[save.freeData[4], 1];
 
-        if (span.Minutes >= (minutesFreeHeroFragment + 1))
+        if (span.TotalMinutes >= (minutesFreeHeroFragment + 1))
         {
             redPointMain[2].SetActive(true);
         }
@@ -750,7 +747,7 @@ public partial class MainControl : MonoBehaviour
         }
 
         // Past the upgrade check, the dot also shows when the free rune cooldown is over, using
-        // the same minutes-part rule as ShowTimeFreeRune.
+        // the same rule as ShowTimeFreeRune.
         if (ObscuredPrefs.GetString("FreeRune") == string.Empty)
         {
             ObscuredPrefs.SetString("FreeRune", DateTime.Now.AddMinutes(-59).ToBinary().ToString());
@@ -765,7 +762,7 @@ public partial class MainControl : MonoBehaviour
 
         minutesFreeRune = timeRune[saveFree.freeData[2], 0];
 
-        if (span.Minutes >= (minutesFreeRune + 1))
+        if (span.TotalMinutes >= (minutesFreeRune + 1))
         {
             return true;
         }
@@ -828,7 +825,7 @@ public partial class MainControl : MonoBehaviour
 
         double minutesFreeGold = _Shop.timeData[save.freeData[1], 0];
 
-        if (span.Minutes >= (minutesFreeGold + 1))
+        if (span.TotalMinutes >= (minutesFreeGold + 1))
         {
             redPointMain[6].SetActive(true);
         }
@@ -854,7 +851,7 @@ public partial class MainControl : MonoBehaviour
 
         double minuteFreeFragment = _ItemShop.timeFragment[save.freeData[3], 0];
 
-        if (span.Minutes >= (minuteFreeFragment + 1))
+        if (span.TotalMinutes >= (minuteFreeFragment + 1))
         {
             redPointMain[7].SetActive(true);
         }

@@ -1661,7 +1661,7 @@ public class MapControl : MonoBehaviour {
         minutesFreeDiamond = timeData[saveFreeGift.freeData[5], 0];
         secondsFreeDiamond = timeData[saveFreeGift.freeData[5], 1];
 
-        if (TimeDifference.Minutes >= minutesFreeDiamond + 1) {
+        if (TimeDifference.TotalMinutes >= minutesFreeDiamond + 1) {
             timeText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeDiamond.enabled = true;
             btnFreeDiamond.GetComponent<Image>().color = Color.white;

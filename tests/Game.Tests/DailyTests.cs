@@ -72,7 +72,7 @@ public class DailyTests
 
         // The tenth gift of the day hides the button; the next day brings it back.
         ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[9,0,0,0,0,0,0,0]}");
-        Play.Ago("FreeDiamond", TimeSpan.FromMinutes(25));
+        Play.Ago("FreeDiamond", TimeSpan.FromMinutes(61));
         main = Play.ToMain();
         Assert.True(main.btnFreeDiamond.enabled);
         Play.Do("call MainControl.ButtonReceiveFreeDiamond");
@@ -110,7 +110,7 @@ public class DailyTests
         Assert.False(main.btnFreeRune.enabled);
         Assert.StartsWith("7 : ", main.timeRuneText.text);
         ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[0,0,4,0,0,0,0,0]}");
-        Play.Ago("FreeRune", TimeSpan.FromMinutes(21));
+        Play.Ago("FreeRune", TimeSpan.FromMinutes(61));
         Play.Do("call MainControl.ButtonClosePanelRune");
         Play.Do("call MainControl.ButtonOpenPanelRune");
         Assert.True(main.btnFreeRune.enabled);
