@@ -414,8 +414,6 @@ public partial class MainControl : MonoBehaviour
         SaveFreeGift save = _Data.GetFreeGift();
         if (save.freeData[4] >= 5) return;
 
-        // This uses timeHeroFragment, while ShowRedPointHeroFragment reads timeRune for the same
-        // count.
         minutesFreeHeroFragment = timeHeroFragment[save.freeData[4], 0];
         secondsFreeHeroFragment = timeHeroFragment[save.freeData[4], 1];
 
@@ -586,8 +584,8 @@ public partial class MainControl : MonoBehaviour
         SaveFreeGift save = _Data.GetFreeGift();
         if (save.freeData[4] >= 5) return;
 
-        minutesFreeHeroFragment = timeRune[save.freeData[4], 0];
-        secondsFreeHeroFragment = timeRune[save.freeData[4], 1];
+        minutesFreeHeroFragment = timeHeroFragment[save.freeData[4], 0];
+        secondsFreeHeroFragment = timeHeroFragment[save.freeData[4], 1];
 
         if (span.TotalMinutes >= (minutesFreeHeroFragment + 1))
         {

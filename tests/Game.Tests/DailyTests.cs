@@ -131,6 +131,9 @@ public class DailyTests
         Play.Do("wait 1");
         Assert.False(main.btnFreeHeroFragment.enabled);
         Assert.StartsWith("9 : ", main.timeHeroFragmentText.text);
+        // Its red dot stays off until its own wait (9 : 59) is over.
+        Play.Ago("HeroFragment", TimeSpan.FromMinutes(8.5));
+        Assert.False(Play.ToMain().redPointMain[2].activeSelf);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
