@@ -72,9 +72,7 @@ public class GoldControl : MonoBehaviour {
 
             if (TutorialIndex.Instance.isTut)
             {
-                // Assigned rather than added, so the tutorial holds only the most recent pickup's
-                // amount.
-                TutorialGameManager.Instance.countGold = enemyDropGold;
+                TutorialGameManager.Instance.countGold += enemyDropGold;
             }
         }
     }

@@ -1260,7 +1260,7 @@ public class PlayerControl : MonoBehaviour
                 // hero's gain.
                 _Game.countExp += (int)exp;
                 if (TutorialIndex.Instance.isTut)
-                    _TutGame.countExp = (int)exp;
+                    _TutGame.countExp += (int)exp;
             }
             else if (_UIGame.lstTrooper.Count == 2)
             {
