@@ -351,10 +351,6 @@ public partial class MainControl : MonoBehaviour
                     price = 4000;
                     numberRecipe1 = _Data.NumberItem(HeroFragment[heroIndex]);
                     numberRecipe2 = _Data.NumberItem(starStone[0]);
-                    // The bag list is searched for the slots that hold the fragment and the stone,
-                    // because SetItem below takes a bag position, not an item id. If an item
-                    // appears in several slots, the last match wins. If it appears in none, the id
-                    // stays 0.
                     for (int i = 0; i < _Spawn.lstItem.Count; i++)
                     {
                         if (_Spawn.lstItem[i].GetComponent<ItemBagControl>().idItem == HeroFragment[heroIndex])
