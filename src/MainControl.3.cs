@@ -18,8 +18,6 @@ public partial class MainControl : MonoBehaviour
         switch (_heroIndex)
         {
             case 0:
-                // For hero 0, the skill sprites and names are set, but the description text is
-                // not.
                 btnHeroSkill[0].GetComponent<Image>().sprite = sprSkill[0];
                 btnHeroSkill[1].GetComponent<Image>().sprite = sprSkill[1];
                 btnHeroSkill[2].GetComponent<Image>().sprite = sprSkill[2];
@@ -27,6 +25,7 @@ public partial class MainControl : MonoBehaviour
                 nameSkillText[0].text = I2.Loc.LocalizationManager.GetTranslation("skill_Nava_1");
                 nameSkillText[1].text = I2.Loc.LocalizationManager.GetTranslation("skill_Nava_2");
                 nameSkillText[2].text = I2.Loc.LocalizationManager.GetTranslation("skill_Nava_3");
+                heroDescriptionText.text = I2.Loc.LocalizationManager.GetTranslation("des_Lava");
                 break;
             case 1:
                 btnHeroSkill[0].GetComponent<Image>().sprite = sprSkill[3];
@@ -352,10 +351,6 @@ public partial class MainControl : MonoBehaviour
                     price = 4000;
                     numberRecipe1 = _Data.NumberItem(HeroFragment[heroIndex]);
                     numberRecipe2 = _Data.NumberItem(starStone[0]);
-                    // The bag list is searched for the slots that hold the fragment and the stone,
-                    // because SetItem below takes a bag position, not an item id. If an item
-                    // appears in several slots, the last match wins. If it appears in none, the id
-                    // stays 0.
                     for (int i = 0; i < _Spawn.lstItem.Count; i++)
                     {
                         if (_Spawn.lstItem[i].GetComponent<ItemBagControl>().idItem == HeroFragment[heroIndex])

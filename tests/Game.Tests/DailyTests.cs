@@ -75,7 +75,7 @@ public class DailyTests
 
         // The tenth gift of the day hides the button; the next day brings it back.
         ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[9,0,0,0,0,0,0,0]}");
-        Play.Ago("FreeDiamond", TimeSpan.FromMinutes(25));
+        Play.Ago("FreeDiamond", TimeSpan.FromMinutes(61));
         main = Play.ToMain();
         Assert.True(main.btnFreeDiamond.enabled);
         Play.Do("call MainControl.ButtonReceiveFreeDiamond");
@@ -114,7 +114,7 @@ public class DailyTests
         Assert.False(main.btnFreeRune.enabled);
         Assert.StartsWith("7 : ", main.timeRuneText.text);
         ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[0,0,4,0,0,0,0,0]}");
-        Play.Ago("FreeRune", TimeSpan.FromMinutes(21));
+        Play.Ago("FreeRune", TimeSpan.FromMinutes(61));
         Play.Do("call MainControl.ButtonClosePanelRune");
         Play.Do("call MainControl.ButtonOpenPanelRune");
         Assert.True(main.btnFreeRune.enabled);
@@ -135,6 +135,9 @@ public class DailyTests
         Play.Do("wait 1");
         Assert.False(main.btnFreeHeroFragment.enabled);
         Assert.StartsWith("9 : ", main.timeHeroFragmentText.text);
+        // Its red dot stays off until its own wait (9 : 59) is over.
+        Play.Ago("HeroFragment", TimeSpan.FromMinutes(8.5));
+        Assert.False(Play.ToMain().redPointMain[2].activeSelf);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
