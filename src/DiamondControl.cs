@@ -64,14 +64,13 @@ public class DiamondControl : MonoBehaviour {
             // Destroy takes effect at the end of the frame, so the lines below still run.
             Destroy(this.gameObject);
 
-            // Counted here as well as through SaveDiamond; in the tutorial the last pickup's
-            // amount replaces the count rather than adding to it.
+            // Counted here as well as through SaveDiamond.
             GameManager.Instance.countDiamond += enemyDropDiamond;
             AudioManager.Instance.PlayAudioDiamond();
 
             if (TutorialIndex.Instance.isTut)
             {
-                TutorialGameManager.Instance.countDiamond = enemyDropDiamond;
+                TutorialGameManager.Instance.countDiamond += enemyDropDiamond;
             }
         }
     }

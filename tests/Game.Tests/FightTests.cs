@@ -50,7 +50,7 @@ public class FightTests
         Play.Do("wait 4");
         TapScreen(3);
         Assert.True(Won(hud));
-        Assert.Equal(Counts(Play.Live<GameManager>()).Take(2), new[] { hud.expText.text, hud.goldText.text });
+        Assert.Equal(Counts(Play.Live<GameManager>()), new[] { hud.expText.text, hud.goldText.text, hud.diamondText.text });
         Play.Do("call UIGamePlayController.ButtonHome");
         Play.Do("wait 6");
         Assert.Equal(tut + 1, ObscuredPrefs.GetInt("Tut"));
@@ -206,7 +206,7 @@ public class FightTests
         Assert.Equal("tutorial_chat_5", hud.chatText.text);
         TapScreen(3);
         Assert.True(Won(hud));
-        Assert.Equal(Counts(Play.Live<GameManager>()).Take(2), new[] { hud.expText.text, hud.goldText.text });
+        Assert.Equal(Counts(Play.Live<GameManager>()), new[] { hud.expText.text, hud.goldText.text, hud.diamondText.text });
         Assert.Equal((2, 3), (ObscuredPrefs.GetInt("LevelGamePlay"), DataControl.Instance.GetStarGamePlay().starNumber[0]));
         Play.Do("call UIGamePlayController.ButtonHome");
         Play.Do("wait 6");
