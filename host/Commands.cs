@@ -64,18 +64,20 @@ public static class Commands
         if (method == null) return "No button calls " + className + "." + methodName + " with " + args.Length + " arguments.";
         if (Grant.IsMatch(methodName)) return className + "." + methodName + " is granted by a paid purchase only: buy it in the store.";
         object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
+        if (!target.gameObject.activeInHierarchy) return className + " is not shown: nothing happens.";
         Button[] buttons = Wiring.Taps.Where(t => t.button != null && t.handler.Target == target && t.handler.Method.Name == methodName)
             .Select(t => t.button).ToArray();
         Button button = buttons.FirstOrDefault(b => b.enabled && b.interactable && b.gameObject.activeInHierarchy);
-        if (!target.gameObject.activeInHierarchy) return className + " is not shown: nothing happens.";
         if (buttons.Length > 0 && button == null)
             return "The button of " + className + "." + methodName + " is " + (buttons.Any(b => b.gameObject.activeInHierarchy) ? "off" : "not shown") + ": nothing happens.";
+        return Frame(() => { if (button != null) button.onClick.Invoke(); else method.Invoke(target, values); });
+    }
+
+    // Does the tap, then lets one frame pass; answers ok, or the exception the game raised.
+    static string Frame(Action tap)
+    {
         int errors = EngineLoop.Exceptions.Count;
-        try
-        {
-            if (button != null) button.onClick.Invoke();
-            else method.Invoke(target, values);
-        }
+        try { tap(); }
         catch (Exception e) { EngineLoop.Report(e is TargetInvocationException t ? t.InnerException : e); }
         EngineLoop.Frame();
         return EngineLoop.Exceptions.Count > errors ? "exception: " + EngineLoop.Exceptions.Last().Message : "ok";
@@ -110,10 +112,7 @@ public static class Commands
     {
         Component target = Live(className, out string missing);
         if (target == null) return missing;
-        int errors = EngineLoop.Exceptions.Count;
-        EasyTouch.RaiseTouchDown(new Gesture { isOverGui = true, pickedUIElement = target.gameObject });
-        EngineLoop.Frame();
-        return EngineLoop.Exceptions.Count > errors ? "exception: " + EngineLoop.Exceptions.Last().Message : "ok";
+        return Frame(() => EasyTouch.RaiseTouchDown(new Gesture { isOverGui = true, pickedUIElement = target.gameObject }));
     }
 
     // Types the text into the active input field of that name, as the player's keyboard would.
@@ -133,11 +132,7 @@ public static class Commands
             .Select(g => g.GetComponent<Toggle>()).FirstOrDefault(t => t != null);
         if (toggle == null) return "No toggle named '" + name + "' on the screen.";
         if (!toggle.enabled || !toggle.interactable) return "The toggle '" + name + "' is off: nothing happens.";
-        int errors = EngineLoop.Exceptions.Count;
-        try { toggle.isOn = !toggle.isOn; }
-        catch (Exception e) { EngineLoop.Report(e); }
-        EngineLoop.Frame();
-        return EngineLoop.Exceptions.Count > errors ? "exception: " + EngineLoop.Exceptions.Last().Message : "ok";
+        return Frame(() => toggle.isOn = !toggle.isOn);
     }
 
     // Each active object's path, with what is seen and heard there: its text, its image's sprite, a button that is
