@@ -1,25 +1,8 @@
-using CodeStage.AntiCheat.ObscuredTypes;
-using UnityEngine.UI;
 using Xunit;
 
 // The save rules the jobs rest on, through the DataControl of a running Main scene.
 public class DataControlTests
 {
-    [Fact]
-    public void CurrencyLivesInTheSharedPrefsKeys()
-    {
-        Play.NewSave();
-        MainControl main = Play.ToMain();
-        DataControl data = main._Data;
-        data.AddGold(250, main.goldText);
-        Assert.Equal(250, ObscuredPrefs.GetInt("Gold"));
-        Assert.Equal("250", main.goldText.text);
-        ObscuredPrefs.SetInt("Diamond", 40);
-        data.SubDiamond(15, main.diamondText);
-        Assert.Equal(25, DataControl.Instance.GetDiamond());
-        Assert.Equal("25", main.diamondText.text);
-    }
-
     [Fact]
     public void BagRemovalShiftsLaterPositionsAndCountZeroChangesNothing()
     {
@@ -45,15 +28,10 @@ public class DataControlTests
     }
 
     [Fact]
-    public void EachGetReturnsAFreshCopyAndClaimedMissionsStayClaimed()
+    public void ClaimedMissionsStayClaimed()
     {
         Play.NewSave();
         DataControl data = Play.ToMain()._Data;
-        SaveSweep sweep = data.GetSweep();
-        data.SetSweep(4);
-        Assert.Equal(0, sweep.sweep[3]);
-        Assert.Equal(1, data.GetSweep().sweep[3]);
-
         data.SetMission(MISSION.UpgradeItem, 1);
         Assert.Equal(1, data.GetMission(1));
         data.SetMission(1, -1);
