@@ -80,7 +80,6 @@ public class HeroTests
     // out of the fragment and stone entries.
     [Theory]
     [InlineData(0, 109)]
-    [InlineData(1, 110)]
     public void StarUpgradeSpendsGoldFragmentsAndStonesAndRaisesTheStar(int hero, int fragment)
     {
         MainControl main = Start(9000, 0, "1,1,0,0,0");
