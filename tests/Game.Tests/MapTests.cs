@@ -37,10 +37,12 @@ public class MapTests
         Assert.Equal("2 - 3", map.numberLevelText[2].text);
         Assert.Equal(new[] { true, true, false, false, false }, map.levelButton.Select(b => b.enabled));
 
+        UnityEngine.Random.InitState(1);
         Play.Do("call MapControl.ButtonLevel2");
         Assert.Equal(7, map.LevelIndex);
         Assert.Equal("2 - 2", map.levelShowText.text);
         Assert.Equal(7, DataControl.Instance._dataStage.EnemyLevel);
+        Assert.NotEmpty(ListItem.Instance.lstItem);
         Assert.All(ListItem.Instance.lstItem, id => Assert.Contains(DataControl.Instance._dataStageDrop.Drop[6].Library, d => d.ID == id));
         Assert.True(map.lockSweepObject[0].activeSelf);
         Play.Do("call MapControl.ButtonSelectHero3");
