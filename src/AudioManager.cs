@@ -106,22 +106,17 @@ public class AudioManager : MonoBehaviour
     public void PlayAudioItem() { Play(audioItem); }
     public void PlayAudioHit() { Play(audioHit); }
     public void PlayAudioEnemyOut() { Play(audioEnemyOut); }
-    public void PlayAudioBeHit(int type) { Play(Clip(audioBeHit, type)); }
-    public void PlayAudioOther(int id) { Play(Clip(audioOther, id)); }
-    public void PlayAudioPlayer(int hero) { Play(Clip(audioPlayer, hero)); }
-    public void PlayEnemyAudioDie(int enemy) { Play(Clip(audioEnemyDie, enemy)); }
+    public void PlayAudioBeHit(int type) { Play(audioBeHit[type]); }
+    public void PlayAudioOther(int id) { Play(audioOther[id]); }
+    public void PlayAudioPlayer(int hero) { Play(audioPlayer[hero]); }
+    public void PlayEnemyAudioDie(int enemy) { Play(audioEnemyDie[enemy]); }
 
     /// <summary>
     /// The Spine event names the clip itself, so the hero (PlayerControl.Index, 1-based) is not needed to find it.
     /// </summary>
     public void PlayPlayerAudio(int hero, string sound)
     {
-        Play(System.Array.Find(audioPlayerAttack ?? new AudioClip[0], c => c != null && c.name == sound));
-    }
-
-    static AudioClip Clip(AudioClip[] clips, int index)
-    {
-        return clips != null && index >= 0 && index < clips.Length ? clips[index] : null;
+        Play(System.Array.Find(audioPlayerAttack, c => c.name == sound));
     }
 
     void Play(AudioClip clip)
