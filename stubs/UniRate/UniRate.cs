@@ -1,4 +1,4 @@
-// Stand-in for UniRate (the rate-this-app prompt): asking to rate prints a line and reports the user's attempt to rate.
+// Stand-in for UniRate (the rate-this-app prompt): prints each call; the store page, not the prompt, reports an attempt to rate.
 using System;
 using UnityEngine;
 
@@ -17,6 +17,5 @@ public class UniRate
     public void PromptIfNetworkAvailable()
     {
         Debug.Log("UniRate: prompt to rate");
-        OnUserAttemptToRate?.Invoke();
     }
 }

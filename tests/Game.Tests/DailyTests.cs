@@ -217,9 +217,15 @@ public class DailyTests
         Play.Do("call MapControl.ButtonOpenpanelSelectHero 1");
         Play.Do("call MapControl.ButtonOpenGamePlay");
         Play.Do("wait 8");
-        UIGamePlayController hud = Fighter.Fight(h => h.panelWin.activeSelf || h.panelGameOver.activeSelf);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        UIGamePlayController hud;
+        try { hud = Fighter.Fight(h => h.panelWin.activeSelf || h.panelGameOver.activeSelf); }
+        finally { Console.SetOut(console); }
         Assert.True(hud.btnWatchVideo.activeSelf);
-        Assert.Equal(1, ObscuredPrefs.GetInt("Rate"));
+        Assert.Contains("UniRate: prompt to rate", log.ToString());
+        Assert.Equal(0, ObscuredPrefs.GetInt("Rate"));
         GameManager game = Play.Live<GameManager>();
         Assert.True(game.countGold > 0);
         Assert.Equal(game.countGold, ObscuredPrefs.GetInt("Gold"));
