@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Spine.Unity
 {
     /// <summary>Placeholder skeleton data: the animations played by name, each with its length and events.</summary>
-    public class SkeletonDataAsset : ScriptableObject
+    public class SkeletonDataAsset : UnityEngine.Object
     {
         readonly List<Animation> animations = new List<Animation>();
 

@@ -94,7 +94,7 @@ namespace UnityEngine
             {
                 object[] pass = m.GetParameters().Length == 0 ? null : args.Length > 0 ? args : new object[m.GetParameters().Length];
                 object result = m.Invoke(c, pass);
-                if (result is IEnumerator routine) StartCoroutine((MonoBehaviour)c, routine, null);
+                if (result is IEnumerator routine) StartCoroutine((MonoBehaviour)c, routine);
                 return result;
             }
             catch (TargetInvocationException e) { Report(e.InnerException); }
@@ -148,9 +148,9 @@ namespace UnityEngine
         }
 
         // ---- coroutines and Invoke ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner, root = routine };
             c.stack.Push(routine);
             if (!owner.gameObject.activeInHierarchy)
             {
@@ -180,7 +180,6 @@ namespace UnityEngine
                     if (current is IEnumerator nested) { c.stack.Push(nested); continue; }
                     c.waiting = current;
                     if (current is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
-                    if (current is WaitForSecondsRealtime r) c.resumeAt = Time.unscaledTime + r.waitTime;
                     return;
                 }
             }
@@ -194,9 +193,7 @@ namespace UnityEngine
             switch (c.waiting)
             {
                 case WaitForSeconds _: return Time.time >= c.resumeAt - 1e-4f;
-                case WaitForSecondsRealtime _: return Time.unscaledTime >= c.resumeAt - 1e-4f;
                 case Coroutine other: return other.done;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }
@@ -205,11 +202,7 @@ namespace UnityEngine
         {
             invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
         }
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == owner && i.method == method); }
+        internal static void CancelInvoke(MonoBehaviour owner) { invokes.RemoveAll(i => i.owner == owner); }
 
         // ---- destruction ----
         internal static void ScheduleDestroy(Object target, float t) { toDestroy.Add((target, Time.time + t)); }
@@ -343,7 +336,6 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string methodName;
         internal object waiting;
         internal float resumeAt;
         internal bool done;
@@ -353,42 +345,5 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        public float waitTime;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

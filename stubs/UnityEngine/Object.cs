@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -27,7 +26,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object other ? this == other : o == null && destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
-        public int GetInstanceID() { return GetHashCode(); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj) EngineLoop.ScheduleDestroy(obj, t); }
@@ -39,15 +37,9 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-        public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null); }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Clone(original, parent, worldPositionStays, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, (position, rotation)); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, (position, rotation)); }
+        public static Object Instantiate(Object original) { return Clone(original, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, (position, rotation)); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -61,7 +53,7 @@ namespace UnityEngine
 
         // Clones a GameObject hierarchy (or the one holding a component), copying the fields Unity serializes and
         // pointing references inside the hierarchy at their copies; Awake and OnEnable then run on the copy.
-        static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3, Quaternion)? place)
+        static Object Clone(Object original, (Vector3, Quaternion)? place)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (!(original is GameObject) && !(original is Component)) return original;
@@ -75,7 +67,6 @@ namespace UnityEngine
                 foreach (var pair in map.Where(p => p.Key is Component).ToList())
                     CopyFields(pair.Key, pair.Value, map);
                 copy.name = source.name + "(Clone)";
-                if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
                 if (place.HasValue) { copy.transform.position = place.Value.Item1; copy.transform.rotation = place.Value.Item2; }
             }
             finally { EngineLoop.deferAwake--; }
@@ -87,7 +78,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name, source.transform is RectTransform);
             go.tag = source.tag;
-            go.layer = source.layer;
             go.activeFlag = source.activeFlag;
             map[source] = go;
             map[source.transform] = go.transform;
@@ -166,12 +156,9 @@ namespace UnityEngine
         internal bool activeFlag = true;
         internal bool persistent;
         internal readonly bool isAsset;
-        internal bool awakeDone;
         public Transform transform { get; private set; }
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] types) : this(name, types.Contains(typeof(RectTransform)))
         {
@@ -193,7 +180,6 @@ namespace UnityEngine
         {
             get { return activeFlag && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
         public void SetActive(bool value)
         {
@@ -202,8 +188,6 @@ namespace UnityEngine
             activeFlag = value;
             if (activeInHierarchy != before) EngineLoop.ActiveChanged(this, !before);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -240,10 +224,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -257,22 +238,7 @@ namespace UnityEngine
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, found);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
 
-        public void SendMessage(string methodName) { foreach (Component c in components.ToList()) EngineLoop.Call(c, methodName); }
-
-        public static GameObject Find(string name)
-        {
-            return EngineLoop.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || EngineLoop.PathOf(g).EndsWith("/" + name.TrimStart('/'))));
-        }
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -288,16 +254,8 @@ namespace UnityEngine
         public Transform transform { get { return gameObjectRef.transform; } }
         public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
         public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
-        public bool CompareTag(string t) { return gameObjectRef.tag == t; }
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObjectRef.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
     }
 
     public class Behaviour : Component
@@ -314,35 +272,21 @@ namespace UnityEngine
                     EngineLoop.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = EngineLoop.FindMethod(GetType(), methodName);
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return EngineLoop.StartCoroutine(this, routine, methodName);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.root == routine); }
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
+        public void CancelInvoke() { EngineLoop.CancelInvoke(this); }
         public static void print(object message) { Debug.Log(message); }
     }
-
-    public class ScriptableObject : Object { }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
