@@ -1,6 +1,6 @@
 // Stand-in for Unity's built-in components and scene management: SceneManager (scenes built by the host's
 // builders), 2D colliders with trigger messages (Physics2D checks overlaps each frame), Camera, renderers,
-// AudioSource (records what it played), Animator (keeps its parameters). Nothing is drawn.
+// AudioSource (records what it played), Animator. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -94,22 +94,17 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
 
     public class Renderer : Component
     {
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public bool enabled = true;
-        public Material material;
-        public MaterialPropertyBlock propertyBlock;
-        public void SetPropertyBlock(MaterialPropertyBlock properties) { propertyBlock = properties; }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
     }
     public class MaterialPropertyBlock
     {
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public void SetColor(string name, Color value) { colors[name] = value; }
+        public void SetColor(string name, Color value) { }
     }
     public class TextMesh : Component
     {
@@ -120,21 +115,16 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX;
     }
     public class LineRenderer : Renderer
     {
-        public int positionCount = 2;
-        readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
-        public float volume = 1f;
+        public bool loop;
         public bool isPlaying { get; private set; }
         public AudioClip lastPlayed;
         public int playCount;
@@ -146,10 +136,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void Play(string stateName) { parameters["state"] = stateName; }
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
     }
 }

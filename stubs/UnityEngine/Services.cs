@@ -1,4 +1,4 @@
-// Stand-in for Unity's services: Time (simulated), Debug (console), Application, Input (no touch device), Screen,
+// Stand-in for Unity's services: Time (simulated), Debug (console), Application, Input (no touch device),
 // PlayerPrefs (a file in the folder named by GAME_SAVE_DIR), JsonUtility (System.Text.Json with Unity's rules),
 // Resources (TextAssets from Resources/, prefabs from the host's builders, blank art otherwise) and the art types.
 using System;
@@ -16,35 +16,28 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime { get; set; } = EngineLoop.FrameTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             unscaledTime += dt;
             time += deltaTime;
             frameCount++;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = deltaTime = unscaledTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { EngineLoop.Report(e); }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, WindowsPlayer, LinuxPlayer }
+    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
     public enum SystemLanguage { English, Vietnamese }
-    public enum ApplicationInstallMode { Unknown, Store, DeveloperBuild, Adhoc, Enterprise, Editor }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum ApplicationInstallMode { Store, Adhoc }
 
     public static class Application
     {
@@ -55,12 +48,8 @@ namespace UnityEngine
         // A side-loaded install, as on a test phone.
         public static ApplicationInstallMode installMode { get { return ApplicationInstallMode.Adhoc; } }
         public static string installerName { get { return ""; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static int targetFrameRate { get; set; }
-        public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
         public static string lastOpenedUrl;
         public static void OpenURL(string url) { lastOpenedUrl = url; Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
 
     public static class Input
@@ -68,18 +57,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static int touchCount { get { return 0; } }
     }
-
-    public static class Screen
-    {
-        public static int width { get { return 1280; } }
-        public static int height { get { return 720; } }
-        public static int sleepTimeout { get; set; }
-    }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class PlayerPrefs
     {
@@ -107,7 +85,6 @@ namespace UnityEngine
                 switch (p.Value.GetProperty("t").GetString())
                 {
                     case "i": values[p.Name] = v.GetInt32(); break;
-                    case "f": values[p.Name] = v.GetSingle(); break;
                     default: values[p.Name] = v.GetString(); break;
                 }
             }
@@ -118,7 +95,7 @@ namespace UnityEngine
             Directory.CreateDirectory(Folder);
             var doc = values?.ToDictionary(p => p.Key, p => new Dictionary<string, object>
             {
-                ["t"] = p.Value is int ? "i" : p.Value is float ? "f" : "s", ["v"] = p.Value
+                ["t"] = p.Value is int ? "i" : "s", ["v"] = p.Value
             }) ?? new Dictionary<string, Dictionary<string, object>>();
             File.WriteAllText(FilePath, JsonSerializer.Serialize(doc));
         }
@@ -127,14 +104,10 @@ namespace UnityEngine
         static T Get<T>(string key, T fallback) { return Values.TryGetValue(key, out object v) && v is T t ? t : fallback; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class JsonUtility
@@ -206,21 +179,18 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
     }
 
     // Art is a blank placeholder.
     public class Texture : Object { public int width = 1, height = 1; }
-    public class Texture2D : Texture { public Texture2D() { } public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public class Texture2D : Texture { }
     public class Sprite : Object
     {
-        public Texture2D texture = new Texture2D();
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
     }
     public class Font : Object { }
-    public class Material : Object { }
     public class AudioClip : Object { }
     public class AssetBundle : Object { }
 }

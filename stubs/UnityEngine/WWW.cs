@@ -19,17 +19,14 @@ namespace UnityEngine
         static readonly string[] GameHosts = { "game-server.example", "pvp-server.example", "flags.example", "api.ipstack.com" };
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-        public string url { get; }
         public string text { get; private set; } = "";
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public Texture2D texture { get { return new Texture2D(); } }
 
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             try
             {
                 string target = Redirect(url);

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         private List<UnityAction> m_Calls;
         public void AddListener(UnityAction call) { (m_Calls ??= new List<UnityAction>()).Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls?.RemoveAll(c => c == call); }
-        public void RemoveAllListeners() { m_Calls?.Clear(); }
         public void Invoke() { if (m_Calls != null) foreach (var call in m_Calls.ToArray()) call(); }
     }
 
@@ -20,8 +18,6 @@ namespace UnityEngine.Events
     {
         private List<UnityAction<T0>> m_Calls;
         public void AddListener(UnityAction<T0> call) { (m_Calls ??= new List<UnityAction<T0>>()).Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls?.RemoveAll(c => c == call); }
-        public void RemoveAllListeners() { m_Calls?.Clear(); }
         public void Invoke(T0 arg0) { if (m_Calls != null) foreach (var call in m_Calls.ToArray()) call(arg0); }
     }
 }
