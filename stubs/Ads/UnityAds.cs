@@ -9,7 +9,6 @@ namespace UnityEngine.Monetization
     public class PlacementContent
     {
         public string placementId;
-        public bool ready { get { return true; } }
     }
 
     public class ShowAdPlacementContent : PlacementContent

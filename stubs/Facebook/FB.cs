@@ -9,16 +9,9 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public interface IResult
-    {
-        string Error { get; }
-        bool Cancelled { get; }
-    }
+    public interface IResult { }
 
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
+    public interface ILoginResult : IResult { }
 
     public class AccessToken
     {
@@ -28,12 +21,7 @@ namespace Facebook.Unity
         internal AccessToken(string userId) { UserId = userId; }
     }
 
-    class LoginResult : ILoginResult
-    {
-        public AccessToken AccessToken { get; set; }
-        public string Error { get; set; }
-        public bool Cancelled { get; set; }
-    }
+    class LoginResult : ILoginResult { }
 
     public static class FB
     {
@@ -51,12 +39,8 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             string id = Environment.GetEnvironmentVariable("GAME_USER_ID");
-            bool cancelled = string.IsNullOrEmpty(id);
-            AccessToken.CurrentAccessToken = cancelled ? null : new AccessToken(id);
-            callback?.Invoke(new LoginResult
-            {
-                AccessToken = AccessToken.CurrentAccessToken, Cancelled = cancelled, Error = cancelled ? "User cancelled login" : null
-            });
+            AccessToken.CurrentAccessToken = string.IsNullOrEmpty(id) ? null : new AccessToken(id);
+            callback?.Invoke(new LoginResult());
         }
     }
 }

@@ -23,11 +23,7 @@ namespace GoogleMobileAds.Api
         public string Message { get; set; }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class RewardBasedVideoAd
     {
@@ -50,7 +46,7 @@ namespace GoogleMobileAds.Api
         {
             loaded = false;
             Debug.Log("AdMob: rewarded video shown");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
         }
     }
 

@@ -8,13 +8,11 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IUserProfile
     {
-        string userName { get; }
         string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 }
@@ -43,15 +41,12 @@ namespace GooglePlayGames
     public class PlayGamesLocalUser : ILocalUser
     {
         public string id { get; private set; } = "";
-        public string userName { get; private set; } = "";
-        public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool> callback)
         {
             string userId = Environment.GetEnvironmentVariable("GAME_USER_ID");
-            authenticated = !string.IsNullOrEmpty(userId);
+            bool authenticated = !string.IsNullOrEmpty(userId);
             id = authenticated ? userId : "";
-            userName = authenticated ? "Player " + userId : "";
             callback?.Invoke(authenticated);
         }
     }

@@ -1,18 +1,12 @@
-// Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): the camera keeps its list of targets without moving,
-// shakes do nothing, rooms keep their dimensions and the room last entered.
+// Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): the camera does not move to its targets, shakes do
+// nothing, rooms keep their dimensions and the room last entered.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
 {
-    [Serializable]
-    public class CameraTarget
-    {
-        public Transform TargetTransform;
-        public float TargetInfluenceH = 1f, TargetInfluenceV = 1f;
-        public Vector2 TargetOffset;
-    }
+    public class CameraTarget { }
 
     public class ProCamera2D : MonoBehaviour
     {
@@ -22,17 +16,13 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             get { if (instance == null) instance = FindObjectOfType<ProCamera2D>(); return instance; }
         }
 
-        public List<CameraTarget> CameraTargets = new List<CameraTarget>();
-
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f,
             float duration = 0f, Vector2 targetOffset = default(Vector2))
         {
-            var target = new CameraTarget { TargetTransform = targetTransform, TargetInfluenceH = targetInfluenceH, TargetInfluenceV = targetInfluenceV, TargetOffset = targetOffset };
-            CameraTargets.Add(target);
-            return target;
+            return new CameraTarget();
         }
 
-        public void RemoveAllCameraTargets(float duration = 0f) { CameraTargets.Clear(); }
+        public void RemoveAllCameraTargets(float duration = 0f) { }
     }
 
     public class ProCamera2DShake : MonoBehaviour

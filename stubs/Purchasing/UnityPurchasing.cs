@@ -6,10 +6,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { UserCancelled }
+    public enum InitializationFailureReason { }
 
     public interface IStoreExtension { }
 
@@ -27,12 +27,10 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IStoreListener
     {
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
@@ -42,9 +40,8 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
 
-        public ProductDefinition(string id, ProductType type) { this.id = storeSpecificId = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = storeSpecificId = id; }
     }
 
     public class ProductMetadata
@@ -56,10 +53,10 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase { get; internal set; }
+        public bool availableToPurchase { get; } = true;
         public string receipt { get; internal set; }
 
-        internal Product(string id, ProductType type, bool available) { definition = new ProductDefinition(id, type); availableToPurchase = available; }
+        internal Product(string id) { definition = new ProductDefinition(id); }
     }
 
     public class ProductCollection
@@ -67,7 +64,6 @@ namespace UnityEngine.Purchasing
         readonly List<Product> list;
 
         internal ProductCollection(List<Product> products) { list = products; }
-        public Product[] all { get { return list.ToArray(); } }
         public Product WithID(string id) { return list.Find(p => p.definition.id == id); }
     }
 
@@ -91,7 +87,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new Product(id, type, true));
+            products.Add(new Product(id));
             return this;
         }
     }
@@ -114,18 +110,8 @@ namespace UnityEngine.Purchasing
             public IStoreListener listener;
             public ProductCollection products { get; set; }
 
-            public void InitiatePurchase(string productId)
-            {
-                InitiatePurchase(products.WithID(productId) ?? new Product(productId, ProductType.Consumable, false));
-            }
-
             public void InitiatePurchase(Product product)
             {
-                if (!product.availableToPurchase)
-                {
-                    listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                    return;
-                }
                 if (!nextPurchasePaid)
                 {
                     Debug.Log("Store: purchase of " + product.definition.id + " not paid");
