@@ -66,11 +66,6 @@ namespace GameServer
             return server;
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
