@@ -38,10 +38,12 @@ public class MapTests
         Assert.EndsWith("is off: nothing happens.", Commands.Run("call MapControl.ButtonLevel3"));
         Assert.False(map.panelSelectHero.activeSelf);
 
+        UnityEngine.Random.InitState(1);
         Play.Do("call MapControl.ButtonLevel2");
         Assert.Equal(7, map.LevelIndex);
         Assert.Equal("2 - 2", map.levelShowText.text);
         Assert.Equal(7, DataControl.Instance._dataStage.EnemyLevel);
+        Assert.NotEmpty(ListItem.Instance.lstItem);
         Assert.All(ListItem.Instance.lstItem, id => Assert.Contains(DataControl.Instance._dataStageDrop.Drop[6].Library, d => d.ID == id));
         Assert.EndsWith("is off: nothing happens.", Commands.Run("call MapControl.ButtonSweepX1"));
         Assert.False(map.panelSweep.activeSelf);
