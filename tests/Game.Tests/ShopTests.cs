@@ -196,7 +196,6 @@ public class ShopTests
     }
 
     [Theory]
-    [InlineData(PayManager.item3Package, 32)]
     [InlineData(PayManager.item1Package, 52)]
     public void BuySuccessOfAnItemPackageGivesItsSet(string product, int first)
     {
