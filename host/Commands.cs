@@ -65,7 +65,7 @@ public static class Commands
         if (Grant.IsMatch(methodName)) return className + "." + methodName + " is granted by a paid purchase only: buy it in the store.";
         object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
         if (!target.gameObject.activeInHierarchy) return className + " is not shown: nothing happens.";
-        Button[] buttons = Wiring.Taps.Where(t => t.button != null && t.handler.Target == target && t.handler.Method.Name == methodName)
+        Button[] buttons = Wiring.Taps.Where(t => t.button != null && ReferenceEquals(t.handler.Target, target) && t.handler.Method.Name == methodName)
             .Select(t => t.button).ToArray();
         Button button = buttons.FirstOrDefault(b => b.enabled && b.interactable && b.gameObject.activeInHierarchy);
         if (buttons.Length > 0 && button == null)
