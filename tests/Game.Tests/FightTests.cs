@@ -111,6 +111,8 @@ public class FightTests
         Assert.IsType<Tsunami>(hud._Player);
         Assert.Equal(("Player", "Trooper"), (hud._Player.tag, hud.lstTrooper.Single(t => t != hud._Player.gameObject).tag));
         Assert.Equal((false, "30"), (hud.btnChange.GetComponent<Button>().enabled, hud.timeChangeText.text));
+        Assert.EndsWith("is off: nothing happens.", Commands.Run("call UIGamePlayController.ChangeHero"));
+        Assert.IsType<Tsunami>(hud._Player);
         Play.Do("call UIGamePlayController.ButtonPause");
         float time = Time.time;
         Play.Do("wait 2");
@@ -189,6 +191,7 @@ public class FightTests
         // Part 1: the first fight. Chat, then move left and right, attack, skill; two waves; chat; the win.
         UIGamePlayController hud = Play.Live<UIGamePlayController>();
         Assert.Equal((0, "tutorial_chat_2"), (TutorialIndex.Instance.TutIndex, hud.chatText.text));
+        Assert.EndsWith("is not shown: nothing happens.", Commands.Run("call UIGamePlayController.ButtonHome"));
         TapScreen(4);
         Assert.Equal("tutorial_log_1", hud.tutText.text);
         hud.OnMove(Vector2.left);
