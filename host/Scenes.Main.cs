@@ -81,6 +81,9 @@ public static partial class Scenes
             "runeIndexText=4 runeSprite=4 runeHeroPowerGameObject=5 effectRune=4 buttonBagHeroImage=5 " +
             "buttonInfoSkillHeroImage=5 frameHeroUnlocked=2 frameHeroNotUnlock=2 frameSkillNotUnlock=3 " +
             "headHeroButtonSprite=5 priceHeroObject=4 itemFreeImage=2 nameFreeText=2 numberFreeText=2 redPointMain=13 effectFree=5");
+        // The hero panel holds hero 0's description and skill icons until the hero changes.
+        main.heroDescriptionText.text = "des_Lava";
+        for (int i = 0; i < 3; i++) main.btnHeroSkill[i].GetComponent<Image>().sprite = main.sprSkill[i];
         // Panels hold their parts, inner panels first.
         Wiring.Into(main, main.panelCheckHeroSkill, "checkHeroSkillAnim");
         Wiring.Into(main, main.panelIndexUpgrateStar, "preIndexUpgrateStarText curIndexUpgrateStarText");

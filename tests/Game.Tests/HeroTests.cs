@@ -45,6 +45,7 @@ public class HeroTests
         MainControl main = Start(0);
         Play.Do("call MainControl.ButtonOpenPanelHero");
         Assert.Equal("main_ui_nameLava", main.nameHeroFrameUnlockedText.text);
+        Assert.Equal("des_Lava", main.heroDescriptionText.text);
         Assert.Equal("skill_Nava_1", main.nameSkillText[0].text);
         Assert.True(main.frameHeroUnlocked[0].activeSelf);
         Assert.Same(main.starSprite, main.bigStarHero[0].sprite);
