@@ -112,14 +112,14 @@ public class AdsVideoController : MonoBehaviour
         interstitial.LoadAd(request);
     }
     /// <summary>
-    /// Needs rewardBasedVideo set by InitFullAds; calling it before Start has run throws on the
-    /// null reference.
+    /// Needs rewardBasedVideo set by InitFullAds; before Start has run nothing is requested.
     /// </summary>
     public static void RequestRewardBasedVideo()
     {
         string adUnitId = "YOUR_REWARDED_AD_UNIT_ID";
         AdRequest request = new AdRequest.Builder().Build();
-        rewardBasedVideo.LoadAd(request, adUnitId);
+        if (rewardBasedVideo != null)
+            rewardBasedVideo.LoadAd(request, adUnitId);
     }
 
     /// <summary>
@@ -165,10 +165,10 @@ public class AdsVideoController : MonoBehaviour
 
             if (ad != null)
             {
-                // AdFinished grants the reward for any ShowResult, including skipped or failed.
+                // AdCallbackhandler grants the reward only when the video was watched to the end.
                 ad.Show((result) =>
                 {
-                    AdFinished(result);
+                    AdCallbackhandler(result);
                 });
             }
         }

@@ -29,8 +29,8 @@ public class LoginDialog : MonoBehaviour {
     }
 
     public void LoginWithGoogle() {
-        _dialogLoading.SetActive(true);
 #if UNITY_ANDROID
+        _dialogLoading.SetActive(true);
         Social.localUser.Authenticate((bool success) => {
             _dialogLoading.SetActive(false);
 
@@ -151,6 +151,7 @@ public class LoginDialog : MonoBehaviour {
             ObscuredPrefs.SetString("StarGamePlay", data.StarGamePlay);
             ObscuredPrefs.SetString("SaveSignReward", data.SaveSignReward);
             ObscuredPrefs.SetString("GiftMap", data.SaveGiftMap);
+            ObscuredPrefs.SetString("FreeGift", data.SaveFreeGift);
             ObscuredPrefs.SetString("UnlockHero", data.UnlockHero);
             ObscuredPrefs.SetString("CounterPart", data.CounterPart);
             ObscuredPrefs.SetString("Sweep", data.SaveSweep);

@@ -177,6 +177,7 @@ public class SaveGameController : MonoBehaviour
             }
             Debug.Log(w.text);
         }
+        w.Dispose();
     }
 
     #region GET SAVE DATA

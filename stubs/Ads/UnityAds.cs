@@ -1,5 +1,5 @@
 // Stand-in for the legacy Unity Ads SDK (UnityEngine.Monetization, UnityEngine.Advertisements): every placement is
-// ready and a shown ad plays to the end (ShowResult.Finished).
+// ready and a shown ad plays to the end (ShowResult.Finished) unless a test sets how the player ends it.
 namespace UnityEngine.Monetization
 {
     public enum ShowResult { Failed, Skipped, Finished }
@@ -13,10 +13,12 @@ namespace UnityEngine.Monetization
 
     public class ShowAdPlacementContent : PlacementContent
     {
+        public static ShowResult result = ShowResult.Finished;
+
         public void Show(ShowAdFinishCallback finishCallback = null)
         {
             Debug.Log("Unity Ads: shown " + placementId);
-            finishCallback?.Invoke(ShowResult.Finished);
+            finishCallback?.Invoke(result);
         }
     }
 

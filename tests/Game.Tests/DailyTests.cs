@@ -59,6 +59,12 @@ public class DailyTests
         Assert.Equal("main_ui_receive", main.timeText.text);
         Assert.True(main.redPointMain[8].activeSelf);
         Play.Do("call MainControl.ButtonReceiveFreeDiamond");
+        // A video the player skips pays nothing.
+        UnityEngine.Monetization.ShowAdPlacementContent.result = UnityEngine.Monetization.ShowResult.Skipped;
+        Play.Do("call WatchVideoDialog.WatchVideo");
+        UnityEngine.Monetization.ShowAdPlacementContent.result = UnityEngine.Monetization.ShowResult.Finished;
+        Assert.Null(MNPopup.Last);
+        Assert.True(main._dialogGoldFree.activeSelf);
         Play.Do("call WatchVideoDialog.WatchVideo");
         Assert.Equal("Congratulations", MNPopup.Last.Title);
         Assert.Equal(5000, main._Data.GetGold());
