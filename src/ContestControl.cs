@@ -463,7 +463,7 @@ public class ContestControl : MonoBehaviour
     }
     /// <summary>
     /// idHero is the 1-based hero number. A hero is added only when fewer than two are assigned,
-    /// the hero is not already in the list, and no countdown is running.
+    /// the hero is not already in the list, and no countdown is running or reward waiting.
     /// </summary>
     private void SetHero(int idHero)
     {
@@ -473,7 +473,7 @@ public class ContestControl : MonoBehaviour
             case 1:
                 if (level >= 0)
                 {
-                    if (contestData.lstContest[idContest - 1].lstContestMap.Count < 2 && !contestData.lstContest[idContest - 1].lstContestMap.Contains(idHero) && !contestData.lstContest[idContest - 1].isCoolDown)
+                    if (contestData.lstContest[idContest - 1].lstContestMap.Count < 2 && !contestData.lstContest[idContest - 1].lstContestMap.Contains(idHero) && !contestData.lstContest[idContest - 1].isCoolDown && !contestData.lstContest[idContest - 1].isReceiveReward)
                     {
                         DataControl.Instance.SetHeroContest(1, idHero);
                         ShowInfoContest();
@@ -503,7 +503,7 @@ public class ContestControl : MonoBehaviour
             case 2:
                 if (level >= 15)
                 {
-                    if (contestData.lstContest[idContest - 1].lstContestMap.Count < 2 && !contestData.lstContest[idContest - 1].lstContestMap.Contains(idHero) && !contestData.lstContest[idContest - 1].isCoolDown)
+                    if (contestData.lstContest[idContest - 1].lstContestMap.Count < 2 && !contestData.lstContest[idContest - 1].lstContestMap.Contains(idHero) && !contestData.lstContest[idContest - 1].isCoolDown && !contestData.lstContest[idContest - 1].isReceiveReward)
                     {
                         DataControl.Instance.SetHeroContest(2, idHero);
                         ShowInfoContest();
@@ -531,7 +531,7 @@ public class ContestControl : MonoBehaviour
             case 3:
                 if (level >= 35)
                 {
-                    if (contestData.lstContest[idContest - 1].lstContestMap.Count < 2 && !contestData.lstContest[idContest - 1].lstContestMap.Contains(idHero) && !contestData.lstContest[idContest - 1].isCoolDown)
+                    if (contestData.lstContest[idContest - 1].lstContestMap.Count < 2 && !contestData.lstContest[idContest - 1].lstContestMap.Contains(idHero) && !contestData.lstContest[idContest - 1].isCoolDown && !contestData.lstContest[idContest - 1].isReceiveReward)
                     {
                         DataControl.Instance.SetHeroContest(3, idHero);
                         ShowInfoContest();

@@ -393,11 +393,11 @@ public class ItemShopControl : MonoBehaviour
         DateTime currentDate = DateTime.Now;
 
         System.TimeSpan difference = currentDate - oldDate;
-        double m = minutesFreeFragment - difference.Minutes;
+        double m = minutesFreeFragment - Math.Floor(difference.TotalMinutes);
         double s = secondsFreeFragment - difference.Seconds;
 
         if (m < 0)
-            m = 0;
+            m = s = 0;
         else if (s < 0)
             s = 0;
 

@@ -921,7 +921,7 @@ public class LeftFrameControl : MonoBehaviour
 			hourFreeDialDiamond = freeDialDiamondTime[1, 0];
 			minuteFreeDialDiamond = freeDialDiamondTime[1, 1];
 			secondFreeDialDiamond = freeDialDiamondTime[1, 2];
-			freeDiamondText.text = "40";
+			freeDiamondText.text = "50";
 		}
 	}
 
@@ -1047,11 +1047,12 @@ public class LeftFrameControl : MonoBehaviour
 		DateTime oldDate = DateTime.FromBinary(temp);
 		DateTime newDate = DateTime.Now;
 		TimeSpan _fromNow = newDate - oldDate;
-		double _hourTime = minuteFreeDialGold - _fromNow.Minutes;
+		double _hourTime = minuteFreeDialGold - Math.Floor(_fromNow.TotalMinutes);
 		double _minuteTime = secondFreeDialGold - _fromNow.Seconds;
 		if (_hourTime < 0)
 		{
 			_hourTime = 0;
+			_minuteTime = 0;
 		}
 		else if (_minuteTime < 0)
 		{
@@ -1128,12 +1129,13 @@ public class LeftFrameControl : MonoBehaviour
 		DateTime oldDate = DateTime.FromBinary(temp);
 		DateTime newDate = DateTime.Now;
 		TimeSpan _fromNow = newDate - oldDate;
-		double _hourTime = hourFreeDialDiamond - _fromNow.Hours;
+		double _hourTime = hourFreeDialDiamond - Math.Floor(_fromNow.TotalHours);
 		double _minuteTime = minuteFreeDialDiamond - _fromNow.Minutes;
 		double _secondTime = secondFreeDialDiamond - _fromNow.Seconds;
 		if (_hourTime < 0)
 		{
 			_hourTime = 0;
+			_minuteTime = _secondTime = 0;
 		}
 		else if (_minuteTime < 0)
 		{

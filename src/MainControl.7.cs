@@ -172,15 +172,15 @@ public partial class MainControl : MonoBehaviour
 
         TimeSpan span = currentDate - oldDate;
 
-        // Both differences use the minutes and seconds parts of the span, not its totals. With a
-        // table entry of 5:30 and 2m40s elapsed, this shows "3 : -10" before clamping. The seconds
-        // clamp runs only while minutesTimer is not negative.
-        double minutesTimer = minutesFreeDiamond - span.Minutes;
+        // Minutes count down from the whole elapsed minutes and seconds from the seconds part;
+        // once the minutes have run out both parts are zero.
+        double minutesTimer = minutesFreeDiamond - Math.Floor(span.TotalMinutes);
         double secondsTimer = secondsFreeDiamond - span.Seconds;
 
         if (minutesTimer < 0)
         {
             minutesTimer = 0;
+            secondsTimer = 0;
         }
         else if (secondsTimer < 0)
         {
@@ -326,12 +326,13 @@ public partial class MainControl : MonoBehaviour
 
         TimeSpan span = currentDate - oldDate;
 
-        double minutesTimer = minutesFreeRune - span.Minutes;
+        double minutesTimer = minutesFreeRune - Math.Floor(span.TotalMinutes);
         double secondsTimer = secondsFreeRune - span.Seconds;
 
         if (minutesTimer < 0)
         {
             minutesTimer = 0;
+            secondsTimer = 0;
         }
         else if (secondsTimer < 0)
         {
@@ -443,12 +444,13 @@ public partial class MainControl : MonoBehaviour
 
         TimeSpan span = currentDate - oldDate;
 
-        double minutesTimer = minutesFreeHeroFragment - span.Minutes;
+        double minutesTimer = minutesFreeHeroFragment - Math.Floor(span.TotalMinutes);
         double secondsTimer = secondsFreeHeroFragment - span.Seconds;
 
         if (minutesTimer < 0)
         {
             minutesTimer = 0;
+            secondsTimer = 0;
         }
         else if (secondsTimer < 0)
         {

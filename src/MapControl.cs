@@ -591,7 +591,7 @@ public class MapControl : MonoBehaviour {
         for (int i = 0; i < DataControl.Instance._dataStageDrop.Drop[_level - 1].UIShow.Length; i++) {
             dropItemImage[i].sprite = SpriteControl.Instance.itemSprites[DataControl.Instance._dataStageDrop.Drop[_level - 1].UIShow[i] - 1];
             dropIteNameText[i].text = LocalizationManager.GetTranslation("ItemInfo/item_name_" + DataControl.Instance._dataStageDrop.Drop[_level - 1].UIShow[i]);
-            if (i < dropItemObj.Length - 1) {
+            if (i < dropItemObj.Length) {
                 count++;
                 dropItemObj[i].SetActive(true);
                 dropContent.GetComponent<RectTransform>().sizeDelta = new Vector2(count * sizeItem, 140);
@@ -1415,6 +1415,7 @@ public class MapControl : MonoBehaviour {
         SaveSweep saveSweep = DataControl.Instance.GetSweep();
 
         numberTimesText.text = LocalizationManager.GetTranslation("map_numberSweep") + ": " + (5 - saveSweep.sweep[levelNow - 1]) + " / 5";
+        RandomDropItem(levelNow);
     }
 
     private void SweepX5() {
@@ -1658,6 +1659,7 @@ public class MapControl : MonoBehaviour {
         TimeSpan TimeDifference = CurrentDateTime - StoredDate;
 
         SaveFreeGift saveFreeGift = DataControl.Instance.GetFreeGift();
+        if (saveFreeGift.freeData[5] >= 5) return;
         minutesFreeDiamond = timeData[saveFreeGift.freeData[5], 0];
         secondsFreeDiamond = timeData[saveFreeGift.freeData[5], 1];
 
@@ -1681,10 +1683,11 @@ public class MapControl : MonoBehaviour {
 
         DateTime CurrentDateTime = DateTime.Now;
         TimeSpan TimeDifference = CurrentDateTime - StoredDate;
-        double minutes = minutesFreeDiamond - TimeDifference.Minutes;
+        double minutes = minutesFreeDiamond - Math.Floor(TimeDifference.TotalMinutes);
         double seconds = secondsFreeDiamond - TimeDifference.Seconds;
         if (minutes < 0) {
             minutes = 0;
+            seconds = 0;
         } else if (seconds < 0) {
             seconds = 0;
         }

@@ -338,6 +338,7 @@ public class ShopControl : MonoBehaviour {
         double sencond = secondFreeGold - differenceDate.Seconds;
         if (mintunes < 0) {
             mintunes = 0;
+            sencond = 0;
         } else if (sencond < 0) {
             sencond = 0;
         }

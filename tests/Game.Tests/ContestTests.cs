@@ -98,11 +98,14 @@ public class ContestTests
         ObscuredPrefs.SetString("Contest", JsonUtility.ToJson(new ContestData(new[] {
             new ContestMap(new List<int> { 1 }, 2, 0, false, false), new ContestMap(new List<int>(), 0, 0, false, false),
             new ContestMap(new List<int>(), 0, 0, false, false) })));
+        ObscuredPrefs.SetString("UnlockHero", "{\"hero\":[1,1,0,0,0]}");
         ContestControl contest = OpenContest();
         Assert.Equal("2 / 2", contest.turnNumberText[0].text);
 
         Play.Do("call ContestControl.ButtonGo");
         ClockMovesOnThreeHours(1);
+        Play.Do("call ContestControl.ButtonHero2");              // the team stays as sent until the claim
+        Assert.Equal(new List<int> { 1 }, DataControl.Instance.GetContest().lstContest[0].lstContestMap);
         SeedNextRoll(roll => roll > 20);
         Play.Do("call ContestControl.ButtonGo");
         Assert.True(contest.dialogFail.activeSelf);

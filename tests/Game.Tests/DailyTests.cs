@@ -78,6 +78,10 @@ public class DailyTests
         Assert.EndsWith("is off: nothing happens.", Commands.Run("call MainControl.ButtonReceiveFreeDiamond"));
         Assert.False(main._dialogGoldFree.activeSelf);
         Assert.StartsWith("1 : ", main.timeText.text);
+        // The phone sleeps past the wait, over an hour: the running countdown gives the gift at once.
+        Play.Ago("FreeDiamond", TimeSpan.FromMinutes(62.5));
+        Play.Do("wait 1");
+        Assert.True(main.btnFreeDiamond.enabled);
 
         // The tenth gift of the day hides the button; the next day brings it back.
         ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[9,0,0,0,0,0,0,0]}");

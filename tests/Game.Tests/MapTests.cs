@@ -208,8 +208,10 @@ public class MapTests
     {
         SaveProgress(11);
         ObscuredPrefs.SetString("CounterPart", JsonUtility.ToJson(new CounterPart(0, 0, 0)));
+        ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[0,0,0,0,0,5,0,0]}");   // the map's free diamonds are all taken
         Play.Ago("CounterPartDay", TimeSpan.FromDays(2));
         MapControl map = OpenMap("RightFrameControl.ButtonOpenPanelCounterPart");
+        Assert.False(map.btnFreeDiamond.gameObject.activeSelf);
         Assert.All(map.numberCounterPartText, t => Assert.Equal("2 / 2", t.text));
         Play.Do("call MapControl.ButtonCounterPart3");
         Assert.Equal(68, map.LevelIndex);

@@ -65,6 +65,10 @@ public class ShopTests
             if (claim == 4) break;
             Play.Do("wait 1");
             Assert.Matches(@"^\d+ : \d+$", shop.timeText.text);
+            // The phone sleeps past the wait: the running countdown gives the gift at once.
+            Play.Ago("TimeShop", TimeSpan.FromMinutes(waits[claim] + 0.5));
+            Play.Do("wait 1");
+            Assert.True(shop.receiveFreeGoldButton.enabled);
 
             // Not long enough yet, then long enough: the shop opened again offers the next gift.
             Play.Ago("TimeShop", TimeSpan.FromMinutes(waits[claim] - 1));
@@ -108,6 +112,9 @@ public class ShopTests
         Assert.False(itemShop.btnFreeFragment.enabled);
         Play.Do("wait 1");
         Assert.Matches(@"^1[34] : \d+$", itemShop.timeText.text);
+        Play.Ago("FreeFragment", TimeSpan.FromMinutes(75.5));
+        Play.Do("wait 1");
+        Assert.True(itemShop.btnFreeFragment.enabled);
 
         // After the fifth fragment of the day the item shop still opens.
         for (int claim = 1; claim < 5; claim++) DataControl.Instance.SetFreeGift(3);
@@ -132,7 +139,7 @@ public class ShopTests
         Assert.True(left.panelShowBuyedItem.activeSelf);
         Assert.StartsWith("ItemInfo/item_name_", left.itemNameBuyedText[0].text);
         Assert.Single(Regex.Matches(Play.Do("show"), "/itemBuyedObject\\d/itemBuyedImage"));
-        Assert.NotEqual("main_ui_free", kind == "Gold" ? left.freeGoldText.text : left.freeDiamondText.text);
+        Assert.Equal(once.ToString(), kind == "Gold" ? left.freeGoldText.text : left.freeDiamondText.text);
 
         Play.Do("call LeftFrameControl.ButtonRebuy");
         Assert.Equal(ten, ObscuredPrefs.GetInt(kind));
@@ -147,6 +154,11 @@ public class ShopTests
         Assert.Equal(12, BagUnits());
         Assert.Contains("Canvas/parentTop/" + offer + "(Clone)\n", Play.Do("show"));
         Assert.Same(AudioManager.Instance.audioFail, AudioManager.Instance.audioSource.lastPlayed);
+
+        // Hours later the draw is free again.
+        Play.Ago("FreeDial" + kind, TimeSpan.FromHours(6.5));
+        Play.Do("call LeftFrameControl.ButtonOpenPanelBuyItem");
+        Assert.Equal("main_ui_free", kind == "Gold" ? left.freeGoldText.text : left.freeDiamondText.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
