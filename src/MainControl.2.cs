@@ -365,6 +365,10 @@ public partial class MainControl : MonoBehaviour {
 	/// that just finished three seconds later, which loops the preview.
 	/// </summary>
 	void OnCompleteAnimCheckSkillHero (Spine.TrackEntry entry) {
+		// The idle's own end replays nothing, so one replay runs at a time.
+		if (entry.Animation.Name == "daiji") {
+			return;
+		}
 		checkHeroSkillAnim.state.SetAnimation (0, "daiji", false);
 		checkSkill = StartCoroutine (LoopAnimCheckSkill (entry.Animation.Name));
 	}
@@ -643,12 +647,12 @@ public partial class MainControl : MonoBehaviour {
         // and slot 4 wraps from -200 to -300.
         lst [0].transform.DOLocalMoveX (-200, durationScrollHero);
         lst [0].transform.DOScale (0.75F, durationScrollHero);
-		lst[0].GetComponent<Canvas>().sortingOrder = 23;
+		lst[0].GetComponent<Canvas>().sortingOrder = 22;
 		lst[0].gameObject.SetActive (true);
 
 		lst[1].transform.DOLocalMoveX (0, durationScrollHero);
         lst[1].transform.DOScale (1F, durationScrollHero);
-		lst[1].GetComponent<Canvas>().sortingOrder = 22;
+		lst[1].GetComponent<Canvas>().sortingOrder = 23;
 
 		lst[2].gameObject.SetActive (true);
         lst[2].transform.DOLocalMoveX (200, durationScrollHero);

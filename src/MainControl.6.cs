@@ -301,8 +301,8 @@ public partial class MainControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Locked heroes open the hero panel instead of showing skill info. heroIndex is still
-	/// overwritten before the lock check, so later skill buttons act on the locked hero.
+	/// Locked heroes open the hero panel on that hero instead of showing skill info. This panel
+	/// closes, as heroIndex now points at the locked hero and its skill buttons would act on it.
 	/// </summary>
 	public void ButtonInfoSkillHero2()
 	{
@@ -329,6 +329,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}
@@ -356,6 +357,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}
@@ -383,6 +385,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}
@@ -410,6 +413,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}

@@ -75,7 +75,14 @@ public class HeroTests
         Assert.True(main.panelCheckHeroSkill.activeSelf);
         Assert.Same(main.HeroAsset[1], main.checkHeroSkillAnim.skeletonDataAsset);
         Assert.Equal("jineng3", main.checkHeroSkillAnim.state.GetCurrent(0).Animation.Name);
+        // The preview replays the skill 3 s after each idle; closing it ends the replays.
+        Play.Do("wait 4.5");
+        Assert.Equal("jineng3", main.checkHeroSkillAnim.state.GetCurrent(0).Animation.Name);
+        Play.Do("wait 5");
         Play.Do("call MainControl.ButtonCloseCheckHeroSkill");
+        Spine.TrackEntry shown = main.checkHeroSkillAnim.state.GetCurrent(0);
+        Play.Do("wait 6");
+        Assert.Same(shown, main.checkHeroSkillAnim.state.GetCurrent(0));
         Play.Do("call MainControl.ButtonClickTopHero1");
         Assert.Equal("des_Lava", main.heroDescriptionText.text);
         Assert.Empty(EngineLoop.Exceptions);
@@ -187,6 +194,26 @@ public class HeroTests
         Play.Do("call MainControl.UpgrateSkill2");
         Assert.Equal("PanelShopGold(Clone)", Play.Live<Dialogs>().name);
         Assert.Equal(1, data.GetLevelSkill(1, 2));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    // A locked hero tapped in the skill panel opens the hero panel on it, and the skill panel, whose buttons would
+    // act on that hero while it shows Lava, closes.
+    [Fact]
+    public void LockedHeroTappedInTheSkillPanelOpensTheHeroPanelOnIt()
+    {
+        MainControl main = Start(300, 0, level: 2);
+        Play.Do("call MainControl.ButtonOpenPanelInfoSkill");
+        Play.Do("call MainControl.ButtonInfoSkillHero2");
+        Assert.True(main.panelHero.activeSelf);
+        Assert.Equal("main_ui_nameTsunami", main.nameHeroText.text);
+        Play.Do("call MainControl.ButtonClosePanelHero");
+        Assert.False(main.panelInfoSkill.activeSelf);
+
+        Play.Do("call MainControl.ButtonOpenPanelInfoSkill");
+        Play.Do("call MainControl.UpgrateSkill1");
+        Assert.Equal(2, DataControl.Instance.GetLevelSkill(0, 1));
+        Assert.Equal(1, DataControl.Instance.GetLevelSkill(1, 1));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
