@@ -647,9 +647,13 @@ public partial class MainControl : MonoBehaviour
         int newPower = (int)HeroRecipe.Instance.getFightValue(damage, armor, health, crit, 0);
         powerUpgrateSlotText.text = "<color=green>" + (newPower - prePower) + "</color>";
         powerArrowImage.sprite = upArrow;
-        // Each call starts its own 2-second timer. An earlier timer can therefore close a panel
-        // that a later upgrade just reopened.
-        StartCoroutine(HidePowerUpgrateSlot());
+        // Each call restarts the 2-second timer, so the panel stays 2 seconds after the last upgrade.
+        if (hidePowerUpgrateSlot != null)
+        {
+            StopCoroutine(hidePowerUpgrateSlot);
+        }
+        hidePowerUpgrateSlot = HidePowerUpgrateSlot();
+        StartCoroutine(hidePowerUpgrateSlot);
     }
 
     private IEnumerator HidePowerUpgrateSlot()

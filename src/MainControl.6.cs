@@ -783,8 +783,8 @@ public partial class MainControl : MonoBehaviour
 		}
 		this.indexPlusText.text = currentValue + " + " + (nextValue - currentValue);
 		// The check uses the already incremented level, so the upgrade frame hides when the
-		// current level is 49 or above.
-		if (runeLevel >= 50)
+		// current level is 50 or above, the cap ButtonUpgrateRune keeps.
+		if (runeLevel > 50)
 		{
 			this.frameUpgrateRune.SetActive(false);
 		}
@@ -811,8 +811,7 @@ public partial class MainControl : MonoBehaviour
 		int needDebris = HeroRecipe.Instance.RuneNeedDebris(runeID, runeLevel);
 		int currentValue = 0;
 		int nextValue = 0;
-		// The real upgrade cap is the stored level below 50, which is one level beyond what the
-		// frame check above allows.
+		// The upgrade cap is the stored level below 50, as the frame check above shows.
 		if (runeLevel < 50)
 		{
 			if (itemCount >= needDebris)

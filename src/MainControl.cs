@@ -262,6 +262,7 @@ public partial class MainControl : MonoBehaviour
     public Text powerUpgrateSlotText;
     public Sprite[] heroUpgrateSlotSprite;
     public Image powerArrowImage;
+    IEnumerator hidePowerUpgrateSlot;
 
     public GameObject panelSellItem;
     public Toggle[] toggleItemColor;
