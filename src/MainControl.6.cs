@@ -301,8 +301,8 @@ public partial class MainControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Locked heroes open the hero panel instead of showing skill info. heroIndex is still
-	/// overwritten before the lock check, so later skill buttons act on the locked hero.
+	/// Locked heroes open the hero panel on that hero instead of showing skill info. This panel
+	/// closes, as heroIndex now points at the locked hero and its skill buttons would act on it.
 	/// </summary>
 	public void ButtonInfoSkillHero2()
 	{
@@ -329,6 +329,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}
@@ -356,6 +357,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}
@@ -383,6 +385,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}
@@ -410,6 +413,7 @@ public partial class MainControl : MonoBehaviour
 		}
 		else
 		{
+			this.panelInfoSkill.SetActive(false);
 			this.ButtonOpenPanelHero();
 		}
 	}
@@ -779,8 +783,8 @@ public partial class MainControl : MonoBehaviour
 		}
 		this.indexPlusText.text = currentValue + " + " + (nextValue - currentValue);
 		// The check uses the already incremented level, so the upgrade frame hides when the
-		// current level is 49 or above.
-		if (runeLevel >= 50)
+		// current level is 50 or above, the cap ButtonUpgrateRune keeps.
+		if (runeLevel > 50)
 		{
 			this.frameUpgrateRune.SetActive(false);
 		}
@@ -807,8 +811,7 @@ public partial class MainControl : MonoBehaviour
 		int needDebris = HeroRecipe.Instance.RuneNeedDebris(runeID, runeLevel);
 		int currentValue = 0;
 		int nextValue = 0;
-		// The real upgrade cap is the stored level below 50, which is one level beyond what the
-		// frame check above allows.
+		// The upgrade cap is the stored level below 50, as the frame check above shows.
 		if (runeLevel < 50)
 		{
 			if (itemCount >= needDebris)
