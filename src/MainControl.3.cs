@@ -692,7 +692,7 @@ public partial class MainControl : MonoBehaviour
     {
         heroIndex = 1;
         // Only a value of exactly 1 counts as unlocked here. For a locked hero, heroIndex has
-        // already been changed before the hero panel opens.
+        // already been changed before the hero panel opens, so the bag closes.
         UnlockHero unlockHero = _Data.GetUnlockHero();
         if (unlockHero.hero[heroIndex] == 1)
         {
@@ -710,6 +710,7 @@ public partial class MainControl : MonoBehaviour
         }
         else
         {
+            panelBag.SetActive(false);
             ButtonOpenPanelHero();
         }
     }
@@ -734,6 +735,7 @@ public partial class MainControl : MonoBehaviour
         }
         else
         {
+            panelBag.SetActive(false);
             ButtonOpenPanelHero();
         }
     }
@@ -758,6 +760,7 @@ public partial class MainControl : MonoBehaviour
         }
         else
         {
+            panelBag.SetActive(false);
             ButtonOpenPanelHero();
         }
     }
@@ -782,6 +785,7 @@ public partial class MainControl : MonoBehaviour
         }
         else
         {
+            panelBag.SetActive(false);
             ButtonOpenPanelHero();
         }
     }

@@ -200,7 +200,7 @@ public class HeroTests
     // A locked hero tapped in the skill panel opens the hero panel on it, and the skill panel, whose buttons would
     // act on that hero while it shows Lava, closes.
     [Fact]
-    public void LockedHeroTappedInTheSkillPanelOpensTheHeroPanelOnIt()
+    public void LockedHeroTappedInTheSkillPanelOrBagOpensTheHeroPanelOnIt()
     {
         MainControl main = Start(300, 0, level: 2);
         Play.Do("call MainControl.ButtonOpenPanelInfoSkill");
@@ -214,6 +214,12 @@ public class HeroTests
         Play.Do("call MainControl.UpgrateSkill1");
         Assert.Equal(2, DataControl.Instance.GetLevelSkill(0, 1));
         Assert.Equal(1, DataControl.Instance.GetLevelSkill(1, 1));
+
+        Play.Do("call MainControl.ButtonOpenPanelBag");
+        Play.Do("call MainControl.ButtonBagHero2");
+        Assert.True(main.panelHero.activeSelf);
+        Play.Do("call MainControl.ButtonClosePanelHero");
+        Assert.False(main.panelBag.activeSelf);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
