@@ -222,6 +222,7 @@ public class PvPPlayerControl : MonoBehaviour
         critPlayer += crit;
 
         healthNow = maxHealthPlayer;
+        maxHealthCheck = maxHealthPlayer;
     }
 
     public void GetDamageData_Boss_PvP()
@@ -256,11 +257,11 @@ public class PvPPlayerControl : MonoBehaviour
                 break;
         }
 
-        // The skill levels come from DataControl's own _heroInfo, not from the competitor's
-        // skillData that GetData parses.
-        int levelSkill1 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill1;
-        int levelSkill2 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill2;
-        int levelSkill3 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill3;
+        // The skill levels come from the competitor's skillData, as GetData's level and star do.
+        HeroInfo _heroInfo = JsonUtility.FromJson<HeroInfo>(DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[posInList].skillData);
+        int levelSkill1 = _heroInfo.lstInfo[Index - 1].levelSkill1;
+        int levelSkill2 = _heroInfo.lstInfo[Index - 1].levelSkill2;
+        int levelSkill3 = _heroInfo.lstInfo[Index - 1].levelSkill3;
 
         SetDameData(levelSkill1, levelSkill2, levelSkill3, _skillDistance, _skillData);
     }
@@ -314,6 +315,9 @@ public class PvPPlayerControl : MonoBehaviour
 
     public virtual void Update()
     {
+        // A dead hero no longer moves, picks skills or heals.
+        if (isDie)
+            return;
         UpdateTarget();
 
         // The countdowns only tick while a target exists, so all timers freeze without one.
@@ -617,8 +621,8 @@ public class PvPPlayerControl : MonoBehaviour
     private void DamageScale(Spine.Event e)
     {
         redBox.GetComponent<BoxCollider2D>().enabled = true;
-        // The event string must parse as a float, or float.Parse throws and no damage is applied.
-        StartCoroutine(DelaySetDamageScale(float.Parse(e.String)));
+        // The event string is written with a dot, whatever the device's language.
+        StartCoroutine(DelaySetDamageScale(float.Parse(e.String, System.Globalization.CultureInfo.InvariantCulture)));
     }
     private void EnemyBeHitType(Spine.Event e)
     {
@@ -849,11 +853,10 @@ public class PvPPlayerControl : MonoBehaviour
                 {
                     float[] hitInfo = new float[2];
 
-                    // Armor is ignored only when the roll in [0,1000) equals xuyenGiap exactly.
-                    // That is a 1-in-1000 chance for a xuyenGiap from 0 to 999, and never for any
-                    // value outside that range.
+                    // Armor is ignored when the roll in [0,1000) falls below xuyenGiap, a
+                    // xuyenGiap-in-1000 chance.
                     int CalCrit = UnityEngine.Random.Range(0, 1000);
-                    if (CalCrit == xuyenGiap)
+                    if (CalCrit < xuyenGiap)
                     {
                         hitInfo =
                             HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow,
@@ -939,24 +942,20 @@ public class PvPPlayerControl : MonoBehaviour
     public void SetHealth(float damageEnemy, GameObject enemy, int isCrit)
     {
         float armorCal = enemy.GetComponent<PlayerControl>().armorPlayer;
-        float DamageBasicCal = enemy.GetComponent<PlayerControl>().DamageBasic;
         float hitRate = UnityEngine.Random.Range((float)0f, 1f);
 
         // Dodge roll: the hit lands only when a uniform draw in [0,1] exceeds the dodge fraction
         // from neTranh. With neTranh = 250 the fraction is 0.2, so about 80% of hits land.
         if (hitRate > ReturnBlockDamage(neTranh))
         {
-            // The damage and isCrit arguments are not used here. The hit is recomputed from the
-            // attacker's DamageBasic against this hero's armor, with crit 1 and scale 1.
-            float[] hitInfo = HeroRecipe.Instance.GameDamageCalculationFormula(
-                DamageBasicCal,
-                DamageBasicCal,
-                1,
-                armorPlayer,
-                1);
-
             SpawnBeHitEffect(this.transform.position);
 
+            // Completes the previous bar tween first, so the fill read below is where the last hit
+            // left it and that tween cannot finish later and overwrite the new fill value.
+            if (healthBarTween != null)
+            {
+                healthBarTween.Complete();
+            }
             // Rebuilds the max health from the current health and the bar fill. Example: 600
             // health at fill 0.5 gives 1200. A fill of 0 divides by zero, so this depends on the
             // bar never reading 0 while the hero is still alive.
@@ -979,7 +978,9 @@ public class PvPPlayerControl : MonoBehaviour
             // boQuaSatThuong = 250 gives 0.2 * 250 = 50 removed. The cast truncates the result
             // toward zero.
             int fixedNumBlock = (int)(ReturnBlockDamage(boQuaSatThuong) * boQuaSatThuong);
-            int _hitInfo = (int)(hitInfo[0] - fixedNumBlock);
+            // damageEnemy is the hit as the attacker figured it, with its skill, its crit and this
+            // hero's armor.
+            int _hitInfo = (int)(damageEnemy - fixedNumBlock);
             // Every hit that lands takes at least 1 health, even when the reduction is larger than
             // the damage.
             if (_hitInfo <= 0)
@@ -987,12 +988,6 @@ public class PvPPlayerControl : MonoBehaviour
                 _hitInfo = 1;
             }
             healthNow -= _hitInfo;
-            // Completes the previous bar tween first so it cannot finish later and overwrite the
-            // new fill value.
-            if (healthBarTween != null)
-            {
-                healthBarTween.Complete();
-            }
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
 
             float rdPos = UnityEngine.Random.Range(-0.5f, 0.5f);
@@ -1045,33 +1040,25 @@ public class PvPPlayerControl : MonoBehaviour
     public void SetHealthPD(float damageEnemy, GameObject enemy, int isCrit)
     {
         float armorCal = enemy.GetComponent<PlayerControl>().armorPlayer;
-        float DamageBasicCal = enemy.GetComponent<PlayerControl>().DamageBasic;
         // A roll above neTranh lands, so the hit chance is (999 - neTranh)/1000. Example: neTranh
         // = 100 gives 89.9%.
         int hitRate = UnityEngine.Random.Range(0, 1000);
         if (hitRate > neTranh)
         {
-            float[] hitInfo = HeroRecipe.Instance.GameDamageCalculationFormula(
-                DamageBasicCal,
-                DamageBasicCal,
-                1,
-                armorPlayer,
-                1);
-
             SpawnBeHitEffect(this.transform.position);
 
+            if (healthBarTween != null)
+            {
+                healthBarTween.Complete();
+            }
             maxHealthPlayer = healthNow / healthBarImage.fillAmount;
 
-            int _hitInfo = (int)(hitInfo[0] - boQuaSatThuong);
+            int _hitInfo = (int)(damageEnemy - boQuaSatThuong);
             if (_hitInfo <= 0)
             {
                 _hitInfo = 1;
             }
             healthNow -= _hitInfo;
-            if (healthBarTween != null)
-            {
-                healthBarTween.Complete();
-            }
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
 
             float rdPos = UnityEngine.Random.Range(-0.5f, 0.5f);
@@ -1257,9 +1244,7 @@ public class PvPPlayerControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Heals hoiMau every 10 s while health is below maxHealthCheck. maxHealthCheck is a field that
-    /// is never assigned here, so this only runs if it is set elsewhere. If it stays 0, the health
-    /// &lt; max check is never true.
+    /// Heals hoiMau every 10 s while health is below maxHealthCheck, the max health GetData sets.
     /// </summary>
     void Healing()
     {
@@ -1278,9 +1263,7 @@ public class PvPPlayerControl : MonoBehaviour
                 {
                     healthBarTween.Complete();
                 }
-                // This tween is not stored in healthBarTween, so a later Complete call will not
-                // reach it.
-                healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
+                healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
             }
             else
             {

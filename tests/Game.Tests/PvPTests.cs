@@ -11,17 +11,17 @@ using Xunit;
 // users, and ranks are read relative to each other.
 public class PvPTests
 {
-    // A phone with a fresh save at stage `level` (heroes at `heroLevel`), the app started anew and, unless `user` is
-    // a guest (""), signed in with Google on the title; then on Main.
-    static void Phone(string user, int heroes = 1, int diamonds = 0, int level = 16, int heroLevel = 1)
+    // A phone with a fresh save at stage `level` (heroes at `heroLevel`, skills at `skill`), the app started anew and,
+    // unless `user` is a guest (""), signed in with Google on the title; then on Main.
+    static void Phone(string user, int heroes = 1, int diamonds = 0, int level = 16, int heroLevel = 1, int skill = 1)
     {
         Play.Online(user);
         Play.NewSave();
         ObscuredPrefs.SetInt("LevelGamePlay", level);
         ObscuredPrefs.SetInt("Diamond", diamonds);
         if (heroes == 2) ObscuredPrefs.SetString("UnlockHero", "{\"hero\":[1,1,0,0,0]}");
-        if (heroLevel > 1)
-            ObscuredPrefs.SetString("HeroInfos", JsonUtility.ToJson(new HeroInfo(Enumerable.Range(0, 5).Select(i => new Info(heroLevel, 1, 0, 1, 1, 1)).ToArray())));
+        if (heroLevel > 1 || skill > 1)
+            ObscuredPrefs.SetString("HeroInfos", JsonUtility.ToJson(new HeroInfo(Enumerable.Range(0, 5).Select(i => new Info(heroLevel, 1, 0, skill, skill, skill)).ToArray())));
         if (user == "")
         {
             Play.ToMain();
@@ -69,6 +69,15 @@ public class PvPTests
     static int Row(Text[] names, string name)
     {
         return Array.FindIndex(names, t => t.text == name);
+    }
+
+    // Gear on the first hero's first slot with one random property (name "1" heals, "4" reflects) of that value.
+    static void Gear(string property, int value)
+    {
+        HeroSlots gear = DataControl.Instance.GetHeroSlotObject();
+        gear.lstItemSlots[0].lstSlot[0].randomName1 = property;
+        gear.lstItemSlots[0].lstSlot[0].randomProperty1 = value;
+        ObscuredPrefs.SetString("ItemSlots", JsonUtility.ToJson(gear));
     }
 
     [Theory]
@@ -140,6 +149,49 @@ public class PvPTests
         Play.Do("wait 1");
         FrameHistory fight = Assert.Single(Play.Live<PvPHistory_Mode_1>().parentHistory.GetComponentsInChildren<FrameHistory>());
         Assert.Equal(new[] { "pvp_you", "Alice" }, fight.userNameText.Select(t => t.text));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void Mode1OpponentFightsWithItsOwnSkillsHealsAndTakesTheHitsAsDealt()
+    {
+        // Greta's Lava has her skills at level 5 and gear that heals 10 every 10 s; Hanna's Lava, skills at 9 and
+        // gear that reflects 30 of each blow, challenges her.
+        Phone("pvp4-a", skill: 5);
+        Gear("1", 10);
+        Enter("Button1vs1", "Greta");
+        Phone("pvp4-b", skill: 9);
+        Gear("4", 30);
+        Enter("Button1vs1", "Hanna");
+        Play.Do("call PvPSelectEnemy_Mode_1.ButtonSelectEnemy" + (Row(Play.Live<PvPSelectEnemy_Mode_1>().nameUserText, "Greta") + 1));
+        Play.Do("call PvPSelectEnemy_Mode_1.ButtonStartGame");
+        Play.Do("wait 6");
+
+        // Greta's skills strike at her own skill levels.
+        UIGamePlayController hud = Play.Live<UIGamePlayController>();
+        PvPPlayerControl greta = hud.lstEnemy[0].GetComponent<PvPPlayerControl>();
+        Assert.Equal(new[] { 1, 2, 3 }.Select(i => HeroRecipe.Instance.getSkillDamage(i, greta.damagePlayer, 5)), greta.DamageSkill);
+
+        // In the fight the numbers over Greta show Hanna's skills taking more than her basic hit can (a crit at the top
+        // of the spread) and Hanna's reflect taking less than it can (at the bottom); Greta heals, and her max health
+        // stays as it was while she lives, though hits land within the bar's half-second tween.
+        float max = greta.maxHealthPlayer, drift = 0, basic = hud._Player.DamageBasic, most = 0, least = max;
+        bool healed = false;
+        Fighter.Fight(h =>
+        {
+            foreach (TextMesh t in greta.GetComponentsInChildren<TextMesh>())
+            {
+                healed |= t.text == "+10";
+                if (!t.text.StartsWith("+") && int.TryParse(t.text, out int hit)) (most, least) = (Math.Max(most, hit), Math.Min(least, hit));
+            }
+            if (greta.healthNow > 0) drift = Math.Max(drift, Math.Abs(greta.maxHealthPlayer - max));
+            return h.panelWin.activeSelf || h.panelGameOver.activeSelf;
+        });
+        float blow = basic * basic / (basic + greta.armorPlayer);
+        Assert.True(most > 2.2f * blow);
+        Assert.True(least < (int)(0.9f * blow));
+        Assert.True(healed);
+        Assert.True(drift < 0.1f);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
