@@ -154,11 +154,15 @@ public class FrameHistory : MonoBehaviour
         string url = "http://game-server.example/Flags/" + countryCode.ToUpper() + ".png";
         var www = new WWW(url);
         yield return www;
-        Texture2D sprite = www.texture;
-        // The pivot is the bottom-left corner, and the image stays hidden until the download has
-        // finished.
-        flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
-        flagImage.gameObject.SetActive(true);
+        if (www.error == null)
+        {
+            Texture2D sprite = www.texture;
+            // The pivot is the bottom-left corner, and the image stays hidden unless the download
+            // succeeds.
+            flagImage.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            flagImage.gameObject.SetActive(true);
+        }
+        www.Dispose();
     }
     #endregion
 }

@@ -139,6 +139,7 @@ public class PvPHistory_Mode_1 : MonoBehaviour
                 ShowUI();
             }
         }
+        w.Dispose();
     }
 
     public void ButtonClose()

@@ -194,6 +194,7 @@ public class PvPManager : MonoBehaviour
 
             loadingObject.SetActive(false);
         }
+        w.Dispose();
     }
 
     public void ButtonBack()
@@ -408,6 +409,7 @@ public class PvPManager : MonoBehaviour
         yield return w;
         if (w.error != null)
         {
+            DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
             Destroy(this.gameObject);
         }
         else

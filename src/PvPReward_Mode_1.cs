@@ -144,6 +144,7 @@ public class PvPReward_Mode_1 : MonoBehaviour
 
             Destroy(gameObject);
         }
+        w.Dispose();
     }
 
     private void ReceivedReward()

@@ -164,6 +164,7 @@ public class PvPReward_Mode_2 : MonoBehaviour
 
             Destroy(gameObject);
         }
+        w.Dispose();
     }
 
     public void ButtonClose()

@@ -217,6 +217,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		yield return w;
 		if (w.error != null)
 		{
+			DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
 			Destroy(this.gameObject);
 		}
 		else
@@ -356,6 +357,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		{
 			loadingTemp.SetActive(false);
 			Debug.Log(w.error);
+			DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
 		}
 		else
 		{
@@ -421,6 +423,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 			if (data == 1)
 			{
 				DataControl.Instance.SubDiamond(50, _Main.diamondText);
+				DataControl.Instance.AddDiamond(0, diamondText);
 
 				DataControl.Instance.getUserPvP.energy = 5;
 
@@ -524,9 +527,13 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		WWW www = new WWW(url);
 		yield return www;
 
-		Texture2D sprite = www.texture;
-		flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
-		flagImage.gameObject.SetActive(true);
+		if (www.error == null)
+		{
+			Texture2D sprite = www.texture;
+			flagImage.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+			flagImage.gameObject.SetActive(true);
+		}
+		www.Dispose();
 	}
 
 	IEnumerator GetUser(string userID)
@@ -547,6 +554,8 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 			if (w.text == "-1") //loi Server
 			{
 				Debug.Log(w.text);
+				DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
+				Destroy(this.gameObject);
 			}
 			else if (w.text == "0") // không tồn tại
 			{

@@ -356,6 +356,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             loadingTemp.SetActive(false);
             Debug.Log(w.error);
+            DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
         }
         else
         {
@@ -510,6 +511,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         yield return w;
         if (w.error != null)
         {
+            DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
             Destroy(this.gameObject);
         }
         else
@@ -564,9 +566,13 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         string url = "http://game-server.example/Flags/" + countryCode.ToUpper() + ".png";
         WWW www = new WWW(url);
         yield return www;
-        Texture2D sprite = www.texture;
-        flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
-        flagImage.gameObject.SetActive(true);
+        if (www.error == null)
+        {
+            Texture2D sprite = www.texture;
+            flagImage.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            flagImage.gameObject.SetActive(true);
+        }
+        www.Dispose();
     }
 
     IEnumerator GetUser(string userID)
@@ -587,6 +593,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
             if (w.text == "-1")
             {
                 Debug.Log(w.text);
+                DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
+                Destroy(this.gameObject);
             }
             else if (w.text == "0")
             {

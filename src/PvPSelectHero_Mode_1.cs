@@ -182,6 +182,7 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
                 Destroy(gameObject);
             }
         }
+        w.Dispose();
     }
 
     private IEnumerator GetUser(string userID)
@@ -222,5 +223,6 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
                 DataControl.Instance.CreateDialog(LocalizationManager.GetTranslation("pvp_success"));
             }
         }
+        w.Dispose();
     }
 }

@@ -190,6 +190,7 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
                 Destroy(gameObject);
             }
         }
+        w.Dispose();
     }
 
     public void ButtonClose()
@@ -236,5 +237,6 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
                 DataControl.Instance.CreateDialog(LocalizationManager.GetTranslation("pvp_success"));
             }
         }
+        w.Dispose();
     }
 }

@@ -36,8 +36,12 @@ public class TopRank : MonoBehaviour {
         WWW www = new WWW(url);
         yield return www;
 
-        Texture2D sprite = www.texture;
-        flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0.0f, 0.0f));
-        flagImage.gameObject.SetActive(true);
+        if (www.error == null)
+        {
+            Texture2D sprite = www.texture;
+            flagImage.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0.0f, 0.0f));
+            flagImage.gameObject.SetActive(true);
+        }
+        www.Dispose();
     }
 }

@@ -49,10 +49,14 @@ public class TopRankMode2 : MonoBehaviour
 
         yield return www;
 
-        Texture2D sprite = www.texture;
+        if (www.error == null)
+        {
+            Texture2D sprite = www.texture;
 
-        // The sprite spans the whole downloaded texture, with its pivot at the bottom-left corner.
-        flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
-        flagImage.gameObject.SetActive(true);
+            // The sprite spans the whole downloaded texture, with its pivot at the bottom-left corner.
+            flagImage.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            flagImage.gameObject.SetActive(true);
+        }
+        www.Dispose();
     }
 }
