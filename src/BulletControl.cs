@@ -82,8 +82,7 @@ public class BulletControl : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        // Both tags must carry a PlayerControl component, or this line throws. The trigger can
-        // fire again during the break animation because the collider stays enabled.
+        // Both tags must carry a PlayerControl component, or this line throws.
         if (other.tag == "Player" || other.tag == "Trooper")
         {
             // Only the PaoChe bullets apply an extra hit reaction, with the value 5, on top of the
@@ -99,8 +98,10 @@ public class BulletControl : MonoBehaviour
     }
     private void EffectBullet()
     {
-        // Stopping here leaves the bullet where it hit while its break animation plays.
+        // Stopping here leaves the bullet where it hit while its break animation plays, and with
+        // its collider off nothing more is hit by it.
         speed = 0;
+        transform.GetComponent<BoxCollider2D>().enabled = false;
         // Any tag not listed here keeps its current animation and is never destroyed by
         // AnimComplete.
         if (this.gameObject.tag == "XiaoChou2" || this.gameObject.tag == "ChuanZhang2" || this.gameObject.tag == "PaoChe1" || this.gameObject.tag == "PaoChe2" || this.gameObject.tag=="Succubus")

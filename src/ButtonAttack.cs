@@ -20,10 +20,9 @@ public class ButtonAttack : MonoBehaviour
         EasyTouch.On_TouchDown += On_TouchDown;
     }
     /// <summary>
-    /// Unsubscribes only on destroy; enabling the object again after disabling it adds the handler
-    /// a second time.
+    /// Unsubscribes when disabled (and so before destroy); a disabled button reacts to no touch.
     /// </summary>
-    void OnDestroy()
+    void OnDisable()
     {
         EasyTouch.On_TouchDown -= On_TouchDown;
     }

@@ -484,13 +484,8 @@ public class EnemyControl : MonoBehaviour
         damagePlayer = Mathf.Round(damagePlayer);
         if(!isDie)
         {
-            // Max HP is recovered from the current fill ratio, for example 80 HP at fill 0.8 gives
-            // 100. It would divide by zero if the fill were 0.
-            maxHealthEnemy = healthNow / healthBarImage.fillAmount;
-            healthNow -= damagePlayer;
-            _Game.curHpEnemy = healthNow;
             // Finishing the previous tweens first makes the fill amounts reflect the last hit
-            // before a new tween starts from them.
+            // before max HP is read back from them and a new tween starts from them.
             if (hpBar1tween != null)
             {
                 hpBar1tween.Complete();
@@ -499,6 +494,11 @@ public class EnemyControl : MonoBehaviour
             {
                 hpbar2tween.Complete();
             }
+            // Max HP is recovered from the current fill ratio, for example 80 HP at fill 0.8 gives
+            // 100. It would divide by zero if the fill were 0.
+            maxHealthEnemy = healthNow / healthBarImage.fillAmount;
+            healthNow -= damagePlayer;
+            _Game.curHpEnemy = healthNow;
             hpBar1tween = healthBarImage.DOFillAmount(healthNow / maxHealthEnemy, 0.5f);
             hpbar2tween = healthEffectImage.DOFillAmount(healthNow / maxHealthEnemy, 1f);
 

@@ -353,7 +353,8 @@ public class PlayerControl : MonoBehaviour
             if (gameObject.tag != "Trooper")
                 gameObject.tag = "Trooper";
             UpdateTarget();
-            if(target!=null)
+            // A dead hero's body stays out of the fight.
+            if(target!=null && !isDie)
             {
                 ComputerMove();
                 CountDownComSkill1();
@@ -705,8 +706,9 @@ public class PlayerControl : MonoBehaviour
     void DamageScale(Event e)
     {
         redBox.GetComponent<BoxCollider2D>().enabled = true;
-        // The event string must parse as a float; any other text throws here.
-        StartCoroutine(DelaySetDamageScale(float.Parse(e.String)));
+        // The event string must parse as a float with a dot, whatever the device's culture; any
+        // other text throws here.
+        StartCoroutine(DelaySetDamageScale(float.Parse(e.String, System.Globalization.CultureInfo.InvariantCulture)));
     }
     void EnemyBeHitType(Event e)
     {
@@ -1018,9 +1020,11 @@ public class PlayerControl : MonoBehaviour
             // and this hero's armor as defence. The caller's damageEnemy argument is not used.
             float[] dameOnPlayer = HeroRecipe.Instance.GameDamageCalculationFormula(DameEnemy, DameEnemy, 1, armorPlayer, 1);
             SpawnBeHitEffect(transform.position);
-            // The maximum is rebuilt from the current health and bar fill before health changes.
-            // With 300 health at fill 0.5 this gives 600. A fill of 0 makes this a division by
-            // zero.
+            // The maximum is rebuilt from the current health and bar fill before health changes,
+            // once the last bar tween is finished. With 300 health at fill 0.5 this gives 600. A
+            // fill of 0 makes this a division by zero.
+            if(healthBarTween!=null)
+                healthBarTween.Complete();
             maxHealthPlayer = healthNow / healthBarImage.fillAmount;
             if (phanSatThuong > 0)
             {
@@ -1046,8 +1050,6 @@ public class PlayerControl : MonoBehaviour
             if (dameNew <= 0)
                 dameNew = 1;
             healthNow -= dameNew;
-            if(healthBarTween!=null)
-                healthBarTween.Complete();
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
             float rdPos = Random.Range(-0.5f, 0.5f);
             GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2),
@@ -1241,7 +1243,9 @@ public class PlayerControl : MonoBehaviour
             expBarImage.fillAmount = 0;
             DataControl.Instance.SetExp(Index-1, (int)expNow);
             DataControl.Instance.SetLevel(Index - 1);
-            levelText.text = DataControl.Instance.GetLevel(Index - 1).ToString();
+            lv = DataControl.Instance.GetLevel(Index - 1);
+            maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(Index - 1, lv);
+            levelText.text = lv.ToString();
             GameObject temp = Instantiate(levelUpPrefab, transform.position, Quaternion.identity);
             Destroy(temp, 0.633f);
             AudioManager.Instance.PlayAudioLevelUp();
@@ -1283,10 +1287,10 @@ public class PlayerControl : MonoBehaviour
     }
     void Healing()
     {
-        // Regeneration ticks at most once every 10 seconds and only while below the health
-        // captured at load. maxHealthCheck is that captured value, not the rebuilt
+        // Regeneration ticks at most once every 10 seconds and only while alive and below the
+        // health captured at load. maxHealthCheck is that captured value, not the rebuilt
         // maxHealthPlayer.
-        if (hoiMau > 0 && healthNow< maxHealthCheck && Time.time >= timeNow)
+        if (hoiMau > 0 && !isDie && healthNow< maxHealthCheck && Time.time >= timeNow)
         {
             timeNow = Time.time + 10f;
             // The tick is capped at the missing amount. With 95 of 100 and hoiMau 20, it shows +5
@@ -1298,7 +1302,7 @@ public class PlayerControl : MonoBehaviour
                 healthNow = maxHealthCheck;
                 if (healthBarTween != null)
                     healthBarTween.Complete();
-                healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
+                healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
             }
             else
             {

@@ -1308,6 +1308,7 @@ public class UIGamePlayController : MonoBehaviour
             lvPlayerText.text = lv.ToString();
             expBarPlayerImage.fillAmount = exp / expMax;
             hero1.GetComponent<PlayerControl>().expBarImage = expBarPlayerImage;
+            hero1.GetComponent<PlayerControl>().levelText = lvPlayerText;
             _Game._player = hero1;
             ShowName1(hero1.GetComponent<PlayerControl>().Index);
             switch (hero1.GetComponent<PlayerControl>().Index)

@@ -1,6 +1,7 @@
 // Jobs J23 and J25 (issue 13): stages played from the map to a win or a loss by the Fighter, and a new player's
-// tutorial, with the taps on the tutorial's screen.
+// tutorial, with the taps on the tutorial's screen; health bars, bullets, level-ups and fallen heroes (issue 30).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -61,11 +62,65 @@ public class FightTests
         for (int i = 0; i < times; i++) Play.Do("call UIGamePlayController.ButtonTutClickOnScreen");
     }
 
+    // Called each beat: an enemy's health bar, half a second or more after its last hit, shows the part of its life
+    // left (its life when first seen with a full bar).
+    static Func<UIGamePlayController, bool> EnemyBarsShowLifeLeft()
+    {
+        var full = new Dictionary<EnemyControl, float>();
+        var lastHit = new Dictionary<EnemyControl, (float life, float time)>();
+        return hud =>
+        {
+            foreach (EnemyControl enemy in hud.lstEnemy.Select(g => g.GetComponent<EnemyControl>()))
+            {
+                if (!full.ContainsKey(enemy) && enemy.healthBarImage.fillAmount == 1) full[enemy] = enemy.healthNow;
+                if (!full.ContainsKey(enemy)) continue;
+                if (!lastHit.TryGetValue(enemy, out var hit) || hit.life != enemy.healthNow) lastHit[enemy] = (enemy.healthNow, Time.time);
+                else if (Time.time - hit.time >= 0.5f) Assert.Equal(enemy.healthNow / full[enemy], enemy.healthBarImage.fillAmount, 0.01f);
+            }
+            return true;
+        };
+    }
+
+    // Lava wears a piece whose random property 1 regenerates this much life (put into the save on Main).
+    static void LavaRegenerates(int life)
+    {
+        Play.ToMain();
+        HeroSlots worn = DataControl.Instance.GetHeroSlotObject();
+        worn.lstItemSlots[0].lstSlot[0].randomName1 = "1";
+        worn.lstItemSlots[0].lstSlot[0].randomProperty1 = life;
+        ObscuredPrefs.SetString("ItemSlots", JsonUtility.ToJson(worn));
+    }
+
+    // A player who has won the levels before `level` and owns Tsunami, with these hero levels and exp, picks Lava and
+    // Tsunami for it.
+    static UIGamePlayController TwoHeroes(int level, Info lava, Info tsunami)
+    {
+        ObscuredPrefs.SetInt("LevelGamePlay", level);
+        ObscuredPrefs.SetString("UnlockHero", "{\"hero\":[1,1,0,0,0]}");
+        Info[] info = { lava, tsunami, new Info(1, 1, 0, 1, 1, 1), new Info(1, 1, 0, 1, 1, 1), new Info(1, 1, 0, 1, 1, 1) };
+        ObscuredPrefs.SetString("HeroInfos", JsonUtility.ToJson(new HeroInfo(info)));
+        return ToFight("ButtonLevel" + ((level - 1) % 5 + 1), "ButtonSelectHero2");
+    }
+
+    // The player lets the active hero stand (walking right while a room is clear) until one of the heroes falls.
+    static PlayerControl StandUntilAHeroFalls(UIGamePlayController hud)
+    {
+        PlayerControl[] heroes = hud.lstTrooper.Select(g => g.GetComponent<PlayerControl>()).ToArray();
+        for (int i = 0; i < 30 * 200 && heroes.All(h => h.healthNow > 0); i++)
+        {
+            if (hud.lstEnemy.Count == 0) hud.OnMove(Vector2.right);
+            EngineLoop.Frame();
+        }
+        return heroes.Single(h => h.healthNow <= 0);
+    }
+
     [Fact]
     public void LevelOneIsWonAlone_GoldStarsAndProgressAreSaved_NextLevelOpensLevelTwo()
     {
+        // Lava is 11 exp short of level 2 (311).
         Play.NewSave();
         UnityEngine.Random.InitState(1);
+        ObscuredPrefs.SetString("HeroInfos", JsonUtility.ToJson(new HeroInfo(Enumerable.Range(0, 5).Select(i => new Info(1, 1, i == 0 ? 300 : 0, 1, 1, 1)).ToArray())));
         UIGamePlayController hud = ToFight("ButtonLevel1");
         GameManager game = Play.Live<GameManager>();
         Assert.Equal((1, "Lava(Clone)"), (game.LevelIndex, hud.lstTrooper.Single().name));
@@ -82,6 +137,10 @@ public class FightTests
         Assert.Equal(stars, hud.starWin.Count(s => s.activeSelf));
         Assert.Equal(stars, data.GetStarGamePlay().starNumber[0]);
         Assert.Equal((2, 1), (ObscuredPrefs.GetInt("LevelGamePlay"), data.GetMission(2)));
+        // Lava reached level 2 in the fight; the exp since then fills the bar against level 2's 448.
+        Play.Do("wait 1");
+        Assert.Equal((2, "2"), (data.GetLevel(0), hud.lvPlayerText.text));
+        Assert.Equal(data.GetExp(0) / 448f, hud.expBarPlayerImage.fillAmount, 0.001f);
 
         Play.Do("call UIGamePlayController.ButtonNextLevel");
         Play.Do("wait 1");
@@ -120,9 +179,11 @@ public class FightTests
         Play.Do("call UIGamePlayController.ButtonClose");
         Assert.Equal((1f, false), (Time.timeScale, hud.panelPause.activeSelf));
 
-        // Three waves in the first room, the walk right into the second, the boss's warning and wave, the win.
+        // Three waves in the first room, the walk right into the second, the boss's warning and wave, the win; the two
+        // heroes' hits on an enemy often land within half a second.
         bool warned = false;
-        Fighter.Fight(h => (warned |= game.bossWaringObject.activeSelf) && Won(h));
+        Func<UIGamePlayController, bool> barsShowLifeLeft = EnemyBarsShowLifeLeft();
+        Fighter.Fight(h => barsShowLifeLeft(h) && (warned |= game.bossWaringObject.activeSelf) && Won(h));
         Assert.Equal(1, Play.Live<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DRooms>().CurrentRoomIndex);
         Assert.Equal(4, game.currentIndexWave);
         Assert.Equal((game.countGold, 6), (ObscuredPrefs.GetInt("Gold"), ObscuredPrefs.GetInt("LevelGamePlay")));
@@ -145,10 +206,86 @@ public class FightTests
         GameManager game = Play.Live<GameManager>();
         // The player lets the first wave hit the hero down to half its life, then fights.
         for (int i = 0; i < 200 && hud._Player.healthNow > game.maxHpPlayer / 2; i++) Play.Do("wait 1");
+        // Hits landing within half a second of each other leave the bar drawn against the hero's whole life.
+        Assert.Equal(game.maxHpPlayer, hud._Player.maxHealthPlayer, 1f);
         Fighter.Fight(Won);
         Assert.InRange(game.curHpPlayer / game.maxHpPlayer, 0.3f, 0.5f);
         Assert.Equal(2, hud.starWin.Count(s => s.activeSelf));
         Assert.Equal((3, 3, 1), (DataControl.Instance.GetStarGamePlay().starNumber[0], ObscuredPrefs.GetInt("LevelGamePlay"), DataControl.Instance.GetMission(2)));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void StandingInAWaveWithLifeRegeneration_TheHealthBarIsDrawnAgainstTheHerosLife()
+    {
+        // Lava regenerates 500 life, more than any hit takes.
+        Play.NewSave();
+        UnityEngine.Random.InitState(1);
+        LavaRegenerates(500);
+        UIGamePlayController hud = ToFight("ButtonLevel1");
+        GameManager game = Play.Live<GameManager>();
+
+        // Standing in the first wave: hits land within half a second of each other and of a heal to full.
+        for (int i = 0; i < 30; i++)
+        {
+            Play.Do("wait 1");
+            if (hud._Player.maxHealthPlayer > 0) Assert.Equal(game.maxHpPlayer, hud._Player.maxHealthPlayer, 1f);
+        }
+        Assert.True(hud._Player.healthNow < game.maxHpPlayer);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ABulletThatHitTheHeroBreaksWhereItIs_SteppingOutOfItAndBackIsNoSecondHit()
+    {
+        Play.NewSave();
+        UnityEngine.Random.InitState(1);
+        UIGamePlayController hud = ToFight("ButtonLevel1");
+        PlayerControl hero = hud._Player;
+        // The player stands until a bullet hits the hero, then steps back out of it and in again while it breaks.
+        BulletControl bullet = null;
+        for (int i = 0; i < 30 * 30 && bullet == null; i++)
+        {
+            EngineLoop.Frame();
+            bullet = UnityEngine.Object.FindObjectsOfType<BulletControl>().FirstOrDefault(b => b.speed == 0);
+        }
+        float life = hero.healthNow, away = Mathf.Sign(hero.transform.position.x - bullet.transform.position.x);
+        Fighter.Frames(hud, 2, away);
+        Fighter.Frames(hud, 3, -away);
+        Assert.Equal(life, hero.healthNow);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ThePartnerFalls_ItsBodyLiesWhereItFell()
+    {
+        // Lava and Tsunami, both at level 1, at level 14: Lava stands, Tsunami fights and falls first.
+        Play.NewSave();
+        UnityEngine.Random.InitState(5);
+        UIGamePlayController hud = TwoHeroes(14, new Info(1, 1, 0, 1, 1, 1), new Info(1, 1, 0, 1, 1, 1));
+        PlayerControl fallen = StandUntilAHeroFalls(hud);
+        Assert.IsType<Tsunami>(fallen);
+        Vector3 fell = fallen.transform.position;
+        Fighter.Frames(hud, 15);
+        Assert.Equal(fell, fallen.transform.position);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheActiveHeroFalls_ThePartnerTakesOver_ItsBarIsDrawnAgainstItsOwnLife()
+    {
+        // Lava at level 1, regenerating 100 life, and Tsunami at 40, at level 30.
+        Play.NewSave();
+        UnityEngine.Random.InitState(5);
+        LavaRegenerates(100);
+        UIGamePlayController hud = TwoHeroes(30, new Info(1, 1, 0, 1, 1, 1), new Info(40, 1, 0, 1, 1, 1));
+        PlayerControl tsunami = hud.lstTrooper.Single(t => t != hud._Player.gameObject).GetComponent<PlayerControl>();
+        float life = tsunami.healthNow;
+        Assert.IsType<Lava>(StandUntilAHeroFalls(hud));
+        Assert.Same(tsunami, hud._Player);
+        // Lava's body lies there until it is gone, healing no more; Tsunami's bar is still drawn against its own life.
+        Play.Do("wait 3.5");
+        Assert.Equal(life, tsunami.maxHealthPlayer, 1f);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
