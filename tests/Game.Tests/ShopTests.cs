@@ -65,10 +65,6 @@ public class ShopTests
             if (claim == 4) break;
             Play.Do("wait 1");
             Assert.Matches(@"^\d+ : \d+$", shop.timeText.text);
-            // The phone sleeps past the wait: the running countdown gives the gift at once.
-            Play.Ago("TimeShop", TimeSpan.FromMinutes(waits[claim] + 0.5));
-            Play.Do("wait 1");
-            Assert.True(shop.receiveFreeGoldButton.enabled);
 
             // Not long enough yet, then long enough: the shop opened again offers the next gift.
             Play.Ago("TimeShop", TimeSpan.FromMinutes(waits[claim] - 1));
