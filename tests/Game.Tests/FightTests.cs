@@ -85,10 +85,7 @@ public class FightTests
     static void LavaRegenerates(int life)
     {
         Play.ToMain();
-        HeroSlots worn = DataControl.Instance.GetHeroSlotObject();
-        worn.lstItemSlots[0].lstSlot[0].randomName1 = "1";
-        worn.lstItemSlots[0].lstSlot[0].randomProperty1 = life;
-        ObscuredPrefs.SetString("ItemSlots", JsonUtility.ToJson(worn));
+        Fighter.Gear("1", life);
     }
 
     // A player who has won the levels before `level` and owns Tsunami, with these hero levels and exp, picks Lava and

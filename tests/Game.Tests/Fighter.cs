@@ -8,6 +8,15 @@ using Xunit;
 
 public static class Fighter
 {
+    // Gear on the first hero's first slot with one random property (name "1" heals, "4" reflects) of that value.
+    public static void Gear(string property, int value)
+    {
+        HeroSlots gear = DataControl.Instance.GetHeroSlotObject();
+        gear.lstItemSlots[0].lstSlot[0].randomName1 = property;
+        gear.lstItemSlots[0].lstSlot[0].randomProperty1 = value;
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("ItemSlots", JsonUtility.ToJson(gear));
+    }
+
     // One beat of the player: walks toward the nearest enemy (none left: the nearest drop in reach, else to the right), and
     // beside an enemy taps a skill whose button is ready, or the attack button.
     public static void Beat(UIGamePlayController hud)

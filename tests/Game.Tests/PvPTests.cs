@@ -71,15 +71,6 @@ public class PvPTests
         return Array.FindIndex(names, t => t.text == name);
     }
 
-    // Gear on the first hero's first slot with one random property (name "1" heals, "4" reflects) of that value.
-    static void Gear(string property, int value)
-    {
-        HeroSlots gear = DataControl.Instance.GetHeroSlotObject();
-        gear.lstItemSlots[0].lstSlot[0].randomName1 = property;
-        gear.lstItemSlots[0].lstSlot[0].randomProperty1 = value;
-        ObscuredPrefs.SetString("ItemSlots", JsonUtility.ToJson(gear));
-    }
-
     [Theory]
     [InlineData("", 16, "Button1vs1", null, "pvp_you_must_login")]
     [InlineData("pvp-low", 15, null, null, "pvp_condition_join")]
@@ -158,10 +149,10 @@ public class PvPTests
         // Greta's Lava has her skills at level 5 and gear that heals 10 every 10 s; Hanna's Lava, skills at 9 and
         // gear that reflects 30 of each blow, challenges her.
         Phone("pvp4-a", skill: 5);
-        Gear("1", 10);
+        Fighter.Gear("1", 10);
         Enter("Button1vs1", "Greta");
         Phone("pvp4-b", skill: 9);
-        Gear("4", 30);
+        Fighter.Gear("4", 30);
         Enter("Button1vs1", "Hanna");
         Play.Do("call PvPSelectEnemy_Mode_1.ButtonSelectEnemy" + (Row(Play.Live<PvPSelectEnemy_Mode_1>().nameUserText, "Greta") + 1));
         Play.Do("call PvPSelectEnemy_Mode_1.ButtonStartGame");
