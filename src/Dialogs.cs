@@ -1,4 +1,3 @@
-using DataLogic;
 using UnityEngine;
 using UnityEngine.UI;
 

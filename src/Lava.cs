@@ -1,4 +1,3 @@
-using Data;
 using System;
 using UnityEngine;
 using Spine;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using Spine.Unity;
-using Purchasing;
 
 public partial class MainControl : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using I2.Loc;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilis;
 
 public partial class MainControl : MonoBehaviour
 {
