@@ -136,8 +136,7 @@ public class AdsVideoController : MonoBehaviour
         {
             if (Monetization.IsReady("video"))
             {
-                ShowAdPlacementContent ad = null;
-                ad = Monetization.GetPlacementContent("video") as ShowAdPlacementContent;
+                ShowAdPlacementContent ad = Monetization.GetPlacementContent("video") as ShowAdPlacementContent;
 
                 if (ad != null)
                 {
@@ -160,8 +159,7 @@ public class AdsVideoController : MonoBehaviour
         // and no AdMob fallback is tried.
         if (Monetization.IsReady("rewardedVideo"))
         {
-            ShowAdPlacementContent ad = null;
-            ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
+            ShowAdPlacementContent ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
 
             if (ad != null)
             {

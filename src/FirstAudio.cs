@@ -15,8 +15,7 @@ public class FirstAudio : MonoBehaviour {
         // The choice is made once (0 or 1, since the upper bound is exclusive) and stored, so
         // later launches keep the same track.
         if (!ObscuredPrefs.HasKey("musicLanguage")) {
-            int num = Random.Range(0,2);
-            ObscuredPrefs.SetInt("musicLanguage", num);
+            ObscuredPrefs.SetInt("musicLanguage", Random.Range(0,2));
         }
 
         if (ObscuredPrefs.GetInt("musicLanguage") == 0)

@@ -316,13 +316,11 @@ public class LoginDialog : MonoBehaviour {
     }
 
     int GetGold() {
-        var gold = ObscuredPrefs.GetInt("Gold");
-        return gold;
+        return ObscuredPrefs.GetInt("Gold");
     }
 
     int GetDiamond() {
-        var diamond = ObscuredPrefs.GetInt("Diamond");
-        return diamond;
+        return ObscuredPrefs.GetInt("Diamond");
     }
 
     string GetTurnOffPack() {

@@ -183,115 +183,93 @@ public class SaveGameController : MonoBehaviour
     #region GET SAVE DATA
     string GetHeroInfo()
     {
-        string HeroInfo = ObscuredPrefs.GetString("HeroInfos");
-        return HeroInfo;
+        return ObscuredPrefs.GetString("HeroInfos");
     }
     string GetItemBag()
     {
-        string ItemBags = ObscuredPrefs.GetString("ItemBags");
-        return ItemBags;
+        return ObscuredPrefs.GetString("ItemBags");
     }
     string GetMission()
     {
-        string SaveMission = ObscuredPrefs.GetString("Mission");
-        return SaveMission;
+        return ObscuredPrefs.GetString("Mission");
     }
     string GetRune()
     {
-        string RuneData = ObscuredPrefs.GetString("Runes");
-        return RuneData;
+        return ObscuredPrefs.GetString("Runes");
     }
     string GetStarGamePlay()
     {
-        string StarGamePlay = ObscuredPrefs.GetString("StarGamePlay");
-        return StarGamePlay;
+        return ObscuredPrefs.GetString("StarGamePlay");
     }
     string GetSignInReward()
     {
-        string SaveSignReward = ObscuredPrefs.GetString("SaveSignReward");
-        return SaveSignReward;
+        return ObscuredPrefs.GetString("SaveSignReward");
     }
     string GetGiftMap()
     {
-        string SaveGiftMap = ObscuredPrefs.GetString("GiftMap");
-        return SaveGiftMap;
+        return ObscuredPrefs.GetString("GiftMap");
     }
 
     string GetUnlockHero()
     {
-        string UnlockHero = ObscuredPrefs.GetString("UnlockHero");
-        return UnlockHero;
+        return ObscuredPrefs.GetString("UnlockHero");
     }
 
     string GetCounterPart()
     {
-        string CounterPart = ObscuredPrefs.GetString("CounterPart");
-        return CounterPart;
+        return ObscuredPrefs.GetString("CounterPart");
     }
     string GetSweep()
     {
-        string SaveSweep = ObscuredPrefs.GetString("Sweep");
-        return SaveSweep;
+        return ObscuredPrefs.GetString("Sweep");
     }
     string GetGift()
     {
-        string SaveFreeGift = ObscuredPrefs.GetString("FreeGift");
-        return SaveFreeGift;
+        return ObscuredPrefs.GetString("FreeGift");
     }
     int GetGold()
     {
-        int gold = ObscuredPrefs.GetInt("Gold");
-        return gold;
+        return ObscuredPrefs.GetInt("Gold");
     }
     int GetDiamond()
     {
-        int diamond = ObscuredPrefs.GetInt("Diamond");
-        return diamond;
+        return ObscuredPrefs.GetInt("Diamond");
     }
     int GetTutIndex()
     {
-        int tutIndex = ObscuredPrefs.GetInt("Tut");
-        return tutIndex;
+        return ObscuredPrefs.GetInt("Tut");
     }
     string GetTurnOffPack()
     {
-        string TurnOffPackage = ObscuredPrefs.GetString("TurnOff");
-        return TurnOffPackage;
+        return ObscuredPrefs.GetString("TurnOff");
     }
     int GetLevelGamePlay()
     {
-        int LevelGamePlay = ObscuredPrefs.GetInt("LevelGamePlay");
-        return LevelGamePlay;
+        return ObscuredPrefs.GetInt("LevelGamePlay");
     }
     int GetVip()
     {
-        int Vip = ObscuredPrefs.GetInt("Vip");
-        return Vip;
+        return ObscuredPrefs.GetInt("Vip");
     }
     string GetItemSlot()
     {
-        string itemSlots = ObscuredPrefs.GetString("ItemSlots");
-        return itemSlots;
+        return ObscuredPrefs.GetString("ItemSlots");
     }
     int GetNextLevel()
     {
-        int num = ObscuredPrefs.GetInt("NextLevel");
-        return num;
+        return ObscuredPrefs.GetInt("NextLevel");
     }
     string GetCounterPartDay()
     {
-        string CounterPartDay = ObscuredPrefs.GetString("CounterPartDay");
-        return CounterPartDay;
+        return ObscuredPrefs.GetString("CounterPartDay");
     }
     string GetSaveSign()
     {
-        string SaveSign = ObscuredPrefs.GetString("SaveSign");
-        return SaveSign;
+        return ObscuredPrefs.GetString("SaveSign");
     }
     string GetSaveSelectHero()
     {
-        string SaveSelectHero = ObscuredPrefs.GetString("SaveSelectHero");
-        return SaveSelectHero;
+        return ObscuredPrefs.GetString("SaveSelectHero");
     }
 	#endregion
 }
