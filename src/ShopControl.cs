@@ -22,7 +22,7 @@ public class ShopControl : MonoBehaviour {
         { 1000, 1500 },
         { 1000, 1500 }
     };
-    private double mintunesFreeGold, secondFreeGold;
+    private double minutesFreeGold, secondsFreeGold;
     public int[, ] timeData = new int[, ]{
         { 0, 0 },
         { 7, 59 },
@@ -301,13 +301,13 @@ public class ShopControl : MonoBehaviour {
         // freeData[1] picks a row of timeData and goldData, so it must stay in 0..4. Once it
         // reaches 5, ButtonReceiveGold hides the button and there is no countdown to show.
         if (data.freeData[1] >= 5) return;
-        mintunesFreeGold = timeData[data.freeData[1], 0];
-        secondFreeGold = timeData[data.freeData[1], 1];
+        minutesFreeGold = timeData[data.freeData[1], 0];
+        secondsFreeGold = timeData[data.freeData[1], 1];
 
         // The row holds a countdown shown as minutes and seconds, for example 7 and 59. The gift
         // unlocks once a full extra minute has passed, so row 1 becomes claimable at 8 whole
         // minutes after the last claim.
-        if (differenceDate.TotalMinutes >= mintunesFreeGold + 1) {
+        if (differenceDate.TotalMinutes >= minutesFreeGold + 1) {
             timeText.text = LocalizationManager.GetTranslation ("main_ui_receive");
             receiveFreeGoldButton.enabled = true;
             receiveFreeGoldButton.GetComponent<Image> ().color = Color.white;
@@ -324,7 +324,7 @@ public class ShopControl : MonoBehaviour {
 
     /// <summary>
     /// This reads the same "TimeShop" key that ShowTimeShop seeds. It depends on ShowTimeShop
-    /// having run first, both to create the key and to fill mintunesFreeGold and secondFreeGold.
+    /// having run first, both to create the key and to fill minutesFreeGold and secondsFreeGold.
     /// </summary>
     public void CoolDownTimeShop () {
         long binary = Convert.ToInt64 (ObscuredPrefs.GetString ("TimeShop"));
@@ -334,18 +334,18 @@ public class ShopControl : MonoBehaviour {
         // Minutes count down from the whole elapsed minutes, and seconds from the seconds part
         // only (0..59). Example on row 1 after 3 min 20 s: 7 - 3 = 4 and 59 - 20 = 39, shown as "4
         // : 39".
-        double mintunes = mintunesFreeGold - Math.Floor (differenceDate.TotalMinutes);
-        double sencond = secondFreeGold - differenceDate.Seconds;
-        if (mintunes < 0) {
-            mintunes = 0;
-            sencond = 0;
-        } else if (sencond < 0) {
-            sencond = 0;
+        double minutes = minutesFreeGold - Math.Floor (differenceDate.TotalMinutes);
+        double seconds = secondsFreeGold - differenceDate.Seconds;
+        if (minutes < 0) {
+            minutes = 0;
+            seconds = 0;
+        } else if (seconds < 0) {
+            seconds = 0;
         }
-        timeText.text = mintunes + " : " + sencond;
+        timeText.text = minutes + " : " + seconds;
         // The button unlocks only when both parts have reached zero. This is the per-tick path;
         // ShowTimeShop does the same check when the shop opens.
-        if (mintunes <= 0 && sencond <= 0) {
+        if (minutes <= 0 && seconds <= 0) {
             receiveFreeGoldButton.enabled = true;
             receiveFreeGoldButton.GetComponent<Image> ().color = Color.white;
             timeText.text = LocalizationManager.GetTranslation ("main_ui_receive");
@@ -363,19 +363,19 @@ public class ShopControl : MonoBehaviour {
         receiveFreeGoldButton.enabled = false;
         SaveFreeGift dataFree = _Data.GetFreeGift ();
         int checkFree = dataFree.freeData[1];
-        int goldNumner = 0;
+        int goldNumber = 0;
         // When both bounds are equal that value is used directly. Otherwise the integer
         // Random.Range excludes the upper bound, so 1000 and 1500 give 1000..1499.
         if (goldData[checkFree, 0] == goldData[checkFree, 1]) {
-            goldNumner = goldData[checkFree, 0];
+            goldNumber = goldData[checkFree, 0];
         } else {
-            goldNumner = UnityEngine.Random.Range (goldData[checkFree, 0], goldData[checkFree, 1]);
+            goldNumber = UnityEngine.Random.Range (goldData[checkFree, 0], goldData[checkFree, 1]);
         }
         int idItem = 98;
-        int[] number = new int[] { goldNumner};
+        int[] number = new int[] { goldNumber};
         int[] id = new int[] {idItem };
         _Main.OpenDialogFree (number, id);
-        _Data.AddGold (goldNumner, _Main.goldText);
+        _Data.AddGold (goldNumber, _Main.goldText);
         // The free gift data is read again after SetFreeGift, and the fresh freeData[1] decides
         // whether another claim exists.
         _Data.SetFreeGift (1);
@@ -387,8 +387,8 @@ public class ShopControl : MonoBehaviour {
         } else {
             // These values preload the next row's countdown so CoolDownTimeShop shows the new wait
             // without reopening the shop.
-            mintunesFreeGold = timeData[dataFreeAgain.freeData[1], 0];
-            secondFreeGold = timeData[dataFreeAgain.freeData[1], 1];
+            minutesFreeGold = timeData[dataFreeAgain.freeData[1], 0];
+            secondsFreeGold = timeData[dataFreeAgain.freeData[1], 1];
         }
         _Main.redPointMain[6].SetActive (false);
         _Main.effectFree[4].SetActive (false);
@@ -403,7 +403,7 @@ public class ShopControl : MonoBehaviour {
         _Main.isScrollHero = true;
         // A turnOff entry of 0 shows the small recharge dialog. Any other value falls back to the
         // full shop.
-        TurnOffPackage dataTurnOff = DataControl.Instance.GetTurnOffPackage ();;
+        TurnOffPackage dataTurnOff = DataControl.Instance.GetTurnOffPackage ();
         if (dataTurnOff.turnOff[5] == 0) {
             dialogObjectTemp = Instantiate (Resources.Load (strDiamond, typeof (GameObject))) as GameObject;
             dialogObjectTemp.transform.SetParent (parentTop);
