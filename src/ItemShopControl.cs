@@ -357,16 +357,16 @@ public class ItemShopControl : MonoBehaviour
             ObscuredPrefs.SetString("FreeFragment", DateTime.Now.AddMinutes(-59).ToBinary().ToString());
         }
 
-        long temp2 = Convert.ToInt64(ObscuredPrefs.GetString("FreeFragment"));
-        DateTime oldDate2 = DateTime.FromBinary(temp2);
-        System.TimeSpan differenceMoth = DateTime.Now - oldDate2;
+        long binary = Convert.ToInt64(ObscuredPrefs.GetString("FreeFragment"));
+        DateTime oldDate = DateTime.FromBinary(binary);
+        System.TimeSpan difference = DateTime.Now - oldDate;
 
         SaveFreeGift sFG = DataControl.Instance.GetFreeGift();
         if (sFG.freeData[3] >= 5) return;
         minutesFreeFragment = timeFragment[sFG.freeData[3], 0];
         secondsFreeFragment = timeFragment[sFG.freeData[3], 1];
 
-        if (differenceMoth.TotalMinutes >= minutesFreeFragment + 1)
+        if (difference.TotalMinutes >= minutesFreeFragment + 1)
         {
             timeText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeFragment.enabled = true;
@@ -386,9 +386,9 @@ public class ItemShopControl : MonoBehaviour
     void CoolDownTimeFreeFragment()
     {
 
-        long temp = Convert.ToInt64(ObscuredPrefs.GetString("FreeFragment"));
+        long binary = Convert.ToInt64(ObscuredPrefs.GetString("FreeFragment"));
 
-        DateTime oldDate = DateTime.FromBinary(temp);
+        DateTime oldDate = DateTime.FromBinary(binary);
 
         DateTime currentDate = DateTime.Now;
 
