@@ -312,13 +312,13 @@ public class MapControl : MonoBehaviour {
 
             numberTimesText.text = LocalizationManager.GetTranslation("map_numberSweep") + ": " + (5 - saveSweep.sweep[levelNow - 1]) + " / 5";
 
-            int temp = _level / 5 + 1;
-            int temp2 = _level % 5;
-            if (temp2 == 0) {
-                temp--;
-                temp2 = 5;
+            int stageNumber = _level / 5 + 1;
+            int levelInStage = _level % 5;
+            if (levelInStage == 0) {
+                stageNumber--;
+                levelInStage = 5;
             }
-            levelShowText.text = temp + " - " + temp2;
+            levelShowText.text = stageNumber + " - " + levelInStage;
 
             for (int i = 0; i < buttonSweepObject.Length; i++) {
                 buttonSweepObject[i].SetActive(true);
@@ -360,11 +360,11 @@ public class MapControl : MonoBehaviour {
         for (int i = 0; i < selectedEffectObject.Length; i++) {
             selectedEffectObject[i].SetActive(false);
         }
-        int temp3 = _level % 5;
-        if (temp3 == 0) {
-            temp3 = 5;
+        int selectedSlot = _level % 5;
+        if (selectedSlot == 0) {
+            selectedSlot = 5;
         }
-        selectedEffectObject[temp3 - 1].SetActive(true);
+        selectedEffectObject[selectedSlot - 1].SetActive(true);
     }
 
     private void ShowUnlock(int heroIndex) {
@@ -380,8 +380,7 @@ public class MapControl : MonoBehaviour {
 
             int skill = DataControl.Instance.GetLevelSkill(heroIndex, 1) + DataControl.Instance.GetLevelSkill(heroIndex, 2) + DataControl.Instance.GetLevelSkill(heroIndex, 3);
 
-            int[] valueIndexHero = new int[4];
-            valueIndexHero = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+            int[] valueIndexHero = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
             powerHeroText[heroIndex].text = LocalizationManager.GetTranslation("main_ui_bag_power") + " " + ((int)(HeroRecipe.Instance.getFightValue(valueIndexHero[1], valueIndexHero[2], valueIndexHero[0], valueIndexHero[3], skill)));
         }
@@ -707,16 +706,16 @@ public class MapControl : MonoBehaviour {
         }
 
         if (RightFrameControl.Instance.mapIndex == 0) {
-            int temp = _MaxLevel % 5;
-            if (temp == 0) {
-                temp = 5;
+            int selectedSlot = _MaxLevel % 5;
+            if (selectedSlot == 0) {
+                selectedSlot = 5;
             }
 
             if (_MaxLevel <= stageIndex * 5 && _MaxLevel > (stageIndex - 1) * 5) {
                 for (int i = 0; i < selectedEffectObject.Length; i++) {
                     selectedEffectObject[i].SetActive(false);
                 }
-                selectedEffectObject[temp - 1].SetActive(true);
+                selectedEffectObject[selectedSlot - 1].SetActive(true);
             }
         }
     }
@@ -844,9 +843,9 @@ public class MapControl : MonoBehaviour {
 
         StarGamePlay saveStar = DataControl.Instance.GetStarGamePlay();
         int stageStart = (stageIndex - 1) * 5 + 1;
-        int numberStart = (stageIndex - 1) * 5 + 5;
+        int stageEnd = (stageIndex - 1) * 5 + 5;
         int star = 0;
-        for (int i = stageStart; i <= numberStart; i++) {
+        for (int i = stageStart; i <= stageEnd; i++) {
             star += saveStar.starNumber[i - 1];
         }
         if (MaxLevel >= stageIndex * 5) {
@@ -1083,7 +1082,7 @@ public class MapControl : MonoBehaviour {
         if (gold >= price) {
             DataControl.Instance.SubGold(price, goldText);
             DataControl.Instance.SetUnlockHero(idRole);
-            OpenPanelDialogUnlogHero();
+            OpenPanelDialogUnlockHero();
             ButtonClosePanelBuyHero();
         } else {
             PayManager.Buy(PayManager.hero2Package);
@@ -1092,7 +1091,7 @@ public class MapControl : MonoBehaviour {
 
     public void BuySuccessHero2() {
         DataControl.Instance.SetUnlockHero(idRole);
-        OpenPanelDialogUnlogHero();
+        OpenPanelDialogUnlockHero();
         ButtonClosePanelBuyHero();
     }
 
@@ -1102,7 +1101,7 @@ public class MapControl : MonoBehaviour {
         if (diamond >= price) {
             DataControl.Instance.SubDiamond(price, diamondText);
             DataControl.Instance.SetUnlockHero(idRole);
-            OpenPanelDialogUnlogHero();
+            OpenPanelDialogUnlockHero();
             ButtonClosePanelBuyHero();
         } else {
             PayManager.Buy(PayManager.hero3Package);
@@ -1111,7 +1110,7 @@ public class MapControl : MonoBehaviour {
 
     public void BuySuccessHero3() {
         DataControl.Instance.SetUnlockHero(idRole);
-        OpenPanelDialogUnlogHero();
+        OpenPanelDialogUnlockHero();
         ButtonClosePanelBuyHero();
     }
 
@@ -1121,7 +1120,7 @@ public class MapControl : MonoBehaviour {
 
     public void BuySuccessHero4() {
         DataControl.Instance.SetUnlockHero(idRole);
-        OpenPanelDialogUnlogHero();
+        OpenPanelDialogUnlockHero();
         ButtonClosePanelBuyHero();
     }
 
@@ -1131,7 +1130,7 @@ public class MapControl : MonoBehaviour {
         if (diamond >= price) {
             DataControl.Instance.SubDiamond(price, diamondText);
             DataControl.Instance.SetUnlockHero(idRole);
-            OpenPanelDialogUnlogHero();
+            OpenPanelDialogUnlockHero();
             ButtonClosePanelBuyHero();
         } else {
             PayManager.Buy(PayManager.hero5Package);
@@ -1140,11 +1139,11 @@ public class MapControl : MonoBehaviour {
 
     public void BuySuccessHero5() {
         DataControl.Instance.SetUnlockHero(idRole);
-        OpenPanelDialogUnlogHero();
+        OpenPanelDialogUnlockHero();
         ButtonClosePanelBuyHero();
     }
 
-    private void OpenPanelDialogUnlogHero() {
+    private void OpenPanelDialogUnlockHero() {
         panelDialogUnlockHero.SetActive(true);
         switch (idRole) {
             case 1:
@@ -1376,12 +1375,12 @@ public class MapControl : MonoBehaviour {
                 int randomItem = ListItem.Instance.lstItem[i];
                 DataControl.Instance.SetItem(randomItem, 1, 0, 0);
 
-                int temp = ListItem.Instance.lstItem.Count;
+                int itemCount = ListItem.Instance.lstItem.Count;
 
                 lstImageSweep1[i].gameObject.SetActive(true);
                 lstImageSweep1[i].sprite = SpriteControl.Instance.itemSprites[randomItem - 1];
 
-                if (temp > 8) {
+                if (itemCount > 8) {
                     itemSweepContent[0].GetComponent<RectTransform>().sizeDelta = new Vector2(itemSweepContent[0].GetComponent<RectTransform>().sizeDelta.x + 90, itemSweepContent[0].GetComponent<RectTransform>().sizeDelta.y);
                     itemSweepContent[0].GetComponent<RectTransform>().localPosition = new Vector2(-itemSweepContent[0].GetComponent<RectTransform>().sizeDelta.x, itemSweepContent[0].GetComponent<RectTransform>().localPosition.y);
                 }
@@ -1444,7 +1443,7 @@ public class MapControl : MonoBehaviour {
                 int randomItem = ListItem.Instance.lstItem[i];
                 DataControl.Instance.SetItem(randomItem, 1, 0, 0);
 
-                int temp = ListItem.Instance.lstItem.Count;
+                int itemCount = ListItem.Instance.lstItem.Count;
                 switch (j) {
                     case 0:
                         lstImageSweep1[i].gameObject.SetActive(true);
@@ -1468,7 +1467,7 @@ public class MapControl : MonoBehaviour {
                         break;
                 }
 
-                if (temp > 8) {
+                if (itemCount > 8) {
                     itemSweepContent[j].GetComponent<RectTransform>().sizeDelta = new Vector2(itemSweepContent[j].GetComponent<RectTransform>().sizeDelta.x + 90, itemSweepContent[j].GetComponent<RectTransform>().sizeDelta.y);
                     itemSweepContent[j].GetComponent<RectTransform>().localPosition = new Vector2(-itemSweepContent[j].GetComponent<RectTransform>().sizeDelta.x, itemSweepContent[0].GetComponent<RectTransform>().localPosition.y);
                 }
@@ -1517,9 +1516,9 @@ public class MapControl : MonoBehaviour {
             numberExp += heroExp;
 
             long maxExp = (long)HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
-            int level = (int)numberExp / (int)maxExp;
-            if (level > 0) {
-                for (int k = 0; k < level + 1; k++) {
+            int levelUps = numberExp / (int)maxExp;
+            if (levelUps > 0) {
+                for (int k = 0; k < levelUps + 1; k++) {
                     if (numberExp > maxExp) {
                         numberExp -= (int)maxExp;
                         DataControl.Instance.SetLevel(hero);
@@ -1544,9 +1543,9 @@ public class MapControl : MonoBehaviour {
                 numberExp2 += heroExp;
 
                 long maxExp = (long)HeroRecipe.Instance.getMaxExpValue(hero, heroLvl);
-                int level = (int)numberExp2 / (int)maxExp;
-                if (level > 0) {
-                    for (int k = 0; k < level + 1; k++) {
+                int levelUps = numberExp2 / (int)maxExp;
+                if (levelUps > 0) {
+                    for (int k = 0; k < levelUps + 1; k++) {
                         if (numberExp2 > maxExp) {
                             numberExp2 -= (int)maxExp;
                             DataControl.Instance.SetLevel(hero);
