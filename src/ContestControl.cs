@@ -14,7 +14,7 @@ public class ContestControl : MonoBehaviour
     }
     [Header("Data")]
     private int[] coinNumber = { 100, 200, 300 };
-    private int[] fighter = { 20000, 80000, 150000 };
+    private int[] requiredPower = { 20000, 80000, 150000 };
     private int[] expReward = { 8000, 20000, 60000 };
     private int[,] goldReward = { { 500, 1000 }, { 1500, 2000 }, { 3000, 5000 } };
     private int[,] diamondReward = { { 2, 5 }, { 5, 10 }, { 15, 25 } };
@@ -57,15 +57,14 @@ public class ContestControl : MonoBehaviour
                 // challenge and consumes one of the two turns whether the roll succeeds or fails.
                 if (contestData.lstContest[idContest - 1].isReceiveReward)
                 {
-                    int fightWin = 0;
+                    int teamPower = 0;
                     for (int i = 0; i < contestData.lstContest[idContest - 1].lstContestMap.Count; i++)
                     {
                         int id = contestData.lstContest[idContest - 1].lstContestMap[i] - 1;
-                        int[] hero = new int[4];
-                        hero = HeroRecipe.Instance.SumValueIndexHero(id);
+                        int[] hero = HeroRecipe.Instance.SumValueIndexHero(id);
                         int skillLevel = DataControl.Instance.GetLevelSkill(id, 1) + DataControl.Instance.GetLevelSkill(id, 2) + DataControl.Instance.GetLevelSkill(id, 3);
-                        int _fightValue = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
-                        fightWin += _fightValue;
+                        int fightValue = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
+                        teamPower += fightValue;
                     }
 
                     int[] count = new int[2];
@@ -73,7 +72,7 @@ public class ContestControl : MonoBehaviour
 
                     // Success is rolled against the summed power of every hero sent. The displayed
                     // rate in ShowInfoContest instead sums the per-hero rates.
-                    if (this.getHangIsSuccess(fighter[idContest - 1], fightWin))
+                    if (this.getHangIsSuccess(requiredPower[idContest - 1], teamPower))
                     {
                         // The integer Random.Range excludes its upper bound, so challenge 1 pays
                         // 500..999 gold and 2..4 gems.
@@ -159,8 +158,8 @@ public class ContestControl : MonoBehaviour
         {
             // Each challenge allows two turns. countNumber counts the turns used, so the label
             // shows the turns remaining.
-            int x = 2 - _contestData.lstContest[i].countNumber;
-            turnNumberText[i].text = x + " / 2";
+            int turnsLeft = 2 - _contestData.lstContest[i].countNumber;
+            turnNumberText[i].text = turnsLeft + " / 2";
         }
         AudioManager.Instance.PlayAudioButton();
     }
@@ -215,34 +214,34 @@ public class ContestControl : MonoBehaviour
             {
                 // This is a fresh copy per hero so that the shared half-share is not changed by
                 // the first hero's level-ups.
-                int numberExp_ = numberExp;
+                int heroExp = numberExp;
                 int id = contestData.lstContest[idContest - 1].lstContestMap[x] - 1;
                 int lvl = DataControl.Instance.GetLevel(id);
                 int currentExp = DataControl.Instance.GetExp(id);
-                numberExp_ += currentExp;
+                heroExp += currentExp;
                 int maxExp = (int)HeroRecipe.Instance.getMaxExpValue(id, lvl);
-                int count = numberExp_ / maxExp;
+                int count = heroExp / maxExp;
 
                 if (count > 0)
                 {
                     for (int i = 0; i < (count + 1); i++)
                     {
-                        if (numberExp_ > maxExp)
+                        if (heroExp > maxExp)
                         {
-                            numberExp_ -= maxExp;
+                            heroExp -= maxExp;
                             DataControl.Instance.SetLevel(id);
                             lvl++;
                             maxExp = (int)HeroRecipe.Instance.getMaxExpValue(id, lvl);
                         }
                         else
                         {
-                            DataControl.Instance.SetExp(id, numberExp_);
+                            DataControl.Instance.SetExp(id, heroExp);
                         }
                     }
                 }
                 else
                 {
-                    DataControl.Instance.SetExp(id, numberExp_);
+                    DataControl.Instance.SetExp(id, heroExp);
                 }
             }
 
@@ -257,8 +256,8 @@ public class ContestControl : MonoBehaviour
         if (!contestData.lstContest[idContest - 1].isReceiveReward)
         {
             nameButtonGoText.text = I2.Loc.LocalizationManager.GetTranslation("Challenge/challenge_get");
-            long temp = contestData.lstContest[idContest - 1].time;
-            System.DateTime oldDate = System.DateTime.FromBinary(temp);
+            long binary = contestData.lstContest[idContest - 1].time;
+            System.DateTime oldDate = System.DateTime.FromBinary(binary);
             System.TimeSpan dif = System.DateTime.Now.Subtract(oldDate);
             // hours, minutes and seconds hold the active challenge's duration. CoolDownTime,
             // CheckCoolDownSuccess and getHangSpeedCoin all read them, so they must be set before
@@ -292,8 +291,8 @@ public class ContestControl : MonoBehaviour
     private void CoolDownTime()
     {
         ContestData contestData = DataControl.Instance.GetContest();
-        long temp = contestData.lstContest[idContest - 1].time;
-        System.DateTime oldDate = System.DateTime.FromBinary(temp);
+        long binary = contestData.lstContest[idContest - 1].time;
+        System.DateTime oldDate = System.DateTime.FromBinary(binary);
         System.TimeSpan dif = System.DateTime.Now.Subtract(oldDate);
 
         // Each component is subtracted on its own, so the text can show negative minutes or
@@ -424,7 +423,7 @@ public class ContestControl : MonoBehaviour
         }
         ContestData contestData = DataControl.Instance.GetContest();
         HeroInfo heroInfo = DataControl.Instance.GetObjectHeroInfo();
-        int fightWin = 0;
+        int successRate = 0;
         for (int i = 0; i < contestData.lstContest[idContest - 1].lstContestMap.Count; i++)
         {
 
@@ -440,25 +439,24 @@ public class ContestControl : MonoBehaviour
             int maxExp = (int)HeroRecipe.Instance.getMaxExpValue(id, lvl);
             levelHeroText[i].text = I2.Loc.LocalizationManager.GetTranslation("Challenge/challenge_level") + lvl;
             expBarHeroImage[i].fillAmount = (float)exp / (float)maxExp;
-            int[] hero = new int[4];
-            hero = HeroRecipe.Instance.SumValueIndexHero(id);
+            int[] hero = HeroRecipe.Instance.SumValueIndexHero(id);
             int skillLevel = DataControl.Instance.GetLevelSkill(id, 1) + DataControl.Instance.GetLevelSkill(id, 2) + DataControl.Instance.GetLevelSkill(id, 3);
-            int _fightValue = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
-            powerHeroText[i].text = _fightValue.ToString();
-            fightWin += this.getHangSuccessRate(fighter[idContest - 1], _fightValue);
+            int fightValue = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
+            powerHeroText[i].text = fightValue.ToString();
+            successRate += this.getHangSuccessRate(requiredPower[idContest - 1], fightValue);
         }
         // The sum of per-hero rates can exceed 100 with two heroes, so the displayed value is
         // capped.
-        if (fightWin > 100)
+        if (successRate > 100)
         {
-            fightWin = 100;
+            successRate = 100;
         }
-        ratePercent.text = fightWin + " %";
+        ratePercent.text = successRate + " %";
 
         for (int i = 0; i < turnNumberText.Length; i++)
         {
-            int x = 2 - contestData.lstContest[i].countNumber;
-            turnNumberText[i].text = x + " / 2";
+            int turnsLeft = 2 - contestData.lstContest[i].countNumber;
+            turnNumberText[i].text = turnsLeft + " / 2";
         }
     }
     /// <summary>
@@ -657,8 +655,8 @@ public class ContestControl : MonoBehaviour
         DataControl.Instance.SetIsCoolDownContest(idContest, false);
 
         ContestData contestData = DataControl.Instance.GetContest();
-        long temp = contestData.lstContest[idContest - 1].time;
-        System.DateTime oldDate = System.DateTime.FromBinary(temp);
+        long binary = contestData.lstContest[idContest - 1].time;
+        System.DateTime oldDate = System.DateTime.FromBinary(binary);
         System.TimeSpan dif = System.DateTime.Now.Subtract(oldDate);
         timeBarImage.fillAmount = 1f;
         timeText.text = "0:00:00";
@@ -732,22 +730,22 @@ public class ContestControl : MonoBehaviour
         yield return new WaitForSeconds(1.0f);
         dialogFail.SetActive(false);
     }
-    private bool getHangIsSuccess(int fighter, int power)
+    private bool getHangIsSuccess(int requiredPower, int power)
     {
         // Random.Range with int arguments excludes the upper bound, so this rolls 1..99. A rate of
         // 99 or 100 therefore always succeeds, and a rate of 0 never does.
         int numberSuccess = Random.Range(1, 100);
-        if (numberSuccess <= getHangSuccessRate(fighter, power))
+        if (numberSuccess <= getHangSuccessRate(requiredPower, power))
         {
             return true;
         }
         return false;
     }
-    private int getHangSuccessRate(int fighter, int power)
+    private int getHangSuccessRate(int requiredPower, int power)
     {
         // The rate is power divided by the challenge's required power, capped at 100. For example,
         // 10000 power against a 20000 requirement gives 0.5, which becomes 50.
-        float percent = (float)power / (float)fighter;
+        float percent = (float)power / (float)requiredPower;
         if (percent > 1)
         {
             percent = 1;
@@ -757,7 +755,6 @@ public class ContestControl : MonoBehaviour
 
     private int getHangSpeedCoin(System.TimeSpan timeSpan)
     {
-        int coin = 0;
         float targetSecond = hours * 3600 + minutes * 60 + seconds;
         // This uses only the Hours, Minutes and Seconds components and ignores Days. Once the gap
         // passes a day the value wraps, but CheckCoolDownSuccess uses TotalSeconds and ends the
@@ -765,8 +762,7 @@ public class ContestControl : MonoBehaviour
         float currentSecond = timeSpan.Hours * 3600 + timeSpan.Minutes * 60 + timeSpan.Seconds;
         // The gem cost to finish early scales with the fraction of time left. For example, with
         // 1:59:59 (7199 s) and 3600 s elapsed: (7199-3600)/7199*100 truncates to 49.
-        coin = (int)((targetSecond - currentSecond) / targetSecond * coinNumber[idContest - 1]);
-        return coin;
+        return (int)((targetSecond - currentSecond) / targetSecond * coinNumber[idContest - 1]);
     }
 
 
