@@ -1,4 +1,4 @@
-// Jobs J10 to J14 (issue 9): equip and unequip, upgrade, sell, forge and runes, from the title to Main's bag and rune
+// Equip and unequip, upgrade, sell, forge and runes, from the title to Main's bag and rune
 // panels. A bag or slot cell is tapped through its live object (`call` reaches only the first live one of a class).
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 11: daily sign-in, free gifts, missions, video reward, rating, gift code and red dots, from the start.
+// Daily sign-in, free gifts, missions, video reward, rating, gift code and red dots, from the start.
 public class DailyTests
 {
     static SignRewardControl Day(int n) { return Play.Live<LeftFrameControl>().loginMissionDay[n - 1].GetComponent<SignRewardControl>(); }

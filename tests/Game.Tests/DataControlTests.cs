@@ -1,6 +1,6 @@
 using Xunit;
 
-// The save rules the jobs rest on, through the DataControl of a running Main scene.
+// The save rules the game rests on, through the DataControl of a running Main scene.
 public class DataControlTests
 {
     [Fact]

@@ -1,5 +1,5 @@
-// Jobs J23 and J25 (issue 13): stages played from the map to a win or a loss by the Fighter, and a new player's
-// tutorial, with the taps on the tutorial's screen; health bars, bullets, level-ups and fallen heroes (issue 30).
+// Stages played from the map to a win or a loss by the Fighter, and a new player's
+// tutorial, with the taps on the tutorial's screen; health bars, bullets, level-ups and fallen heroes.
 using System;
 using System.Collections.Generic;
 using System.Linq;

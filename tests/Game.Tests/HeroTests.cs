@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// The heroes on the main screen (issue 8): view, star upgrade, EXP items, skill upgrade, buying a hero.
+// The heroes on the main screen: view, star upgrade, EXP items, skill upgrade, buying a hero.
 public class HeroTests
 {
     // A player on Main (tutorial done) whose save holds this gold, these diamonds, heroes unlocked ("1,1,0,0,0")

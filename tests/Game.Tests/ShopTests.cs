@@ -7,7 +7,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// The shops, the lucky draw, the store purchases and VIP (issue 10), tapped from the main screen as a player would.
+// The shops, the lucky draw, the store purchases and VIP, tapped from the main screen as a player would.
 public class ShopTests
 {
     static MainControl ToMain(int gold, int diamond)
