@@ -111,8 +111,7 @@ public class EnemyRecipe : MonoBehaviour{
         int npcDropGold = getNpcDropGold(id, level);
         // This uses integer division, and level must be non-zero or it throws. For example, 60
         // gold at level 5 gives 60 / 60 = 1.
-        int str = npcDropGold / (12 * level);
-        return str;
+        return npcDropGold / (12 * level);
     }
 
     /// <summary>
@@ -128,7 +127,7 @@ public class EnemyRecipe : MonoBehaviour{
         int numMax = 5;
         // The integer Random.Range excludes its maximum, so this is 0..99. A drop happens when the
         // roll is below iProbability, so the chance is exactly iProbability percent.
-        int iText = UnityEngine.Random.Range(0, 100);
+        int iRoll = UnityEngine.Random.Range(0, 100);
         int iProbability = 30;
         // Strong 2 drops half the time and Strong 3 always drops. Any other Strong value keeps the
         // 30% chance and a multiplier of 3..4.
@@ -146,7 +145,7 @@ public class EnemyRecipe : MonoBehaviour{
         }
         // The maximum is exclusive, so this is 3..4, 4..5 or 6..7, never numMax.
         int i = UnityEngine.Random.Range(numMin, numMax);
-        if (iText < iProbability)
+        if (iRoll < iProbability)
         {
             // For example, level 5 with i = 3 gives (10 + 10) * 3 = 60. A failed roll leaves 0.
             iNpcDropGoldNum = (10 + 2 * level) *i; 
@@ -162,13 +161,13 @@ public class EnemyRecipe : MonoBehaviour{
     /// <returns></returns>
     public int getNpcDropDiamond(int id, int level)
     {
-        int str = 0;
+        int diamondNum = 0;
         // Only Strong 3 can drop diamonds. Range(0, 2) yields 0 or 1.
         if (DataControl.Instance._dataEnemy.Npc[id].Strong == 3)
         {
-            str = UnityEngine.Random.Range(0, 2);
+            diamondNum = UnityEngine.Random.Range(0, 2);
         }
-        return str;
+        return diamondNum;
     }
 
     /// <summary>
@@ -200,10 +199,10 @@ public class EnemyRecipe : MonoBehaviour{
 }
 [System.Serializable]
 public class HeroData{
-    public ssssss[] Hero;
+    public Hero[] Hero;
 }
 [System.Serializable]
-public class ssssss
+public class Hero
 {
     public int ID;
     public string Name;
