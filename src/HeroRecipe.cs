@@ -329,12 +329,11 @@ public class HeroRecipe : MonoBehaviour
     /// <returns></returns>
     public int getPercentSkill(int idHero, int idSkill)
     {
-        int a = GetIdSkill(idHero, idSkill);
-        float coefficient = DataControl.Instance._dataSkill.Skill[a].Coefficient;
+        int id = GetIdSkill(idHero, idSkill);
+        float coefficient = DataControl.Instance._dataSkill.Skill[id].Coefficient;
         // The coefficient is shown as a whole percent. For example, 1.25 gives 125, and the
         // fraction is truncated.
-        int str = (int)(coefficient*100);
-        return str;
+        return (int)(coefficient*100);
     }
 
     public int getDameSkill(int idHero,int idSkill)
@@ -636,12 +635,12 @@ public class HeroRecipe : MonoBehaviour
     public ArrayList RandomPropertie1Value(int level, int num)
     {
         ArrayList lstReturn = new ArrayList();
-        int str1 = 1;
-        lstReturn.Add(str1);
+        int propertyType = 1;
+        lstReturn.Add(propertyType);
         // Index 0 is the property type and index 1 its value. num affects only types 1, 5, 6, 7
         // and 8. For example, level 2 with num 1 gives 24 + 10 + 30 = 64.
-        int str2 = 24 + level*5 + level*num*15;
-        lstReturn.Add(str2);
+        int propertyValue = 24 + level*5 + level*num*15;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
 
@@ -652,10 +651,10 @@ public class HeroRecipe : MonoBehaviour
     public ArrayList RandomPropertie2Value(int level, int num)
     {
         ArrayList lstReturn = new ArrayList();
-        int str1 = 2;
-        lstReturn.Add(str1);
-        int str2 = 7 + level * 2;
-        lstReturn.Add(str2);
+        int propertyType = 2;
+        lstReturn.Add(propertyType);
+        int propertyValue = 7 + level * 2;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
     /// <summary>
@@ -665,10 +664,10 @@ public class HeroRecipe : MonoBehaviour
     public ArrayList RandomPropertie3Value(int level, int num)
     {
         ArrayList lstReturn = new ArrayList();
-        int str1 = 3;
-        lstReturn.Add(str1);
-        int str2 = 15 + level * 4;
-        lstReturn.Add(str2);
+        int propertyType = 3;
+        lstReturn.Add(propertyType);
+        int propertyValue = 15 + level * 4;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
 
@@ -680,10 +679,10 @@ public class HeroRecipe : MonoBehaviour
     {
 
         ArrayList lstReturn = new ArrayList();
-        int str1 = 4;
-        lstReturn.Add(str1);
-        int str2 = 10 + level * 2;
-        lstReturn.Add(str2);
+        int propertyType = 4;
+        lstReturn.Add(propertyType);
+        int propertyValue = 10 + level * 2;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
     /// <summary>
@@ -694,10 +693,10 @@ public class HeroRecipe : MonoBehaviour
     {
 
         ArrayList lstReturn = new ArrayList();
-        int str1 = 5;
-        lstReturn.Add(str1);
-        int str2 = 80 + level * 2 + level * num*1;
-        lstReturn.Add(str2);
+        int propertyType = 5;
+        lstReturn.Add(propertyType);
+        int propertyValue = 80 + level * 2 + level * num*1;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
     /// <summary>
@@ -708,10 +707,10 @@ public class HeroRecipe : MonoBehaviour
     {
 
         ArrayList lstReturn = new ArrayList();
-        int str1 = 6;
-        lstReturn.Add(str1);
-        int str2 = 15 + level * 1 + level * num*1;
-        lstReturn.Add(str2);
+        int propertyType = 6;
+        lstReturn.Add(propertyType);
+        int propertyValue = 15 + level * 1 + level * num*1;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
 
@@ -723,10 +722,10 @@ public class HeroRecipe : MonoBehaviour
     {
 
         ArrayList lstReturn = new ArrayList();
-        int str1 = 7;
-        lstReturn.Add(str1);
-        int str2 = 8 + level * 3 + level * num * 5;
-        lstReturn.Add(str2);
+        int propertyType = 7;
+        lstReturn.Add(propertyType);
+        int propertyValue = 8 + level * 3 + level * num * 5;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
     /// <summary>
@@ -737,10 +736,10 @@ public class HeroRecipe : MonoBehaviour
     {
 
         ArrayList lstReturn = new ArrayList();
-        int str1 = 8;
-        lstReturn.Add(str1);
-        int str2 = 82 + level * 4 + level * num * 8;
-        lstReturn.Add(str2);
+        int propertyType = 8;
+        lstReturn.Add(propertyType);
+        int propertyValue = 82 + level * 4 + level * num * 8;
+        lstReturn.Add(propertyValue);
         return lstReturn;
     }
 
@@ -1105,10 +1104,10 @@ public class HeroRecipe : MonoBehaviour
     /// <returns></returns>
     public int getDiamondDrop(int levelHero, float maxHP, float curHP)
     {
-        int goldNum = 0;
+        int diamondNum = 0;
         // For example, level 4 at half HP gives (int)(10 + 8 * 0.5) = 14.
-        goldNum = (int)(10 + levelHero*2 * ((maxHP - curHP) / maxHP));
-        return goldNum;
+        diamondNum = (int)(10 + levelHero*2 * ((maxHP - curHP) / maxHP));
+        return diamondNum;
     }
 
 }
