@@ -19,7 +19,7 @@ public class GameManager : MonoBehaviour
     /// Set once the player first walks to within 4 units left of the first room's midpoint. Waves
     /// in room 0 wait for this.
     /// </summary>
-    bool isFirtMid;
+    bool isFirstMid;
     /// <summary>
     /// Guards NextWave from being invoked again while a spawn is pending. The spawn coroutines
     /// clear it after the last enemy appears.
@@ -303,17 +303,17 @@ public class GameManager : MonoBehaviour
 
             // Reassigns player and partner from the trooper list every frame and clamps both to
             // this room.
-            ClamXAll(minPosRoom, maxPosRoom);
+            ClampXAll(minPosRoom, maxPosRoom);
 
-            if (_player != null && !isFirtMid)
+            if (_player != null && !isFirstMid)
             {
                 if (_player.transform.position.x >= midPosRoom - 4)
                 {
-                    isFirtMid = true;
+                    isFirstMid = true;
                 }
             }
 
-            if (isFirtMid)
+            if (isFirstMid)
             {
                 if (!isSpawn)
                 {
@@ -361,17 +361,17 @@ public class GameManager : MonoBehaviour
                 isGetPosRoom = true;
             }
 
-            ClamXAll(minPosRoom, maxPosRoom);
+            ClampXAll(minPosRoom, maxPosRoom);
 
-            if (_player != null && !isFirtMid)
+            if (_player != null && !isFirstMid)
             {
                 if (_player.transform.position.x >= midPosRoom - 4)
                 {
-                    isFirtMid = true;
+                    isFirstMid = true;
                 }
             }
 
-            if (isFirtMid)
+            if (isFirstMid)
             {
                 if (!isSpawn)
                 {
@@ -415,17 +415,17 @@ public class GameManager : MonoBehaviour
                 isGetPosRoom = true;
             }
 
-            ClamXAll(minPosRoom, maxPosRoom);
+            ClampXAll(minPosRoom, maxPosRoom);
 
-            if (_player != null && !isFirtMid)
+            if (_player != null && !isFirstMid)
             {
                 if (_player.transform.position.x >= midPosRoom - 4)
                 {
-                    isFirtMid = true;
+                    isFirstMid = true;
                 }
             }
 
-            if (isFirtMid)
+            if (isFirstMid)
             {
                 if (!isSpawn)
                 {
@@ -471,17 +471,17 @@ public class GameManager : MonoBehaviour
                 isGetPosRoom = true;
             }
 
-            ClamXAll(minPosRoom, maxPosRoom);
+            ClampXAll(minPosRoom, maxPosRoom);
 
-            if (_player != null && !isFirtMid)
+            if (_player != null && !isFirstMid)
             {
                 if (_player.transform.position.x >= midPosRoom - 4)
                 {
-                    isFirtMid = true;
+                    isFirstMid = true;
                 }
             }
 
-            if (isFirtMid)
+            if (isFirstMid)
             {
                 if (!isSpawn)
                 {
@@ -516,7 +516,7 @@ public class GameManager : MonoBehaviour
                             isGetPosRoom = true;
                         }
 
-                        ClamXAll(minPosRoom, maxPosRoom);
+                        ClampXAll(minPosRoom, maxPosRoom);
 
                         if (!isSpawn)
                         {
@@ -565,17 +565,17 @@ public class GameManager : MonoBehaviour
                 isGetPosRoom = true;
             }
 
-            ClamXAll(minPosRoom, maxPosRoom);
+            ClampXAll(minPosRoom, maxPosRoom);
 
-            if (_player != null && !isFirtMid)
+            if (_player != null && !isFirstMid)
             {
                 if (_player.transform.position.x >= midPosRoom - 4)
                 {
-                    isFirtMid = true;
+                    isFirstMid = true;
                 }
             }
 
-            if (isFirtMid)
+            if (isFirstMid)
             {
                 if (!isSpawn)
                 {
@@ -607,7 +607,7 @@ public class GameManager : MonoBehaviour
                             isGetPosRoom = true;
                         }
 
-                        ClamXAll(minPosRoom, maxPosRoom);
+                        ClampXAll(minPosRoom, maxPosRoom);
 
                         if (!isSpawn)
                         {
@@ -665,17 +665,17 @@ public class GameManager : MonoBehaviour
                 isGetPosRoom = true;
             }
 
-            ClamXAll(minPosRoom, maxPosRoom);
+            ClampXAll(minPosRoom, maxPosRoom);
 
-            if (_player != null && !isFirtMid)
+            if (_player != null && !isFirstMid)
             {
                 if (_player.transform.position.x >= midPosRoom - 4)
                 {
-                    isFirtMid = true;
+                    isFirstMid = true;
                 }
             }
 
-            if (isFirtMid)
+            if (isFirstMid)
             {
                 if (!isSpawn)
                 {
@@ -707,7 +707,7 @@ public class GameManager : MonoBehaviour
                             isGetPosRoom = true;
                         }
 
-                        ClamXAll(minPosRoom, maxPosRoom);
+                        ClampXAll(minPosRoom, maxPosRoom);
 
                         if (!isSpawn)
                         {
@@ -760,7 +760,7 @@ public class GameManager : MonoBehaviour
                         isGetPosRoom = true;
                     }
 
-                    ClamXAll(minPosRoom, maxPosRoom);
+                    ClampXAll(minPosRoom, maxPosRoom);
 
                     if (!isSpawn)
                     {
@@ -874,7 +874,7 @@ public class GameManager : MonoBehaviour
     /// Re-identifies the controlled hero by the "Player" tag among up to two troopers, then applies
     /// the room clamp to both. With one trooper left, that one is treated as the player.
     /// </summary>
-    void ClamXAll(float minPosRoom, float maxPosRoom)
+    void ClampXAll(float minPosRoom, float maxPosRoom)
     {
         // Phân Player với Trooper
         if (_UIGame.lstTrooper.Count == 1)
@@ -912,17 +912,17 @@ public class GameManager : MonoBehaviour
     public void SaveGold(int goldNumber)
     {
         // A missing key reads as 0, so the first save starts from zero.
-        int temp = ObscuredPrefs.GetInt("Gold");
-        temp += goldNumber;
-        ObscuredPrefs.SetInt("Gold", temp);
+        int gold = ObscuredPrefs.GetInt("Gold");
+        gold += goldNumber;
+        ObscuredPrefs.SetInt("Gold", gold);
     }
 
     // diamond
     public void SaveDiamond(int diamondNumber)
     {
-        int temp = ObscuredPrefs.GetInt("Diamond");
-        temp += diamondNumber;
-        ObscuredPrefs.SetInt("Diamond", temp);
+        int diamond = ObscuredPrefs.GetInt("Diamond");
+        diamond += diamondNumber;
+        ObscuredPrefs.SetInt("Diamond", diamond);
     }
 
     /// <summary>
