@@ -30,7 +30,7 @@ public class TutorialGameManager : MonoBehaviour
     public int countDiamond = 0;
 
 
-    private int waveTut1 = 0;
+    private int tutWave = 0;
     [Header("Tut4")] public GameObject[] enemyTut4;
 
 
@@ -59,49 +59,49 @@ public class TutorialGameManager : MonoBehaviour
         {
             // A cleared first wave starts one delayed spawn. isSpawnEnemy stays true until the
             // coroutine finishes, so the frames in the 3 second wait cannot start a second spawn.
-            if (waveTut1 == 1 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
+            if (tutWave == 1 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
             {
                 StartCoroutine(DelaySpawnEnemy(1));
                 isSpawnEnemy = true;
             }
-            else if (waveTut1 == 2 && _UIGame.lstEnemy.Count == 0)
+            else if (tutWave == 2 && _UIGame.lstEnemy.Count == 0)
             {
-                // Moving waveTut1 past 2 makes this branch run once. The next frame matches no
+                // Moving tutWave past 2 makes this branch run once. The next frame matches no
                 // branch, so DelayNextTut is started a single time.
                 _UIGame.countTut1 = 10;
 
                 StartCoroutine(DelayNextTut());
-                waveTut1 = 3;
+                tutWave = 3;
             }
         }
 
         else if (TutorialIndex.Instance.TutIndex == 3)
         {
-            // Tutorial 4 runs as a chain: waveTut1 1 leads to wave 2, waveTut1 2 leads to wave 3,
-            // and waveTut1 3 ends the tutorial. Each spawn method moves waveTut1 one step on.
-            if (waveTut1 == 1 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
+            // Tutorial 4 runs as a chain: tutWave 1 leads to wave 2, tutWave 2 leads to wave 3,
+            // and tutWave 3 ends the tutorial. Each spawn method moves tutWave one step on.
+            if (tutWave == 1 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
             {
                 StartCoroutine(DelaySpawnEnemy(1));
                 isSpawnEnemy = true;
             }
-            else if (waveTut1 == 2 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
+            else if (tutWave == 2 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
             {
                 StartCoroutine(DelaySpawnEnemy(2));
                 isSpawnEnemy = true;
             }
-            else if (waveTut1 == 3 && _UIGame.lstEnemy.Count == 0)
+            else if (tutWave == 3 && _UIGame.lstEnemy.Count == 0)
             {
-                // Setting waveTut1 to 4 ends this chain. No branch matches 4, so the closing
+                // Setting tutWave to 4 ends this chain. No branch matches 4, so the closing
                 // dialogue is queued only once.
                 _UIGame.countTut4 = 5;
                 StartCoroutine(DelayNextTut());
-                waveTut1 = 4;
+                tutWave = 4;
             }
         }
 
         else if (TutorialIndex.Instance.TutIndex == 6)
         {
-            if (waveTut1 == 1 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
+            if (tutWave == 1 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
             {
                 // The flag is set before the coroutine starts. In the other tutorials it is set
                 // just after, which has the same effect because the coroutine only continues after
@@ -109,18 +109,18 @@ public class TutorialGameManager : MonoBehaviour
                 isSpawnEnemy = true;
               StartCoroutine(DelaySpawnEnemy(1));
             }
-            else if (waveTut1 == 2 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
+            else if (tutWave == 2 && _UIGame.lstEnemy.Count == 0 && !isSpawnEnemy)
             {
                  isSpawnEnemy = true;
                  StartCoroutine(DelaySpawnEnemy(2));
             }
-            else if (waveTut1 == 3 && _UIGame.lstEnemy.Count == 0)
+            else if (tutWave == 3 && _UIGame.lstEnemy.Count == 0)
             {
-                // As in the other tutorials, waveTut1 moves to 4 so this branch runs once.
+                // As in the other tutorials, tutWave moves to 4 so this branch runs once.
                 _UIGame.countTut7 = 6;
 
                 StartCoroutine(DelayNextTut());
-                waveTut1 = 4;
+                tutWave = 4;
             }
         }
 
@@ -264,9 +264,9 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        // Setting waveTut1 to 1 arms the Update check that sends the second wave once this one is
+        // Setting tutWave to 1 arms the Update check that sends the second wave once this one is
         // cleared.
-        waveTut1 = 1;
+        tutWave = 1;
         LevelIndex = 1;
     }
 
@@ -281,8 +281,8 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        // waveTut1 2 tells Update to finish tutorial 1 once these enemies are gone.
-        waveTut1 = 2;
+        // tutWave 2 tells Update to finish tutorial 1 once these enemies are gone.
+        tutWave = 2;
     }
 
 
@@ -339,7 +339,7 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        waveTut1 = 1;
+        tutWave = 1;
     }
 
     public void SpawnEnemyTut4Wave2()
@@ -359,7 +359,7 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        waveTut1 = 2;
+        tutWave = 2;
     }
 
     public void SpawnEnemyTut4Wave3()
@@ -379,7 +379,7 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        waveTut1 = 3;
+        tutWave = 3;
     }
 
     public void SpawnHero5Tut7()
@@ -435,7 +435,7 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        waveTut1 = 1;
+        tutWave = 1;
     }
 
     public void SpawnEnemyTut7Wave2()
@@ -454,7 +454,7 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        waveTut1 = 2;
+        tutWave = 2;
     }
 
     public void SpawnEnemyTut7Wave3()
@@ -473,6 +473,6 @@ public class TutorialGameManager : MonoBehaviour
             ClampEnemy(temp);
         }
 
-        waveTut1 = 3;
+        tutWave = 3;
     }
 }
