@@ -63,7 +63,7 @@ public class UIGamePlayController : MonoBehaviour
     public Image coolDownChangeImage;
     public Text timeChangeText;
     private float timeNowChange;
-    private float timeNowChange2;
+    private float timeNowEffectChange;
     private float coolDownTimeChange;
     private float maxCoolDownTimeChange = 30f;
 
@@ -1014,7 +1014,7 @@ public class UIGamePlayController : MonoBehaviour
     {
         if (coolDownTimeChange > 0)
         {
-            float fillCoolDownChangeTime = maxCoolDownTimeChange - (Time.time - timeNowChange2);
+            float fillCoolDownChangeTime = maxCoolDownTimeChange - (Time.time - timeNowEffectChange);
             coolDownChangeImage.fillAmount = fillCoolDownChangeTime / maxCoolDownTimeChange;
             if (Time.time - timeNowChange >= 1f)
             {
@@ -1107,7 +1107,7 @@ public class UIGamePlayController : MonoBehaviour
     public void ChangeHero()
     {
         timeNowChange = Time.time;
-        timeNowChange2 = Time.time;
+        timeNowEffectChange = Time.time;
         btnChange.GetComponent<Button>().enabled = false;
         coolDownChangeImage.gameObject.SetActive(true);
         timeChangeText.gameObject.SetActive(true);
@@ -1430,7 +1430,7 @@ public class UIGamePlayController : MonoBehaviour
             ObscuredPrefs.SetInt("Diamond", getDiamond);
         }
         itemContentLose.sizeDelta = new Vector2(0, 100);
-        int m = 0;
+        int itemCount = 0;
         for (int i = 0; i < itemReceivedImageLose.Length; i++)
         {
             itemReceivedImageLose[i].gameObject.SetActive(false);
@@ -1449,8 +1449,8 @@ public class UIGamePlayController : MonoBehaviour
         {
             for (int i = 0; i < lstItemRecived.Count; i++)
             {
-                m++;
-                itemContentLose.sizeDelta = new Vector2(m * 105, 100);
+                itemCount++;
+                itemContentLose.sizeDelta = new Vector2(itemCount * 105, 100);
                 itemReceivedImageLose[i].gameObject.SetActive(true);
                 itemReceivedImageLose[i].sprite = SpriteControl.Instance.itemSprites[lstItemRecived[i] - 1];
             }
@@ -1550,7 +1550,7 @@ public class UIGamePlayController : MonoBehaviour
             ObscuredPrefs.SetInt("Diamond", getDiamond);
         }
         itemContent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 100);
-        int k = 0;
+        int itemCount = 0;
         for (int i = 0; i < itemRecivedImage.Length; i++)
         {
             itemRecivedImage[i].gameObject.SetActive(false);
@@ -1560,8 +1560,8 @@ public class UIGamePlayController : MonoBehaviour
             recivedParent.SetActive(true);
             for (int i = 0; i < lstItemRecived.Count; i++)
             {
-                k++;
-                itemContent.GetComponent<RectTransform>().sizeDelta = new Vector2(k * 105, 100);
+                itemCount++;
+                itemContent.GetComponent<RectTransform>().sizeDelta = new Vector2(itemCount * 105, 100);
                 itemRecivedImage[i].gameObject.SetActive(true);
                 itemRecivedImage[i].sprite = SpriteControl.Instance.itemSprites[lstItemRecived[i] - 1];
             }
@@ -1569,16 +1569,16 @@ public class UIGamePlayController : MonoBehaviour
         }
         if (RightFrameControl.Instance.mapIndex == 0)
         {
-            int a = 1;
-            float b = 10000;
-            float c = 10000;
+            int idLevel = 1;
+            float maxHp = 10000;
+            float curHp = 10000;
             if (isPvP == 0)
             {
-                a = _Game.LevelIndex;
-                b = _Game.maxHpPlayer;
-                c = _Game.curHpPlayer;
+                idLevel = _Game.LevelIndex;
+                maxHp = _Game.maxHpPlayer;
+                curHp = _Game.curHpPlayer;
             }
-            int star = HeroRecipe.Instance.getStarLevel(a, b, c);
+            int star = HeroRecipe.Instance.getStarLevel(idLevel, maxHp, curHp);
             if (isPvP == 0)
             {
                 DataControl.Instance.SetStarGamePlay(_Game.LevelIndex, star);
@@ -1829,7 +1829,7 @@ public class UIGamePlayController : MonoBehaviour
         goldText.text = _TutGame.countGold.ToString();
         diamondText.text = _TutGame.countDiamond.ToString();
         itemContent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 100);
-        int k = 0;
+        int itemCount = 0;
         if (_TutGame.LevelIndex == 1 && lstItemRecived.Count == 0)
         {
             lstItemRecived.Add(92);
@@ -1843,8 +1843,8 @@ public class UIGamePlayController : MonoBehaviour
             recivedParent.SetActive(true);
             for (int i = 0; i < lstItemRecived.Count; i++)
             {
-                k++;
-                itemContent.GetComponent<RectTransform>().sizeDelta = new Vector2(k * 100, 100);
+                itemCount++;
+                itemContent.GetComponent<RectTransform>().sizeDelta = new Vector2(itemCount * 100, 100);
                 itemRecivedImage[i].gameObject.SetActive(true);
                 itemRecivedImage[i].sprite = SpriteControl.Instance.itemSprites[lstItemRecived[i] - 1];
             }
