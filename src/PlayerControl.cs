@@ -222,15 +222,15 @@ public class PlayerControl : MonoBehaviour
                 level = 20;
 		}
         _Game.sumLevelPlayer += level;
-        int[] hpInDex = new int[4];
-        hpInDex = HeroRecipe.Instance.SumValueIndexHero(index);
-        healthNow = hpInDex[0];
-        damagePlayer = hpInDex[1];
+        int[] heroStats = new int[4];
+        heroStats = HeroRecipe.Instance.SumValueIndexHero(index);
+        healthNow = heroStats[0];
+        damagePlayer = heroStats[1];
         // PvP halves base damage.
         if (isPvP)
             damagePlayer /= 2;
-        armorPlayer = hpInDex[2];
-        critPlayer = hpInDex[3];
+        armorPlayer = heroStats[2];
+        critPlayer = heroStats[3];
         // The fill is always 1 at load. A zero starting health would divide 0 by 0.
         healthBarImage.fillAmount = healthNow / healthNow;
         maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(index,level);
@@ -238,15 +238,15 @@ public class PlayerControl : MonoBehaviour
         expBarImage.fillAmount = expNow / maxExpLevelUp;
         lv = level;
         levelText.text = lv.ToString();
-        int[] arr = HeroRecipe.Instance.GetRandomProperty(Index - 1);
-        hoiMau = arr[0];
-        coolDownSkill = arr[1];
-        crit = arr[2];
-        phanSatThuong = arr[3];
-        xuyenGiap = arr[4];
-        neTranh = arr[5];
-        boQuaSatThuong = arr[6];
-        satThuongChiMang = arr[7];
+        int[] randomProperty = HeroRecipe.Instance.GetRandomProperty(Index - 1);
+        hoiMau = randomProperty[0];
+        coolDownSkill = randomProperty[1];
+        crit = randomProperty[2];
+        phanSatThuong = randomProperty[3];
+        xuyenGiap = randomProperty[4];
+        neTranh = randomProperty[5];
+        boQuaSatThuong = randomProperty[6];
+        satThuongChiMang = randomProperty[7];
         critPlayer += crit;
         maxHealthCheck = healthNow;
         switch (Index)
@@ -917,13 +917,13 @@ public class PlayerControl : MonoBehaviour
                 // that died or was removed since it entered the hit list.
                 if (_UIGame.lstEnemy.Contains(_UIGame.lstEnemySetDamageScale[i]))
                 {
-                    float[] arr = new float[2];
+                    float[] damageAndCrit = new float[2];
                     // Armor is ignored only when a roll in 0..999 equals xuyenGiap exactly, so
                     // each hit has a one-in-a-thousand chance when xuyenGiap is in that range.
                     int rd = Random.Range(0, 1000);
                     if (rd == xuyenGiap)
                     {
-                        arr = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
+                        damageAndCrit = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
                     }
                     else
                     {
@@ -932,19 +932,19 @@ public class PlayerControl : MonoBehaviour
                             Defen = _UIGame.lstEnemySetDamageScale[i].GetComponent<EnemyControl>().armorEnemy;
                         else
                             Defen = _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().armorPlayer;
-                        arr = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, Defen, damageScaleValue);
+                        damageAndCrit = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, Defen, damageScaleValue);
                     }
-                    float dame = Mathf.Round(arr[0]);
+                    float dame = Mathf.Round(damageAndCrit[0]);
                     // Code 2 from the formula marks a crit. The flat satThuongChiMang bonus is
                     // added after rounding.
-                    if ((int)arr[1] == 2)
+                    if ((int)damageAndCrit[1] == 2)
                     {
                         dame += satThuongChiMang;
                     }
                     if (!isPvP)
-                        _UIGame.lstEnemySetDamageScale[i].GetComponent<EnemyControl>().SetHealth(dame, (int)arr[1]);
+                        _UIGame.lstEnemySetDamageScale[i].GetComponent<EnemyControl>().SetHealth(dame, (int)damageAndCrit[1]);
                     else
-                        _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().SetHealth(dame,gameObject, (int)arr[1]);
+                        _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().SetHealth(dame,gameObject, (int)damageAndCrit[1]);
                     SpawnBeHitEffect(_UIGame.lstEnemySetDamageScale[i].transform.position);
                 }
             }
@@ -1105,8 +1105,7 @@ public class PlayerControl : MonoBehaviour
     float ReturnBlockDamage(int value)
     {
         // Uses 1000f so the division is done in floating point.
-        float df = (1 - (1000f / (value + 1000f)));
-        return df;
+        return 1 - 1000f / (value + 1000f);
     }
     IEnumerator DelayFlyHealth(GameObject temp,float rdPos)
     {
