@@ -110,8 +110,8 @@ public class EnemyControl : MonoBehaviour
     private float maxHealthEnemy;
     public float armorEnemy;
 
-    private Tween hpBar1tween;
-    private Tween hpbar2tween;
+    private Tween healthBarTween;
+    private Tween healthEffectTween;
 
     //**hurt
     [Header("Hurt")]
@@ -192,21 +192,21 @@ public class EnemyControl : MonoBehaviour
         if(_UIGame.lstTrooper.Count > 0)
         {
             float minDistance = Mathf.Infinity;
-            GameObject temp = null;
+            GameObject nearestTrooper = null;
             for (int i = 0; i < _UIGame.lstTrooper.Count; i++)
             {
                 float dis = Vector2.Distance(transform.position, _UIGame.lstTrooper[i].transform.position);
                 if (dis < minDistance)
                 {
                     minDistance = dis;
-                    temp = _UIGame.lstTrooper[i];
+                    nearestTrooper = _UIGame.lstTrooper[i];
                 }
             }
             // Keeps the previous target if no trooper is closer than infinity, which only happens
             // when every distance is NaN.
-            if (temp != null)
+            if (nearestTrooper != null)
             {
-                target = temp;
+                target = nearestTrooper;
             }
         }
         else
@@ -486,21 +486,21 @@ public class EnemyControl : MonoBehaviour
         {
             // Finishing the previous tweens first makes the fill amounts reflect the last hit
             // before max HP is read back from them and a new tween starts from them.
-            if (hpBar1tween != null)
+            if (healthBarTween != null)
             {
-                hpBar1tween.Complete();
+                healthBarTween.Complete();
             }
-            if (hpbar2tween != null)
+            if (healthEffectTween != null)
             {
-                hpbar2tween.Complete();
+                healthEffectTween.Complete();
             }
             // Max HP is recovered from the current fill ratio, for example 80 HP at fill 0.8 gives
             // 100. It would divide by zero if the fill were 0.
             maxHealthEnemy = healthNow / healthBarImage.fillAmount;
             healthNow -= damagePlayer;
             _Game.curHpEnemy = healthNow;
-            hpBar1tween = healthBarImage.DOFillAmount(healthNow / maxHealthEnemy, 0.5f);
-            hpbar2tween = healthEffectImage.DOFillAmount(healthNow / maxHealthEnemy, 1f);
+            healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthEnemy, 0.5f);
+            healthEffectTween = healthEffectImage.DOFillAmount(healthNow / maxHealthEnemy, 1f);
 
             // isCrit == 1 picks the normal popup and any other value picks the crit prefab and
             // font; the crit flag is passed the other way around.
