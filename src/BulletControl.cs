@@ -15,8 +15,8 @@ public class BulletControl : MonoBehaviour
 
     public SkeletonAnimation anim;
 
-    private string destroyGongShoy1 = "siwang_zidan1";
-    private string destroyGongShoy2 = "siwang_zidan2";
+    private string destroyGongShou1 = "siwang_zidan1";
+    private string destroyGongShou2 = "siwang_zidan2";
     private string destroyBullet = "siwang_zidan";
     /// <summary>
     /// The handler is subscribed in Start, so a bullet that hits something before its first frame
@@ -74,7 +74,7 @@ public class BulletControl : MonoBehaviour
     /// </summary>
     private void AnimComplete(Spine.TrackEntry entry)
     {
-        if (entry.Animation.Name == destroyBullet || entry.Animation.Name == destroyGongShoy1 || entry.Animation.Name == destroyGongShoy2)
+        if (entry.Animation.Name == destroyBullet || entry.Animation.Name == destroyGongShou1 || entry.Animation.Name == destroyGongShou2)
         {
             Destroy(this.gameObject);
         }
@@ -110,11 +110,11 @@ public class BulletControl : MonoBehaviour
         }
         else if (this.gameObject.tag == "GongShou1")
         {
-            SetAnim(destroyGongShoy1, false);
+            SetAnim(destroyGongShou1, false);
         }
         else if (this.gameObject.tag == "GongShou2")
         {
-            SetAnim(destroyGongShoy2, false);
+            SetAnim(destroyGongShou2, false);
         }
     }
 }

@@ -79,16 +79,16 @@ public class Cannon : EnemyControl
             bulletPoint[0].position = new Vector2(this.transform.position.x + posX[0], bulletPoint[0].position.y);
         }
 
-        GameObject spear = Instantiate(bullet[0], new Vector2(bulletPoint[0].position.x, bulletPoint[0].position.y), Quaternion.identity);
+        GameObject projectile = Instantiate(bullet[0], new Vector2(bulletPoint[0].position.x, bulletPoint[0].position.y), Quaternion.identity);
         if (anim.skeleton.FlipX == true)
         {
-            spear.GetComponent<BulletControl>().SetDir(new Vector2(-1, 0), damageEnemy, this.gameObject);
+            projectile.GetComponent<BulletControl>().SetDir(new Vector2(-1, 0), damageEnemy, this.gameObject);
         }
         else
         {
-            spear.GetComponent<BulletControl>().SetDir(new Vector2(1, 0), damageEnemy, this.gameObject);
+            projectile.GetComponent<BulletControl>().SetDir(new Vector2(1, 0), damageEnemy, this.gameObject);
         }
-        Destroy(spear, 3f);
+        Destroy(projectile, 3f);
     }
     /// <summary>
     /// Second bullet variant. It needs index 1 in bullet, bulletPoint and posX.
@@ -104,15 +104,15 @@ public class Cannon : EnemyControl
             bulletPoint[1].position = new Vector2(this.transform.position.x + posX[1], bulletPoint[1].position.y);
         }
 
-        GameObject spear = Instantiate(bullet[1], new Vector2(bulletPoint[1].position.x, bulletPoint[1].position.y), Quaternion.identity);
+        GameObject projectile = Instantiate(bullet[1], new Vector2(bulletPoint[1].position.x, bulletPoint[1].position.y), Quaternion.identity);
         if (anim.skeleton.FlipX == true)
         {
-            spear.GetComponent<BulletControl>().SetDir(new Vector2(-1, 0), damageEnemy, this.gameObject);
+            projectile.GetComponent<BulletControl>().SetDir(new Vector2(-1, 0), damageEnemy, this.gameObject);
         }
         else
         {
-            spear.GetComponent<BulletControl>().SetDir(new Vector2(1, 0), damageEnemy, this.gameObject);
+            projectile.GetComponent<BulletControl>().SetDir(new Vector2(1, 0), damageEnemy, this.gameObject);
         }
-        Destroy(spear, 3f);
+        Destroy(projectile, 3f);
     }
 }

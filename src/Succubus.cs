@@ -105,16 +105,16 @@ public class Succubus : EnemyControl
             bulletPoint.position = new Vector2(this.transform.position.x + posX, bulletPoint.position.y);
         }
 
-        GameObject spear = Instantiate(bullet, new Vector2(bulletPoint.position.x, bulletPoint.position.y), Quaternion.identity);
+        GameObject projectile = Instantiate(bullet, new Vector2(bulletPoint.position.x, bulletPoint.position.y), Quaternion.identity);
         if (anim.skeleton.FlipX == true)
         {
-            spear.GetComponent<BulletControl>().SetDir(new Vector2(-1, 0), damageEnemy, this.gameObject);
+            projectile.GetComponent<BulletControl>().SetDir(new Vector2(-1, 0), damageEnemy, this.gameObject);
         }
         else
         {
-            spear.GetComponent<BulletControl>().SetDir(new Vector2(1, 0), damageEnemy, this.gameObject);
+            projectile.GetComponent<BulletControl>().SetDir(new Vector2(1, 0), damageEnemy, this.gameObject);
         }
-        Destroy(spear, 3f);
+        Destroy(projectile, 3f);
     }
 
     /// <summary>
