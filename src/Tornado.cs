@@ -23,15 +23,15 @@ public class Tornado : PlayerControl
 
         // Index is 1-based here, so Index 1 reads lstInfo[0]; an Index of 0 would fall outside the
         // list.
-        int dmgSkill0 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill1;
-        int dmgSkill1 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill2;
-        int dmgSkill2 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill3;
+        int levelSkill1 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill1;
+        int levelSkill2 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill2;
+        int levelSkill3 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill3;
         // The basic attack always uses level 1, while the three skills scale with the levels
         // stored for this hero.
         DamageBasic = HeroRecipe.Instance.getSkillDamage(0, damagePlayer, 1);
-        DamageSkill[0] = HeroRecipe.Instance.getSkillDamage(1, damagePlayer, dmgSkill0);
-        DamageSkill[1] = HeroRecipe.Instance.getSkillDamage(2, damagePlayer, dmgSkill1);
-        DamageSkill[2] = HeroRecipe.Instance.getSkillDamage(3, damagePlayer, dmgSkill2);
+        DamageSkill[0] = HeroRecipe.Instance.getSkillDamage(1, damagePlayer, levelSkill1);
+        DamageSkill[1] = HeroRecipe.Instance.getSkillDamage(2, damagePlayer, levelSkill2);
+        DamageSkill[2] = HeroRecipe.Instance.getSkillDamage(3, damagePlayer, levelSkill3);
         // Slot 8 is the basic attack range and 9 to 11 the three skill ranges; these must line up
         // with the rows read for cooldowns below.
         minDistanceAttack = HeroRecipe.Instance.getSkillDistance(8);
