@@ -148,7 +148,7 @@ public class PlayerControl : MonoBehaviour
     public int boQuaSatThuong;
     public int satThuongChiMang;
     float maxHealthCheck;
-    float timeNow;
+    float nextHealTime;
     #endregion
 
     public virtual void Start()
@@ -1289,9 +1289,9 @@ public class PlayerControl : MonoBehaviour
         // Regeneration ticks at most once every 10 seconds and only while alive and below the
         // health captured at load. maxHealthCheck is that captured value, not the rebuilt
         // maxHealthPlayer.
-        if (hoiMau > 0 && !isDie && healthNow< maxHealthCheck && Time.time >= timeNow)
+        if (hoiMau > 0 && !isDie && healthNow< maxHealthCheck && Time.time >= nextHealTime)
         {
-            timeNow = Time.time + 10f;
+            nextHealTime = Time.time + 10f;
             // The tick is capped at the missing amount. With 95 of 100 and hoiMau 20, it shows +5
             // and heals to 100.
             if (healthNow + hoiMau >= maxHealthCheck)
