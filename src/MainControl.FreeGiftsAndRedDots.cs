@@ -124,7 +124,7 @@ public partial class MainControl : MonoBehaviour
         itemShopEffectObject.DOScale(1, 0.5f);
     }
 
-    void ShowTimeFreeDimamond()
+    void ShowTimeFreeDiamond()
     {
         if (ObscuredPrefs.GetString("FreeDiamond") == string.Empty)
         {
@@ -357,13 +357,13 @@ public partial class MainControl : MonoBehaviour
         ObscuredPrefs.SetString("FreeRune", DateTime.Now.ToBinary().ToString());
         btnFreeRune.enabled = false;
 
-        int randomItem = 1;
+        int amount = 1;
         // Range with int arguments excludes the upper bound, so the rune id is 4, 5, 6 or 7.
         int randomRune = UnityEngine.Random.Range(4, 8);
 
         int[] numberArr = new int[]
         {
-            randomItem
+            amount
         };
         int[] idArr = new int[]
         {
@@ -372,7 +372,7 @@ public partial class MainControl : MonoBehaviour
 
         OpenDialogFree(numberArr, idArr);
 
-        _Data.SetItem(randomRune, randomItem, 0, 0);
+        _Data.SetItem(randomRune, amount, 0, 0);
 
         _Data.SetFreeGift(2);
         SaveFreeGift NewsaveFree = _Data.GetFreeGift();
@@ -477,22 +477,22 @@ public partial class MainControl : MonoBehaviour
         ObscuredPrefs.SetString("HeroFragment", DateTime.Now.ToBinary().ToString());
         btnFreeHeroFragment.enabled = false;
 
-        int randomItem = 1;
+        int amount = 1;
         // This picks one entry uniformly from idHeroFragment. An empty array would make the Range
         // call return 0 and the index fail.
-        int randomRune = idHeroFragment[UnityEngine.Random.Range(0, idHeroFragment.Length)];
+        int randomFragment = idHeroFragment[UnityEngine.Random.Range(0, idHeroFragment.Length)];
         int[] numberArr = new int[]
         {
-            randomItem
+            amount
         };
         int[] idArr = new int[]
         {
-            randomRune
+            randomFragment
         };
 
         OpenDialogFree(numberArr, idArr);
 
-        _Data.SetItem(randomRune, randomItem, 0, 0);
+        _Data.SetItem(randomFragment, amount, 0, 0);
 
         _Data.SetFreeGift(4);
         SaveFreeGift NewsaveFree = _Data.GetFreeGift();
@@ -561,10 +561,10 @@ public partial class MainControl : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            int toolValue = save.saveMission[i];
+            int progress = save.saveMission[i];
             int taskValue = _Data._taskData.TaskData[i].TaskValue;
 
-            if (toolValue >= taskValue)
+            if (progress >= taskValue)
             {
                 redPointMain[0].SetActive(true);
             }
@@ -737,10 +737,10 @@ public partial class MainControl : MonoBehaviour
             }
 
             int level = save.level[i];
-            int needItem = _Data.NumberItem(itemDebris);
+            int itemCount = _Data.NumberItem(itemDebris);
             int needDebris = HeroRecipe.Instance.RuneNeedDebris(i, level);
 
-            if (needItem >= needDebris)
+            if (itemCount >= needDebris)
             {
                 return true;
             }
@@ -783,17 +783,17 @@ public partial class MainControl : MonoBehaviour
         {
             if (unlockHero.hero[i] == 1)
             {
-                int nativeLv = saveInfo.lstInfo[i].level;
+                int heroLevel = saveInfo.lstInfo[i].level;
 
-                if (saveInfo.lstInfo[i].levelSkill1 < nativeLv)
+                if (saveInfo.lstInfo[i].levelSkill1 < heroLevel)
                 {
                     return true;
                 }
-                else if (saveInfo.lstInfo[i].levelSkill2 < nativeLv)
+                else if (saveInfo.lstInfo[i].levelSkill2 < heroLevel)
                 {
                     return true;
                 }
-                else if (saveInfo.lstInfo[i].levelSkill3 < nativeLv)
+                else if (saveInfo.lstInfo[i].levelSkill3 < heroLevel)
                 {
                     return true;
                 }

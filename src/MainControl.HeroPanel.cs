@@ -212,8 +212,8 @@ public partial class MainControl : MonoBehaviour {
 			_Shop.ButtonOpenPanelHero4 ();
 			break;
 		case 4:
-			int _money4 = _Data.GetDiamond ();
-			if (_money4 >= 1000) {
+			int _diamonds = _Data.GetDiamond ();
+			if (_diamonds >= 1000) {
 				_Shop.idRole = 4;
 				_Shop.ButtonBuyHero ();
 			} else {

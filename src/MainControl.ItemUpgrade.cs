@@ -60,7 +60,7 @@ public partial class MainControl : MonoBehaviour
         // This holds the six random-bonus values in the same order as randomNames below. Index i
         // in both arrays feeds itemRdPropertySlotText[i], so that array must not hold more than
         // six entries.
-        int[] ranIntIndexs = { ItemIndexObject.GetComponent<ItemSlotControl>().randomProperty1,
+        int[] randomProperties = { ItemIndexObject.GetComponent<ItemSlotControl>().randomProperty1,
                          ItemIndexObject.GetComponent<ItemSlotControl>().randomProperty2,
                           ItemIndexObject.GetComponent<ItemSlotControl>().randomProperty3,
                          ItemIndexObject.GetComponent<ItemSlotControl>().randomProperty4,
@@ -101,12 +101,12 @@ public partial class MainControl : MonoBehaviour
         // stays hidden.
         for (int i = 0; i < itemRdPropertySlotText.Length; i++)
         {
-            if (ranIntIndexs[i] > 0)
+            if (randomProperties[i] > 0)
             {
                 itemRdPropertySlotText[i].gameObject.SetActive(true);
                 // No separator is added here, unlike the upgrade refresh, which puts a space
                 // between the name and the value.
-                itemRdPropertySlotText[i].text = randomNames[i] + ranIntIndexs[i];
+                itemRdPropertySlotText[i].text = randomNames[i] + randomProperties[i];
             }
         }
 
@@ -306,20 +306,20 @@ public partial class MainControl : MonoBehaviour
     public void ButtonUpgrateItem()
     {
         int moneyCurrent = _Data.GetGold();
-        int priceUpagrateItem = ItemIndexObject.GetComponent<ItemBagControl>().priceUpgrateItem;
-        int idItemSlot = ItemIndexObject.GetComponent<ItemBagControl>().IDPosition;
+        int priceUpgrateItem = ItemIndexObject.GetComponent<ItemBagControl>().priceUpgrateItem;
+        int idPosition = ItemIndexObject.GetComponent<ItemBagControl>().IDPosition;
         // Equal gold is enough: 100 gold pays for a price of 100 and leaves 0.
-        if (moneyCurrent >= priceUpagrateItem)
+        if (moneyCurrent >= priceUpgrateItem)
         {
             // The mission progress and the gold deduction happen before the upgrade itself.
             _Data.SetMission(MISSION.UpgradeItem, 1);
-            _Data.SubGold(priceUpagrateItem, goldText);
-            _Data.UpgrateItem(idItemSlot);
+            _Data.SubGold(priceUpgrateItem, goldText);
+            _Data.UpgrateItem(idPosition);
             // Rebuilding the bag can replace the item objects. For that reason ItemIndexObject is
             // fetched again from _Spawn.lstItem by the saved position, rather than reusing the old
             // reference.
             GetItemsShowToBag();
-            ItemIndexObject = _Spawn.lstItem[idItemSlot];
+            ItemIndexObject = _Spawn.lstItem[idPosition];
             // Reopening the panel redraws the preview from the upgraded item, including the switch
             // to the max-level layout.
             ButtonOpenPanelUpgrateItem();
@@ -547,7 +547,7 @@ public partial class MainControl : MonoBehaviour
     public void ButtonUpgrateSlotItem()
     {
         int moneyCurrent = _Data.GetGold();
-        int priceUpagrateItem = ItemIndexObject.GetComponent<ItemSlotControl>().priceUpgrateItem;
+        int priceUpgrateItem = ItemIndexObject.GetComponent<ItemSlotControl>().priceUpgrateItem;
         int idItemSlot = ItemIndexObject.GetComponent<ItemSlotControl>().IDSlot;
         int health = ItemIndexObject.GetComponent<ItemSlotControl>().healthItem;
         int damage = ItemIndexObject.GetComponent<ItemSlotControl>().damageItem;
@@ -559,10 +559,10 @@ public partial class MainControl : MonoBehaviour
         int prePower = (int)HeroRecipe.Instance.getFightValue(damage, armor, health, crit, 0);
 
         // Equal gold is enough. With too little gold nothing is charged and the gold shop opens.
-        if (moneyCurrent >= priceUpagrateItem)
+        if (moneyCurrent >= priceUpgrateItem)
         {
             _Data.SetMission(MISSION.UpgradeItem, 1);
-            _Data.SubGold(priceUpagrateItem, goldText);
+            _Data.SubGold(priceUpgrateItem, goldText);
             // The upgrade is keyed by the hero and the slot. GetValueSlotBagHero then recomputes
             // the hero's totals before the panels read them again.
             _Data.UpgrateSlotItem(heroIndex, idItemSlot);

@@ -90,8 +90,8 @@ public partial class MainControl : MonoBehaviour
 
 		// Integer division gives one extra 125-unit row for every four items, on top of a base
 		// row. Example: 9 items gives 9/4 = 2, so the height is 125 + 250 = 375.
-		int _fixBagSzie = _numberOfItemInBag / 4;
-		contentBag.GetComponent<RectTransform> ().sizeDelta = new Vector2(0, (125) + (_fixBagSzie * 125));
+		int _extraRows = _numberOfItemInBag / 4;
+		contentBag.GetComponent<RectTransform> ().sizeDelta = new Vector2(0, (125) + (_extraRows * 125));
 	}
 
 	public void OpenPanelInfoItem1(GameObject itemObj,int idItem , string nameItem, int number, int priceSell)
@@ -135,12 +135,12 @@ public partial class MainControl : MonoBehaviour
 		_getItemExp += _getExp;
 
 		int _heroLevel = _Data.GetLevel(heroIndex);
-		int _vlueLevelExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
+		int _maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
 
 		// Number of level thresholds the pooled experience covers at the current level's cost.
 		// Example: 250 pooled against a cost of 100 gives 2. If the cost were zero this division
 		// would throw.
-		int _fixExpToLevel = _getItemExp / _vlueLevelExp;
+		int _fixExpToLevel = _getItemExp / _maxExpValue;
 		if(_fixExpToLevel > 0)
 		{
 			// Runs one extra pass so the leftover experience is stored after the last level-up.
@@ -149,12 +149,12 @@ public partial class MainControl : MonoBehaviour
 			// experience rather than spent as a level.
 			for(int i = 0; i < _fixExpToLevel + 1; i++)
 			{
-				if(_getItemExp > _vlueLevelExp)
+				if(_getItemExp > _maxExpValue)
 				{
-					_getItemExp -= _vlueLevelExp;
+					_getItemExp -= _maxExpValue;
 					_Data.SetLevel(heroIndex);
 					_heroLevel++;
-					_vlueLevelExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
+					_maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
 				}
 				else
 				{
@@ -356,17 +356,17 @@ public partial class MainControl : MonoBehaviour
 		// compare a second property from the resource table. Other types show no comparison.
 		if(_typeItem == 2)
 		{
-			ItemType2(_idItem);
+			CompareMainProperty(_idItem);
 		}
 		else if(_typeItem == 3)
 		{
-			ItemType2(_idItem);
-			ItemType3(_idItem);
+			CompareMainProperty(_idItem);
+			CompareSecondProperty(_idItem);
 		}
 
 	}
 
-	void ItemType2(int idItem)
+	void CompareMainProperty(int idItem)
 	{
 		switch(ItemIndexObject.GetComponent<ItemBagControl> ().namePropertyItem)
 		{
@@ -459,7 +459,7 @@ public partial class MainControl : MonoBehaviour
 		}
 	}
 
-	void ItemType3(int idItem)
+	void CompareSecondProperty(int idItem)
 	{
 		string _nameProperty1 = ItemIndexObject.GetComponent<ItemBagControl> ().namePropertyItem;
 		string _nameProperty2 = _Data._dataResource.Res[idItem - 1].PropertyType2;
@@ -483,7 +483,7 @@ public partial class MainControl : MonoBehaviour
 
 	/// <summary>
 	/// The second property is compared against the slot chosen by the item's first property. The
-	/// result is drawn in the row for the second property, so it can overwrite the row ItemType2
+	/// result is drawn in the row for the second property, so it can overwrite the row CompareMainProperty
 	/// just filled.
 	/// </summary>
 	void CompareProperty(string nameProperty2, int index)

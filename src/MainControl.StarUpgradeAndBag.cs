@@ -338,8 +338,8 @@ public partial class MainControl : MonoBehaviour
             int[] itemReturn = new int[2] { 0, 0 };
             itemReturn = HeroRecipe.Instance.getHeroStarLevelUp(heroIndex, level, star);
 
-            var numberRecipe1 = 0;
-            var numberRecipe2 = 0;
+            var numberItem1 = 0;
+            var numberItem2 = 0;
             var id1 = 0;
             var id2 = 0;
             int price = 0;
@@ -348,8 +348,8 @@ public partial class MainControl : MonoBehaviour
             {
                 case 1:
                     price = 4000;
-                    numberRecipe1 = _Data.NumberItem(HeroFragment[heroIndex]);
-                    numberRecipe2 = _Data.NumberItem(starStone[0]);
+                    numberItem1 = _Data.NumberItem(HeroFragment[heroIndex]);
+                    numberItem2 = _Data.NumberItem(starStone[0]);
                     for (int i = 0; i < _Spawn.lstItem.Count; i++)
                     {
                         if (_Spawn.lstItem[i].GetComponent<ItemBagControl>().idItem == HeroFragment[heroIndex])
@@ -364,8 +364,8 @@ public partial class MainControl : MonoBehaviour
                     break;
                 case 2:
                     price = 8000;
-                    numberRecipe1 = _Data.NumberItem(HeroFragment[heroIndex]);
-                    numberRecipe2 = _Data.NumberItem(starStone[0]);
+                    numberItem1 = _Data.NumberItem(HeroFragment[heroIndex]);
+                    numberItem2 = _Data.NumberItem(starStone[0]);
                     for (int i = 0; i < _Spawn.lstItem.Count; i++)
                     {
                         if (_Spawn.lstItem[i].GetComponent<ItemBagControl>().idItem == HeroFragment[heroIndex])
@@ -380,8 +380,8 @@ public partial class MainControl : MonoBehaviour
                     break;
                 case 3:
                     price = 12000;
-                    numberRecipe1 = _Data.NumberItem(HeroFragment[heroIndex]);
-                    numberRecipe2 = _Data.NumberItem(starStone[0]);
+                    numberItem1 = _Data.NumberItem(HeroFragment[heroIndex]);
+                    numberItem2 = _Data.NumberItem(starStone[0]);
                     for (int i = 0; i < _Spawn.lstItem.Count; i++)
                     {
                         if (_Spawn.lstItem[i].GetComponent<ItemBagControl>().idItem == HeroFragment[heroIndex])
@@ -396,8 +396,8 @@ public partial class MainControl : MonoBehaviour
                     break;
                 case 4:
                     price = 16000;
-                    numberRecipe1 = _Data.NumberItem(HeroFragment[heroIndex]);
-                    numberRecipe2 = _Data.NumberItem(starStone[1]);
+                    numberItem1 = _Data.NumberItem(HeroFragment[heroIndex]);
+                    numberItem2 = _Data.NumberItem(starStone[1]);
                     for (int i = 0; i < _Spawn.lstItem.Count; i++)
                     {
                         if (_Spawn.lstItem[i].GetComponent<ItemBagControl>().idItem == HeroFragment[heroIndex])
@@ -412,8 +412,8 @@ public partial class MainControl : MonoBehaviour
                     break;
                 case 5:
                     price = 20000;
-                    numberRecipe1 = _Data.NumberItem(HeroFragment[heroIndex]);
-                    numberRecipe2 = _Data.NumberItem(starStone[1]);
+                    numberItem1 = _Data.NumberItem(HeroFragment[heroIndex]);
+                    numberItem2 = _Data.NumberItem(starStone[1]);
                     for (int i = 0; i < _Spawn.lstItem.Count; i++)
                     {
                         if (_Spawn.lstItem[i].GetComponent<ItemBagControl>().idItem == HeroFragment[heroIndex])
@@ -433,9 +433,9 @@ public partial class MainControl : MonoBehaviour
             // spent unless all three pass.
             if (gold >= price)
             {
-                if (numberRecipe1 >= itemReturn[0])
+                if (numberItem1 >= itemReturn[0])
                 {
-                    if (numberRecipe2 >= itemReturn[1])
+                    if (numberItem2 >= itemReturn[1])
                     {
                         // isUpgratingStar stays true until the stat panel opened after the
                         // animation is closed in ButtonClosePanelIndexUpgrateStar.
@@ -468,13 +468,13 @@ public partial class MainControl : MonoBehaviour
                     else
                     {
                         AudioManager.Instance.PlayAudioFail();
-                        OpenPanelMissingItem(numberRecipe1);
+                        OpenPanelMissingItem(numberItem1);
                     }
                 }
                 else
                 {
                     AudioManager.Instance.PlayAudioFail();
-                    OpenPanelMissingItem(numberRecipe1);
+                    OpenPanelMissingItem(numberItem1);
                 }
             }
             else
@@ -515,8 +515,8 @@ public partial class MainControl : MonoBehaviour
         int[] preStat = new int[4] { 0, 0, 0, 0 };
         preStat = HeroRecipe.Instance.SumValueIndexHeroUpgrateStar(heroIndex);
 
-        int[] statText = new int[4] { 0, 0, 0, 0 };
-        statText = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+        int[] curStat = new int[4] { 0, 0, 0, 0 };
+        curStat = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
         for (int i = 0; i < preIndexUpgrateStarText.Length; i++)
         {
@@ -525,7 +525,7 @@ public partial class MainControl : MonoBehaviour
 
         for (int i = 0; i < curIndexUpgrateStarText.Length; i++)
         {
-            curIndexUpgrateStarText[i].text = statText[i].ToString();
+            curIndexUpgrateStarText[i].text = curStat[i].ToString();
         }
     }
 

@@ -471,7 +471,7 @@ public partial class MainControl : MonoBehaviour
         _Data.AddGold(0, goldText);
         _Data.AddDiamond(0, diamondText);
 
-        ShowTimeFreeDimamond();
+        ShowTimeFreeDiamond();
         ShowRedPointMission();
         ShowRedPointHeroFragment();
         ShowRedPointBag();
