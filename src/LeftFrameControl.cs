@@ -333,12 +333,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 1;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -350,12 +350,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 2;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -367,12 +367,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 3;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -384,12 +384,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 4;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -401,12 +401,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 5;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -418,12 +418,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 6;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -435,12 +435,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 7;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -452,12 +452,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 8;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -469,12 +469,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 9;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -486,12 +486,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		int idMission = 10;
 		int itemReceived = _Data._taskData.TaskData[idMission - 1].RewardItem;
-		int number1 = _Data.GetMission(idMission);
+		int progress = _Data.GetMission(idMission);
 		int sum = _Data._taskData.TaskData[idMission - 1].TaskValue;
 		int reward = _Data._taskData.TaskData[idMission - 1].RewardNumber;
-		if (number1 >= sum)
+		if (progress >= sum)
 		{
-			ReceiveReward(number1, sum, idMission, itemReceived, reward);
+			ReceiveReward(progress, sum, idMission, itemReceived, reward);
 		}
 		else
 		{
@@ -528,14 +528,13 @@ public class LeftFrameControl : MonoBehaviour
 		// yet signed today, and the reward record is reset.
 		if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("SaveSign") == string.Empty)
 		{
-			DateTime calcDate0 = DateTime.Now;
-			DateTime calcDate = calcDate0.AddDays(-1);
+			DateTime calcDate = DateTime.Now.AddDays(-1);
 			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("SaveSign", calcDate.ToBinary().ToString());
 			DataControl.Instance.ResetSignReward();
 		}
 
-		long temp = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("SaveSign"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long binaryDate = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("SaveSign"));
+		DateTime oldDate = DateTime.FromBinary(binaryDate);
 		DateTime newDate = DateTime.Now;
 		SaveSignReward _saveSignReward = DataControl.Instance.GetSignReward();
 		// numberSign is the calendar day to offer: the claimed days plus 1. If the last sign was
@@ -864,7 +863,7 @@ public class LeftFrameControl : MonoBehaviour
 		int priceBuy = 50;
 		if (isCoolDownDialDiamond)
 		{
-			if (diamondNow >= 50)
+			if (diamondNow >= priceBuy)
 			{
 				_Data.SubDiamond(priceBuy, _Main.diamondText);
 
@@ -1001,13 +1000,12 @@ public class LeftFrameControl : MonoBehaviour
 		// With no stored time, the time is seeded 59 minutes in the past.
 		if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialGold") == string.Empty)
 		{
-			DateTime calcDate0 = DateTime.Now;
-			DateTime calcDate = calcDate0.AddMinutes(-59);
+			DateTime calcDate = DateTime.Now.AddMinutes(-59);
 			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("FreeDialGold", calcDate.ToBinary().ToString());
 		}
 
-		long temp = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialGold"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long binaryDate = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialGold"));
+		DateTime oldDate = DateTime.FromBinary(binaryDate);
 		TimeSpan _timeSpan = DateTime.Now - oldDate;
 
 		SaveFreeGift _savefreeGift = _Data.GetFreeGift();
@@ -1043,25 +1041,25 @@ public class LeftFrameControl : MonoBehaviour
 	/// </summary>
 	public void CoolDownTimeFreeDialGold()
 	{
-		long temp = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialGold"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long binaryDate = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialGold"));
+		DateTime oldDate = DateTime.FromBinary(binaryDate);
 		DateTime newDate = DateTime.Now;
 		TimeSpan _fromNow = newDate - oldDate;
-		double _hourTime = minuteFreeDialGold - Math.Floor(_fromNow.TotalMinutes);
-		double _minuteTime = secondFreeDialGold - _fromNow.Seconds;
-		if (_hourTime < 0)
+		double _minuteTime = minuteFreeDialGold - Math.Floor(_fromNow.TotalMinutes);
+		double _secondTime = secondFreeDialGold - _fromNow.Seconds;
+		if (_minuteTime < 0)
 		{
-			_hourTime = 0;
 			_minuteTime = 0;
+			_secondTime = 0;
 		}
-		else if (_minuteTime < 0)
+		else if (_secondTime < 0)
 		{
-			_minuteTime = 0;
+			_secondTime = 0;
 		}
 
 
-		freeDialGoldTimeText.text = _hourTime + " : " + _minuteTime;
-		if (_hourTime <= 0 && _minuteTime <= 0)
+		freeDialGoldTimeText.text = _minuteTime + " : " + _secondTime;
+		if (_minuteTime <= 0 && _secondTime <= 0)
 		{
 			freeGoldText.text = GetTranslation("main_ui_free");
 			freeDialGoldTimeText.text = string.Empty;
@@ -1073,13 +1071,12 @@ public class LeftFrameControl : MonoBehaviour
 	{
 		if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialDiamond") == string.Empty)
 		{
-			DateTime calcDate0 = DateTime.Now;
-			DateTime calcDate = calcDate0.AddMinutes(-59);
+			DateTime calcDate = DateTime.Now.AddMinutes(-59);
 			CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("FreeDialDiamond", calcDate.ToBinary().ToString());
 		}
 
-		long temp = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialDiamond"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long binaryDate = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialDiamond"));
+		DateTime oldDate = DateTime.FromBinary(binaryDate);
 		TimeSpan _timeSpan = DateTime.Now - oldDate;
 
 		SaveFreeGift _savefreeGift = _Data.GetFreeGift();
@@ -1125,8 +1122,8 @@ public class LeftFrameControl : MonoBehaviour
 	/// </summary>
 	public void CoolDownTimeFreeDialDiamond()
 	{
-		long temp = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialDiamond"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long binaryDate = Convert.ToInt64(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FreeDialDiamond"));
+		DateTime oldDate = DateTime.FromBinary(binaryDate);
 		DateTime newDate = DateTime.Now;
 		TimeSpan _fromNow = newDate - oldDate;
 		double _hourTime = hourFreeDialDiamond - Math.Floor(_fromNow.TotalHours);
