@@ -130,9 +130,9 @@ public partial class MainControl : MonoBehaviour
 
 	void UseExp()
 	{
-		int _getItemExp = ItemIndexObject.GetComponent<ItemBagControl> ().maxLevelItem;
-		int _getExp = _Data.GetExp(heroIndex);
-		_getItemExp += _getExp;
+		int _pooledExp = ItemIndexObject.GetComponent<ItemBagControl> ().maxLevelItem;
+		int _heroExp = _Data.GetExp(heroIndex);
+		_pooledExp += _heroExp;
 
 		int _heroLevel = _Data.GetLevel(heroIndex);
 		int _maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
@@ -140,18 +140,18 @@ public partial class MainControl : MonoBehaviour
 		// Number of level thresholds the pooled experience covers at the current level's cost.
 		// Example: 250 pooled against a cost of 100 gives 2. If the cost were zero this division
 		// would throw.
-		int _fixExpToLevel = _getItemExp / _maxExpValue;
-		if(_fixExpToLevel > 0)
+		int _levelsCovered = _pooledExp / _maxExpValue;
+		if(_levelsCovered > 0)
 		{
 			// Runs one extra pass so the leftover experience is stored after the last level-up.
 			// Each pass levels up while the pool is strictly above the current cost, then
 			// recomputes the cost for the new level. A pool exactly equal to the cost is stored as
 			// experience rather than spent as a level.
-			for(int i = 0; i < _fixExpToLevel + 1; i++)
+			for(int i = 0; i < _levelsCovered + 1; i++)
 			{
-				if(_getItemExp > _maxExpValue)
+				if(_pooledExp > _maxExpValue)
 				{
-					_getItemExp -= _maxExpValue;
+					_pooledExp -= _maxExpValue;
 					_Data.SetLevel(heroIndex);
 					_heroLevel++;
 					_maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
@@ -160,13 +160,13 @@ public partial class MainControl : MonoBehaviour
 				{
 					// This branch can run on more than one pass. Every pass writes the same
 					// leftover, so repeated writes are harmless.
-					_Data.SetExp(heroIndex, _getItemExp);
+					_Data.SetExp(heroIndex, _pooledExp);
 				}
 			}
 		}
 		else
 		{
-			_Data.SetExp(heroIndex, _getItemExp);
+			_Data.SetExp(heroIndex, _pooledExp);
 		}
 
 		// Removes one unit from the stored stack at this item's bag position. The on-screen count

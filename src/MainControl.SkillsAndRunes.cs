@@ -30,64 +30,64 @@ public partial class MainControl : MonoBehaviour
 				switch (i)
 				{
 				case 0:
-					for (int j = 0; j < itemBag.lstItems.Count; j++)
+					for (int itemIndex = 0; itemIndex < itemBag.lstItems.Count; itemIndex++)
 					{
-						if (itemBag.lstItems[j].typeItem == 2 || itemBag.lstItems[j].typeItem == 3)
+						if (itemBag.lstItems[itemIndex].typeItem == 2 || itemBag.lstItems[itemIndex].typeItem == 3)
 						{
-							if (itemBag.lstItems[j].maxLevelItem == 5 && itemBag.lstItems[j].levelItem == 0)
+							if (itemBag.lstItems[itemIndex].maxLevelItem == 5 && itemBag.lstItems[itemIndex].levelItem == 0)
 							{
-								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[j]))
+								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[itemIndex]))
 								{
-									this.priceSellItemSelected += itemBag.lstItems[j].priceSellItem;
-									this.lstSellItemSelected.Add(itemBag.lstItems[j]);
+									this.priceSellItemSelected += itemBag.lstItems[itemIndex].priceSellItem;
+									this.lstSellItemSelected.Add(itemBag.lstItems[itemIndex]);
 								}
 							}
 						}
 					}
 					break;
 				case 1:
-					for (int k = 0; k < itemBag.lstItems.Count; k++)
+					for (int itemIndex = 0; itemIndex < itemBag.lstItems.Count; itemIndex++)
 					{
-						if (itemBag.lstItems[k].typeItem == 2 || itemBag.lstItems[k].typeItem == 3)
+						if (itemBag.lstItems[itemIndex].typeItem == 2 || itemBag.lstItems[itemIndex].typeItem == 3)
 						{
-							if (itemBag.lstItems[k].maxLevelItem == 10 && itemBag.lstItems[k].levelItem == 0)
+							if (itemBag.lstItems[itemIndex].maxLevelItem == 10 && itemBag.lstItems[itemIndex].levelItem == 0)
 							{
-								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[k]))
+								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[itemIndex]))
 								{
-									this.priceSellItemSelected += itemBag.lstItems[k].priceSellItem;
-									this.lstSellItemSelected.Add(itemBag.lstItems[k]);
+									this.priceSellItemSelected += itemBag.lstItems[itemIndex].priceSellItem;
+									this.lstSellItemSelected.Add(itemBag.lstItems[itemIndex]);
 								}
 							}
 						}
 					}
 					break;
 				case 2:
-					for (int l = 0; l < itemBag.lstItems.Count; l++)
+					for (int itemIndex = 0; itemIndex < itemBag.lstItems.Count; itemIndex++)
 					{
-						if (itemBag.lstItems[l].typeItem == 2 || itemBag.lstItems[l].typeItem == 3)
+						if (itemBag.lstItems[itemIndex].typeItem == 2 || itemBag.lstItems[itemIndex].typeItem == 3)
 						{
-							if (itemBag.lstItems[l].maxLevelItem == 15 && itemBag.lstItems[l].levelItem == 0)
+							if (itemBag.lstItems[itemIndex].maxLevelItem == 15 && itemBag.lstItems[itemIndex].levelItem == 0)
 							{
-								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[l]))
+								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[itemIndex]))
 								{
-									this.priceSellItemSelected += itemBag.lstItems[l].priceSellItem;
-									this.lstSellItemSelected.Add(itemBag.lstItems[l]);
+									this.priceSellItemSelected += itemBag.lstItems[itemIndex].priceSellItem;
+									this.lstSellItemSelected.Add(itemBag.lstItems[itemIndex]);
 								}
 							}
 						}
 					}
 					break;
 				case 3:
-					for (int m = 0; m < itemBag.lstItems.Count; m++)
+					for (int itemIndex = 0; itemIndex < itemBag.lstItems.Count; itemIndex++)
 					{
-						if (itemBag.lstItems[m].typeItem == 2 || itemBag.lstItems[m].typeItem == 3)
+						if (itemBag.lstItems[itemIndex].typeItem == 2 || itemBag.lstItems[itemIndex].typeItem == 3)
 						{
-							if (itemBag.lstItems[m].maxLevelItem == 20 && itemBag.lstItems[m].levelItem == 0)
+							if (itemBag.lstItems[itemIndex].maxLevelItem == 20 && itemBag.lstItems[itemIndex].levelItem == 0)
 							{
-								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[m]))
+								if (!this.lstSellItemSelected.Contains(itemBag.lstItems[itemIndex]))
 								{
-									this.priceSellItemSelected += itemBag.lstItems[m].priceSellItem;
-									this.lstSellItemSelected.Add(itemBag.lstItems[m]);
+									this.priceSellItemSelected += itemBag.lstItems[itemIndex].priceSellItem;
+									this.lstSellItemSelected.Add(itemBag.lstItems[itemIndex]);
 								}
 							}
 						}
@@ -97,11 +97,11 @@ public partial class MainControl : MonoBehaviour
 			}
 		}
 		// Level toggles add to whatever the grade toggles already selected; they do not narrow it.
-		for (int n = 0; n < this.toggleItemLevel.Length; n++)
+		for (int i = 0; i < this.toggleItemLevel.Length; i++)
 		{
-			if (this.toggleItemLevel[n].isOn)
+			if (this.toggleItemLevel[i].isOn)
 			{
-				switch (n)
+				switch (i)
 				{
 				case 0:
 					for (int itemIndex = 0; itemIndex < itemBag.lstItems.Count; itemIndex++)
