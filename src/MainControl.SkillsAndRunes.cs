@@ -296,7 +296,7 @@ public partial class MainControl : MonoBehaviour
 			this.selectInfoSkillHeroImage[i].SetActive(false);
 		}
 		this.selectInfoSkillHeroImage[0].SetActive(true);
-		this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameLava", true, 0, true, false, null, null);
+		this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameLava");
 	}
 
 	/// <summary>
@@ -324,7 +324,7 @@ public partial class MainControl : MonoBehaviour
 				this.selectInfoSkillHeroImage[i].SetActive(false);
 			}
 			this.selectInfoSkillHeroImage[1].SetActive(true);
-			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameTsunami", true, 0, true, false, null, null);
+			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameTsunami");
 		}
 		else
 		{
@@ -352,7 +352,7 @@ public partial class MainControl : MonoBehaviour
 				this.selectInfoSkillHeroImage[i].SetActive(false);
 			}
 			this.selectInfoSkillHeroImage[2].SetActive(true);
-			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameTornado", true, 0, true, false, null, null);
+			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameTornado");
 		}
 		else
 		{
@@ -380,7 +380,7 @@ public partial class MainControl : MonoBehaviour
 				this.selectInfoSkillHeroImage[i].SetActive(false);
 			}
 			this.selectInfoSkillHeroImage[3].SetActive(true);
-			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameCliff", true, 0, true, false, null, null);
+			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameCliff");
 		}
 		else
 		{
@@ -408,7 +408,7 @@ public partial class MainControl : MonoBehaviour
 				this.selectInfoSkillHeroImage[i].SetActive(false);
 			}
 			this.selectInfoSkillHeroImage[4].SetActive(true);
-			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameAtlas", true, 0, true, false, null, null);
+			this.nameInfoHeroText.text = LocalizationManager.GetTranslation("main_ui_nameAtlas");
 		}
 		else
 		{
@@ -507,44 +507,44 @@ public partial class MainControl : MonoBehaviour
 
 	private void ShowInfoSkill()
 	{
-		this.infoSkill1text[0].text = LocalizationManager.GetTranslation("main_ui_skill_level", true, 0, true, false, null, null) + ": " + DataControl.Instance.GetLevelSkill(this.heroIndex, 1);
-		this.infoSkill1text[1].text = LocalizationManager.GetTranslation("main_ui_skill_percent", true, 0, true, false, null, null) + ": " + HeroRecipe.Instance.getPercentSkill(this.heroIndex, 1) + " %";
-		this.infoSkill1text[2].text = LocalizationManager.GetTranslation("main_ui_skill_damage", true, 0, true, false, null, null) + ": " + HeroRecipe.Instance.getDameSkill(this.heroIndex, 1);
+		this.infoSkill1text[0].text = LocalizationManager.GetTranslation("main_ui_skill_level") + ": " + DataControl.Instance.GetLevelSkill(this.heroIndex, 1);
+		this.infoSkill1text[1].text = LocalizationManager.GetTranslation("main_ui_skill_percent") + ": " + HeroRecipe.Instance.getPercentSkill(this.heroIndex, 1) + " %";
+		this.infoSkill1text[2].text = LocalizationManager.GetTranslation("main_ui_skill_damage") + ": " + HeroRecipe.Instance.getDameSkill(this.heroIndex, 1);
 		this.infoSkill1text[3].text = HeroRecipe.Instance.getSkillCost(this.heroIndex, 1).ToString();
-		this.infoSkill2text[0].text = LocalizationManager.GetTranslation("main_ui_skill_level", true, 0, true, false, null, null) + ": " + DataControl.Instance.GetLevelSkill(this.heroIndex, 2);
-		this.infoSkill2text[1].text = LocalizationManager.GetTranslation("main_ui_skill_percent", true, 0, true, false, null, null) + ": " + HeroRecipe.Instance.getPercentSkill(this.heroIndex, 2) + " %";
-		this.infoSkill2text[2].text = LocalizationManager.GetTranslation("main_ui_skill_damage", true, 0, true, false, null, null) + ": " + HeroRecipe.Instance.getDameSkill(this.heroIndex, 2);
+		this.infoSkill2text[0].text = LocalizationManager.GetTranslation("main_ui_skill_level") + ": " + DataControl.Instance.GetLevelSkill(this.heroIndex, 2);
+		this.infoSkill2text[1].text = LocalizationManager.GetTranslation("main_ui_skill_percent") + ": " + HeroRecipe.Instance.getPercentSkill(this.heroIndex, 2) + " %";
+		this.infoSkill2text[2].text = LocalizationManager.GetTranslation("main_ui_skill_damage") + ": " + HeroRecipe.Instance.getDameSkill(this.heroIndex, 2);
 		this.infoSkill2text[3].text = HeroRecipe.Instance.getSkillCost(this.heroIndex, 2).ToString();
-		this.infoSkill3text[0].text = LocalizationManager.GetTranslation("main_ui_skill_level", true, 0, true, false, null, null) + ": " + DataControl.Instance.GetLevelSkill(this.heroIndex, 3);
-		this.infoSkill3text[1].text = LocalizationManager.GetTranslation("main_ui_skill_percent", true, 0, true, false, null, null) + ": " + HeroRecipe.Instance.getPercentSkill(this.heroIndex, 3) + " %";
-		this.infoSkill3text[2].text = LocalizationManager.GetTranslation("main_ui_skill_damage", true, 0, true, false, null, null) + ": " + HeroRecipe.Instance.getDameSkill(this.heroIndex, 3);
+		this.infoSkill3text[0].text = LocalizationManager.GetTranslation("main_ui_skill_level") + ": " + DataControl.Instance.GetLevelSkill(this.heroIndex, 3);
+		this.infoSkill3text[1].text = LocalizationManager.GetTranslation("main_ui_skill_percent") + ": " + HeroRecipe.Instance.getPercentSkill(this.heroIndex, 3) + " %";
+		this.infoSkill3text[2].text = LocalizationManager.GetTranslation("main_ui_skill_damage") + ": " + HeroRecipe.Instance.getDameSkill(this.heroIndex, 3);
 		this.infoSkill3text[3].text = HeroRecipe.Instance.getSkillCost(this.heroIndex, 3).ToString();
 		switch (this.heroIndex)
 		{
 		case 0:
-			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Nava_1", true, 0, true, false, null, null);
-			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Nava_2", true, 0, true, false, null, null);
-			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Nava_3", true, 0, true, false, null, null);
+			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Nava_1");
+			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Nava_2");
+			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Nava_3");
 			break;
 		case 1:
-			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Tsunami_1", true, 0, true, false, null, null);
-			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Tsunami_2", true, 0, true, false, null, null);
-			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Tsunami_3", true, 0, true, false, null, null);
+			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Tsunami_1");
+			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Tsunami_2");
+			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Tsunami_3");
 			break;
 		case 2:
-			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Tornado_1", true, 0, true, false, null, null);
-			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Tornado_2", true, 0, true, false, null, null);
-			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Tornado_3", true, 0, true, false, null, null);
+			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Tornado_1");
+			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Tornado_2");
+			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Tornado_3");
 			break;
 		case 3:
-			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Cliff_1", true, 0, true, false, null, null);
-			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Cliff_2", true, 0, true, false, null, null);
-			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Cliff_3", true, 0, true, false, null, null);
+			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Cliff_1");
+			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Cliff_2");
+			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Cliff_3");
 			break;
 		case 4:
-			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Atlas_1", true, 0, true, false, null, null);
-			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Atlas_2", true, 0, true, false, null, null);
-			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Atlas_3", true, 0, true, false, null, null);
+			this.nameSkillInfoText[0].text = LocalizationManager.GetTranslation("skill_Atlas_1");
+			this.nameSkillInfoText[1].text = LocalizationManager.GetTranslation("skill_Atlas_2");
+			this.nameSkillInfoText[2].text = LocalizationManager.GetTranslation("skill_Atlas_3");
 			break;
 		}
 	}
@@ -722,7 +722,7 @@ public partial class MainControl : MonoBehaviour
 		{
 			runeID = 0;
 			itemID = 6;
-			runeName = LocalizationManager.GetTranslation("Rune/rune_name_" + (runeID + 1), true, 0, true, false, null, null);
+			runeName = LocalizationManager.GetTranslation("Rune/rune_name_" + (runeID + 1));
 		}
 		this.RuneClick(runeID, itemID, runeName);
 	}
@@ -753,7 +753,7 @@ public partial class MainControl : MonoBehaviour
 		switch (runeID)
 		{
 		case 0:
-			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_health", true, 0, true, false, null, null);
+			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_health");
 			currentValue = HeroRecipe.Instance.RuneHPValue(runeLevel);
 			// runeLevel is advanced so that nextValue shows the stat at the following level. The
 			// value shown after "+" is the gain, for example 120 + 15 when levels L and L+1 give
@@ -762,19 +762,19 @@ public partial class MainControl : MonoBehaviour
 			nextValue = HeroRecipe.Instance.RuneHPValue(runeLevel);
 			break;
 		case 1:
-			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_damage", true, 0, true, false, null, null);
+			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_damage");
 			currentValue = HeroRecipe.Instance.RuneAttValue(runeLevel);
 			runeLevel++;
 			nextValue = HeroRecipe.Instance.RuneAttValue(runeLevel);
 			break;
 		case 2:
-			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_armor", true, 0, true, false, null, null);
+			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_armor");
 			currentValue = HeroRecipe.Instance.RuneDefValue(runeLevel);
 			runeLevel++;
 			nextValue = HeroRecipe.Instance.RuneDefValue(runeLevel);
 			break;
 		case 3:
-			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_crit", true, 0, true, false, null, null);
+			this.nameIndexText.text = LocalizationManager.GetTranslation("main_ui_bag_crit");
 			currentValue = HeroRecipe.Instance.RuneCritValue(runeLevel);
 			runeLevel++;
 			nextValue = HeroRecipe.Instance.RuneCritValue(runeLevel);
