@@ -125,47 +125,47 @@ public partial class MainControl : MonoBehaviour {
 	/// </summary>
 	void ChangeImageWhenClickTopHero () {
 		ShowPositionHero ();
-		lst [0].transform.DOLocalMoveX (0.0F, 0);
-		lst [0].transform.DOScale (1, 0);
-		lst [0].gameObject.SetActive (false);
-		lst [0].GetComponent<Canvas>().sortingOrder = 23;
-		lst [0].color = new Color (255, 255, 255, 255); 
+		heroCards [0].transform.DOLocalMoveX (0.0F, 0);
+		heroCards [0].transform.DOScale (1, 0);
+		heroCards [0].gameObject.SetActive (false);
+		heroCards [0].GetComponent<Canvas>().sortingOrder = 23;
+		heroCards [0].color = new Color (255, 255, 255, 255); 
 		animHeroObject [0].SetActive (true);
-		lst [0].GetComponent<Animator>().SetBool ("IsShow", true);
-		lst [0].GetComponent<Animator>().SetBool ("IsHide", false);
+		heroCards [0].GetComponent<Animator>().SetBool ("IsShow", true);
+		heroCards [0].GetComponent<Animator>().SetBool ("IsHide", false);
 
-		lst [1].transform.DOLocalMoveX(200, 0);
-		lst [1].transform.DOScale (0.75F, 0);
-		lst [1].gameObject.SetActive (true);
-		lst [1].GetComponent<Canvas>().sortingOrder = 22;
-		lst [1].color = new Color (255, 255, 255, 255); 
-		lst [1].GetComponent<Animator>().SetBool ("IsShow", true);
-		lst [1].GetComponent<Animator>().SetBool ("IsHide", false);
+		heroCards [1].transform.DOLocalMoveX(200, 0);
+		heroCards [1].transform.DOScale (0.75F, 0);
+		heroCards [1].gameObject.SetActive (true);
+		heroCards [1].GetComponent<Canvas>().sortingOrder = 22;
+		heroCards [1].color = new Color (255, 255, 255, 255); 
+		heroCards [1].GetComponent<Animator>().SetBool ("IsShow", true);
+		heroCards [1].GetComponent<Animator>().SetBool ("IsHide", false);
 
-		lst [2].transform.DOLocalMoveX (300, 0);
-		lst [2].transform.DOScale (0.5F, 0); 
-		lst [2].gameObject.SetActive (false);
-		lst [2].GetComponent<Canvas>().sortingOrder = 21;
-		lst [2].color = new Color (255, 255, 255, 255); 
+		heroCards [2].transform.DOLocalMoveX (300, 0);
+		heroCards [2].transform.DOScale (0.5F, 0); 
+		heroCards [2].gameObject.SetActive (false);
+		heroCards [2].GetComponent<Canvas>().sortingOrder = 21;
+		heroCards [2].color = new Color (255, 255, 255, 255); 
 
-		lst [3].transform.DOLocalMoveX (-300, 0);
-		lst [3].transform.DOScale (0.5F, 0);
-		lst [3].gameObject.SetActive (false);
-		lst [3].GetComponent<Canvas>().sortingOrder = 21;
-		lst [3].color = new Color (255, 255, 255, 255);
+		heroCards [3].transform.DOLocalMoveX (-300, 0);
+		heroCards [3].transform.DOScale (0.5F, 0);
+		heroCards [3].gameObject.SetActive (false);
+		heroCards [3].GetComponent<Canvas>().sortingOrder = 21;
+		heroCards [3].color = new Color (255, 255, 255, 255);
 
-		lst [4].transform.DOLocalMoveX(-200, 0);
-		lst [4].transform.DOScale (0.75F, 0);
-		lst [4].gameObject.SetActive (true);
-		lst [4].GetComponent<Canvas>().sortingOrder = 22;
-		lst [4].color = new Color (255, 255, 255, 255);
-		lst [4].GetComponent<Animator>().SetBool ("IsShow", true);
-		lst [4].GetComponent<Animator>().SetBool ("IsHide", false);
+		heroCards [4].transform.DOLocalMoveX(-200, 0);
+		heroCards [4].transform.DOScale (0.75F, 0);
+		heroCards [4].gameObject.SetActive (true);
+		heroCards [4].GetComponent<Canvas>().sortingOrder = 22;
+		heroCards [4].color = new Color (255, 255, 255, 255);
+		heroCards [4].GetComponent<Animator>().SetBool ("IsShow", true);
+		heroCards [4].GetComponent<Animator>().SetBool ("IsHide", false);
 
         // Tints each card by the unlock state of the hero it shows, not by its slot.
         for (int i = 0; i < 5; i++)
         {
-            ChangeColorUnlock(lst[i]);
+            ChangeColorUnlock(heroCards[i]);
         }
 
 		ShowItemInUpgrade ();
@@ -226,15 +226,15 @@ public partial class MainControl : MonoBehaviour {
 	void ShowPositionHero () {
 		switch (heroIndex) {
 		case 0:
-			// Fills the slots so that lst[k] = lstImageScroll[(heroIndex + k) % 5]. For example,
+			// Fills the slots so that heroCards[k] = lstImageScroll[(heroIndex + k) % 5]. For example,
 			// heroIndex 3 gives slots 3, 4, 0, 1, 2. Slot 0 is the centre, 1 and 4 are the near
 			// sides, and 2 and 3 are the hidden far sides. Every case must keep this rotation, or
 			// the carousel and heroIndex disagree.
-			lst [0] = lstImageScroll [0];
-			lst [1] = lstImageScroll [1];
-			lst [2] = lstImageScroll [2];
-			lst [3] = lstImageScroll [3];
-			lst [4] = lstImageScroll [4];
+			heroCards [0] = lstImageScroll [0];
+			heroCards [1] = lstImageScroll [1];
+			heroCards [2] = lstImageScroll [2];
+			heroCards [3] = lstImageScroll [3];
+			heroCards [4] = lstImageScroll [4];
 
 			animHeroObject [0] = animHeroScroll [0];
 			animHeroObject [1] = animHeroScroll [1];
@@ -247,11 +247,11 @@ public partial class MainControl : MonoBehaviour {
             nameSkillText[2].text = LocalizationManager.GetTranslation("skill_Nava_3");
 			break;
 		case 1:
-			lst [0] = lstImageScroll [1];
-			lst [1] = lstImageScroll [2];
-			lst [2] = lstImageScroll [3];
-			lst [3] = lstImageScroll [4];
-			lst [4] = lstImageScroll [0];
+			heroCards [0] = lstImageScroll [1];
+			heroCards [1] = lstImageScroll [2];
+			heroCards [2] = lstImageScroll [3];
+			heroCards [3] = lstImageScroll [4];
+			heroCards [4] = lstImageScroll [0];
 
 			animHeroObject [0] = animHeroScroll [1];
 			animHeroObject [1] = animHeroScroll [2];
@@ -264,11 +264,11 @@ public partial class MainControl : MonoBehaviour {
             nameSkillText[2].text = LocalizationManager.GetTranslation("skill_Tsunami_3");
 			break;
 		case 2:
-			lst [0] = lstImageScroll [2];
-			lst [1] = lstImageScroll [3];
-			lst [2] = lstImageScroll [4];
-			lst [3] = lstImageScroll [0];
-			lst [4] = lstImageScroll [1];
+			heroCards [0] = lstImageScroll [2];
+			heroCards [1] = lstImageScroll [3];
+			heroCards [2] = lstImageScroll [4];
+			heroCards [3] = lstImageScroll [0];
+			heroCards [4] = lstImageScroll [1];
 
 			animHeroObject [0] = animHeroScroll [2];
 			animHeroObject [1] = animHeroScroll [3];
@@ -281,11 +281,11 @@ public partial class MainControl : MonoBehaviour {
             nameSkillText[2].text = LocalizationManager.GetTranslation("skill_Tornado_3");
 			break;
 		case 3:
-			lst [0] = lstImageScroll [3];
-			lst [1] = lstImageScroll [4];
-			lst [2] = lstImageScroll [0];
-			lst [3] = lstImageScroll [1];
-			lst [4] = lstImageScroll [2];
+			heroCards [0] = lstImageScroll [3];
+			heroCards [1] = lstImageScroll [4];
+			heroCards [2] = lstImageScroll [0];
+			heroCards [3] = lstImageScroll [1];
+			heroCards [4] = lstImageScroll [2];
 
 			animHeroObject [0] = animHeroScroll [3];
 			animHeroObject [1] = animHeroScroll [4];
@@ -298,11 +298,11 @@ public partial class MainControl : MonoBehaviour {
             nameSkillText[2].text = LocalizationManager.GetTranslation("skill_Cliff_3");
 			break;
 		case 4:
-			lst [0] = lstImageScroll [4];
-			lst [1] = lstImageScroll [0];
-			lst [2] = lstImageScroll [1];
-			lst [3] = lstImageScroll [2];
-			lst [4] = lstImageScroll [3];
+			heroCards [0] = lstImageScroll [4];
+			heroCards [1] = lstImageScroll [0];
+			heroCards [2] = lstImageScroll [1];
+			heroCards [3] = lstImageScroll [2];
+			heroCards [4] = lstImageScroll [3];
 
 			animHeroObject [0] = animHeroScroll [4];
 			animHeroObject [1] = animHeroScroll [0];
@@ -568,7 +568,7 @@ public partial class MainControl : MonoBehaviour {
     {		
         for (int i = 0; i < 5; i++)
         {
-            ChangeColorUnlock(lst[i]);
+            ChangeColorUnlock(heroCards[i]);
         }
         for (int i = 0; i < animHeroObject.Length; i++)
         {
@@ -576,49 +576,49 @@ public partial class MainControl : MonoBehaviour {
                 animHeroObject[i].SetActive(false);
         }
 
-        if ( lst [0] == null )
+        if ( heroCards [0] == null )
             return;
 		// Moves every slot one step to the right with a tween. The centre goes to 200, slot 1 goes
 		// to 300, slot 2 wraps from the far right to -300, slot 3 goes to -200, and slot 4 becomes
 		// the centre. Sorting orders 23, 22 and 21 keep nearer cards drawn on top.
-		lst[0].transform.DOLocalMoveX (200, durationScrollHero);
-		lst[0].transform.DOScale (0.75F, durationScrollHero);
-		lst[0].GetComponent<Canvas>().sortingOrder = 22;
-		lst[0].gameObject.SetActive (true);
+		heroCards[0].transform.DOLocalMoveX (200, durationScrollHero);
+		heroCards[0].transform.DOScale (0.75F, durationScrollHero);
+		heroCards[0].GetComponent<Canvas>().sortingOrder = 22;
+		heroCards[0].gameObject.SetActive (true);
 
-		lst[1].transform.DOLocalMoveX (300, durationScrollHero);
-		lst[1].transform.DOScale (0.5F, durationScrollHero);
-		lst[1].GetComponent<Canvas>().sortingOrder = 21;
-		lst[1].GetComponent<Animator>().SetBool ("IsHide", true);
-		lst[1].GetComponent<Animator>().SetBool ("IsShow", false);
+		heroCards[1].transform.DOLocalMoveX (300, durationScrollHero);
+		heroCards[1].transform.DOScale (0.5F, durationScrollHero);
+		heroCards[1].GetComponent<Canvas>().sortingOrder = 21;
+		heroCards[1].GetComponent<Animator>().SetBool ("IsHide", true);
+		heroCards[1].GetComponent<Animator>().SetBool ("IsShow", false);
 
-		lst[2].transform.DOLocalMoveX (-300, durationScrollHero);
-        lst[2].transform.DOScale (0.5F, durationScrollHero);
-		lst[2].GetComponent<Canvas>().sortingOrder = 21;
-		lst[3].gameObject.SetActive (true);
-		lst[3].transform.DOLocalMoveX (-200, durationScrollHero);
-		lst[3].transform.DOScale (0.75F, durationScrollHero);
-		lst[3].GetComponent<Canvas>().sortingOrder = 22;
-		lst[3].GetComponent<Animator>().SetBool ("IsShow", true);
-		lst[3].GetComponent<Animator>().SetBool ("IsHide", false);
+		heroCards[2].transform.DOLocalMoveX (-300, durationScrollHero);
+        heroCards[2].transform.DOScale (0.5F, durationScrollHero);
+		heroCards[2].GetComponent<Canvas>().sortingOrder = 21;
+		heroCards[3].gameObject.SetActive (true);
+		heroCards[3].transform.DOLocalMoveX (-200, durationScrollHero);
+		heroCards[3].transform.DOScale (0.75F, durationScrollHero);
+		heroCards[3].GetComponent<Canvas>().sortingOrder = 22;
+		heroCards[3].GetComponent<Animator>().SetBool ("IsShow", true);
+		heroCards[3].GetComponent<Animator>().SetBool ("IsHide", false);
 
-		lst[4].transform.DOLocalMoveX (0, durationScrollHero);
-		lst[4].transform.DOScale (1F, durationScrollHero);
-        lst[4].GetComponent<Canvas>().sortingOrder = 23;
-		StartCoroutine (DelaySetAnim (lst [3], lst [1]));
+		heroCards[4].transform.DOLocalMoveX (0, durationScrollHero);
+		heroCards[4].transform.DOScale (1F, durationScrollHero);
+        heroCards[4].GetComponent<Canvas>().sortingOrder = 23;
+		StartCoroutine (DelaySetAnim (heroCards [3], heroCards [1]));
         Image[] temp = new Image[5];
 		GameObject[] _temp = new GameObject[5];
-        for (int i = 0; i < lst.Length; i++) {
-            temp[i] = lst[i];
+        for (int i = 0; i < heroCards.Length; i++) {
+            temp[i] = heroCards[i];
         }
-        // Rotates the array so that lst[0] is again the card now in the centre, at x 0. For
-        // example, the old lst[4] becomes lst[0] and the old lst[0] becomes lst[1]. animHeroObject
+        // Rotates the array so that heroCards[0] is again the card now in the centre, at x 0. For
+        // example, the old heroCards[4] becomes heroCards[0] and the old heroCards[0] becomes heroCards[1]. animHeroObject
         // gets the same rotation so both arrays stay indexed by slot.
-        lst[0] = temp [4];
-        lst[1] = temp [0];
-        lst[2] = temp [1];
-        lst[3] = temp [2];
-        lst[4] = temp [3];
+        heroCards[0] = temp [4];
+        heroCards[1] = temp [0];
+        heroCards[2] = temp [1];
+        heroCards[3] = temp [2];
+        heroCards[4] = temp [3];
 		for (int i = 0; i < animHeroObject.Length; i++) {
 			_temp [i] = animHeroObject [i];
 		}
@@ -633,7 +633,7 @@ public partial class MainControl : MonoBehaviour {
     {
         for (int i = 0; i < 5; i++)
         {
-            ChangeColorUnlock(lst[i]);
+            ChangeColorUnlock(heroCards[i]);
         }
         for (int i = 0; i < animHeroObject.Length; i++)
         {
@@ -641,50 +641,50 @@ public partial class MainControl : MonoBehaviour {
                 animHeroObject[i].SetActive(false);
         }
 
-        if (lst [0] == null)
+        if (heroCards [0] == null)
 			return;
         // This is the mirror of Right(). Each card moves one step left: slot 1 becomes the centre
         // and slot 4 wraps from -200 to -300.
-        lst [0].transform.DOLocalMoveX (-200, durationScrollHero);
-        lst [0].transform.DOScale (0.75F, durationScrollHero);
-		lst[0].GetComponent<Canvas>().sortingOrder = 22;
-		lst[0].gameObject.SetActive (true);
+        heroCards [0].transform.DOLocalMoveX (-200, durationScrollHero);
+        heroCards [0].transform.DOScale (0.75F, durationScrollHero);
+		heroCards[0].GetComponent<Canvas>().sortingOrder = 22;
+		heroCards[0].gameObject.SetActive (true);
 
-		lst[1].transform.DOLocalMoveX (0, durationScrollHero);
-        lst[1].transform.DOScale (1F, durationScrollHero);
-		lst[1].GetComponent<Canvas>().sortingOrder = 23;
+		heroCards[1].transform.DOLocalMoveX (0, durationScrollHero);
+        heroCards[1].transform.DOScale (1F, durationScrollHero);
+		heroCards[1].GetComponent<Canvas>().sortingOrder = 23;
 
-		lst[2].gameObject.SetActive (true);
-        lst[2].transform.DOLocalMoveX (200, durationScrollHero);
-        lst[2].transform.DOScale (0.75F, durationScrollHero);
-		lst[2].GetComponent<Canvas>().sortingOrder = 22;
-		lst[2].GetComponent<Animator>().SetBool ("IsShow", true);
-		lst[2].GetComponent<Animator>().SetBool ("IsHide", false);
+		heroCards[2].gameObject.SetActive (true);
+        heroCards[2].transform.DOLocalMoveX (200, durationScrollHero);
+        heroCards[2].transform.DOScale (0.75F, durationScrollHero);
+		heroCards[2].GetComponent<Canvas>().sortingOrder = 22;
+		heroCards[2].GetComponent<Animator>().SetBool ("IsShow", true);
+		heroCards[2].GetComponent<Animator>().SetBool ("IsHide", false);
         
-		lst[3].transform.DOLocalMoveX (300, durationScrollHero);
-        lst[3].transform.DOScale (0.5F, durationScrollHero);
-		lst[3].GetComponent<Canvas>().sortingOrder = 21;
+		heroCards[3].transform.DOLocalMoveX (300, durationScrollHero);
+        heroCards[3].transform.DOScale (0.5F, durationScrollHero);
+		heroCards[3].GetComponent<Canvas>().sortingOrder = 21;
 
-		lst[4].transform.DOLocalMoveX (-300, durationScrollHero);
-        lst[4].transform.DOScale (0.5F, durationScrollHero);
-		lst[4].GetComponent<Canvas>().sortingOrder = 21;
-		lst[4].GetComponent<Animator>().SetBool ("IsShow", false);
-		lst[4].GetComponent<Animator>().SetBool ("IsHide", true);
+		heroCards[4].transform.DOLocalMoveX (-300, durationScrollHero);
+        heroCards[4].transform.DOScale (0.5F, durationScrollHero);
+		heroCards[4].GetComponent<Canvas>().sortingOrder = 21;
+		heroCards[4].GetComponent<Animator>().SetBool ("IsShow", false);
+		heroCards[4].GetComponent<Animator>().SetBool ("IsHide", true);
 
-		StartCoroutine (DelaySetAnim (lst [2], lst [4]));
+		StartCoroutine (DelaySetAnim (heroCards [2], heroCards [4]));
         Image[] temp = new Image[5];
 		GameObject[] _temp = new GameObject[5];
-        for (int i = 0; i < lst.Length; i++)
+        for (int i = 0; i < heroCards.Length; i++)
         {
-            temp[i] = lst[i];
+            temp[i] = heroCards[i];
         }
-        // After rotating, lst[0] is the old lst[1], the card now centred. The caller steps
+        // After rotating, heroCards[0] is the old heroCards[1], the card now centred. The caller steps
         // heroIndex up by one to match.
-        lst[0] = temp[1];
-        lst[1] = temp[2];
-        lst[2] = temp[3];
-        lst[3] = temp[4];
-        lst[4] = temp[0];
+        heroCards[0] = temp[1];
+        heroCards[1] = temp[2];
+        heroCards[2] = temp[3];
+        heroCards[3] = temp[4];
+        heroCards[4] = temp[0];
 		for (int i = 0; i < animHeroObject.Length; i++) {
 			_temp [i] = animHeroObject [i];
 		}
@@ -711,7 +711,7 @@ public partial class MainControl : MonoBehaviour {
 			show.GetComponent<Animator> ().SetBool ("IsShow", false);
 			hide.GetComponent<Animator> ().SetBool ("IsHide", false);
 			isScrollHero = false;
-			lst [0].gameObject.SetActive (false);
+			heroCards [0].gameObject.SetActive (false);
 			animHeroObject [0].SetActive (true);
 		}
         // Recolours once more a second later, so the grey or white tint follows the cards after
@@ -719,7 +719,7 @@ public partial class MainControl : MonoBehaviour {
         yield return new WaitForSeconds(1F);
         for (int i = 0; i < 5; i++)
         {
-            ChangeColorUnlock(lst[i]);
+            ChangeColorUnlock(heroCards[i]);
         }
     }
 }

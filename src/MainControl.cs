@@ -119,7 +119,7 @@ public partial class MainControl : MonoBehaviour
     public Image[] heroTopImage;
     public Sprite[] heroSprite;
     public GameObject[] midHero;
-    Image[] lst = new Image[5];
+    Image[] heroCards = new Image[5];
     GameObject[] animHeroObject = new GameObject[5];
     private Vector2 prePos,curPos;
     public bool isInPanelHero;
@@ -671,41 +671,41 @@ public partial class MainControl : MonoBehaviour
         // near neighbours sit at plus or minus 200, scale 0.75 and order 22, and are visible. The
         // outer slots sit at plus or minus 300, scale 0.5 and order 21, and are hidden. Zero
         // durations make the slots jump into place rather than animate.
-        lst[0].transform.DOLocalMoveX(0, 0);
-        lst[0].transform.DOScale(1, 0);
+        heroCards[0].transform.DOLocalMoveX(0, 0);
+        heroCards[0].transform.DOScale(1, 0);
         // The center image is hidden because the animated hero object stands in for it.
-        lst[0].gameObject.SetActive(false);
-        lst[0].GetComponent<Canvas>().sortingOrder = 23;
-        lst[0].color = new Color(255, 255, 255, 255);
+        heroCards[0].gameObject.SetActive(false);
+        heroCards[0].GetComponent<Canvas>().sortingOrder = 23;
+        heroCards[0].color = new Color(255, 255, 255, 255);
         animHeroObject[0].SetActive(true);
 
-        lst[1].transform.DOLocalMoveX(200, 0);
-        lst[1].transform.DOScale(0.75f, 0);
-        lst[1].gameObject.SetActive(true);
-        lst[1].GetComponent<Canvas>().sortingOrder = 22;
-        lst[1].color = new Color(255, 255, 255, 255);
+        heroCards[1].transform.DOLocalMoveX(200, 0);
+        heroCards[1].transform.DOScale(0.75f, 0);
+        heroCards[1].gameObject.SetActive(true);
+        heroCards[1].GetComponent<Canvas>().sortingOrder = 22;
+        heroCards[1].color = new Color(255, 255, 255, 255);
 
-        lst[2].transform.DOLocalMoveX(300, 0);
-        lst[2].transform.DOScale(0.5f, 0);
-        lst[2].gameObject.SetActive(false);
-        lst[2].GetComponent<Canvas>().sortingOrder = 21;
-        lst[2].color = new Color(255, 255, 255, 255);
+        heroCards[2].transform.DOLocalMoveX(300, 0);
+        heroCards[2].transform.DOScale(0.5f, 0);
+        heroCards[2].gameObject.SetActive(false);
+        heroCards[2].GetComponent<Canvas>().sortingOrder = 21;
+        heroCards[2].color = new Color(255, 255, 255, 255);
 
-        lst[3].transform.DOLocalMoveX(-300, 0);
-        lst[3].transform.DOScale(0.5f, 0);
-        lst[3].gameObject.SetActive(false);
-        lst[3].GetComponent<Canvas>().sortingOrder = 21;
-        lst[3].color = new Color(255, 255, 255, 255);
+        heroCards[3].transform.DOLocalMoveX(-300, 0);
+        heroCards[3].transform.DOScale(0.5f, 0);
+        heroCards[3].gameObject.SetActive(false);
+        heroCards[3].GetComponent<Canvas>().sortingOrder = 21;
+        heroCards[3].color = new Color(255, 255, 255, 255);
 
-        lst[4].transform.DOLocalMoveX(-200, 0);
-        lst[4].transform.DOScale(0.75f, 0);
-        lst[4].gameObject.SetActive(true);
-        lst[4].GetComponent<Canvas>().sortingOrder = 22;
-        lst[4].color = new Color(255, 255, 255, 255);
+        heroCards[4].transform.DOLocalMoveX(-200, 0);
+        heroCards[4].transform.DOScale(0.75f, 0);
+        heroCards[4].gameObject.SetActive(true);
+        heroCards[4].GetComponent<Canvas>().sortingOrder = 22;
+        heroCards[4].color = new Color(255, 255, 255, 255);
 
         for (int i = 0; i < 5; i++)
         {
-            ChangeColorUnlock(lst[i]);
+            ChangeColorUnlock(heroCards[i]);
         }
 
         panelHero.SetActive(true);
