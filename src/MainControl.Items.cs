@@ -90,8 +90,8 @@ public partial class MainControl : MonoBehaviour
 
 		// Integer division gives one extra 125-unit row for every four items, on top of a base
 		// row. Example: 9 items gives 9/4 = 2, so the height is 125 + 250 = 375.
-		int _fixBagSzie = _numberOfItemInBag / 4;
-		contentBag.GetComponent<RectTransform> ().sizeDelta = new Vector2(0, (125) + (_fixBagSzie * 125));
+		int _extraRows = _numberOfItemInBag / 4;
+		contentBag.GetComponent<RectTransform> ().sizeDelta = new Vector2(0, (125) + (_extraRows * 125));
 	}
 
 	public void OpenPanelInfoItem1(GameObject itemObj,int idItem , string nameItem, int number, int priceSell)
@@ -130,43 +130,43 @@ public partial class MainControl : MonoBehaviour
 
 	void UseExp()
 	{
-		int _getItemExp = ItemIndexObject.GetComponent<ItemBagControl> ().maxLevelItem;
-		int _getExp = _Data.GetExp(heroIndex);
-		_getItemExp += _getExp;
+		int _pooledExp = ItemIndexObject.GetComponent<ItemBagControl> ().maxLevelItem;
+		int _heroExp = _Data.GetExp(heroIndex);
+		_pooledExp += _heroExp;
 
 		int _heroLevel = _Data.GetLevel(heroIndex);
-		int _vlueLevelExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
+		int _maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
 
 		// Number of level thresholds the pooled experience covers at the current level's cost.
 		// Example: 250 pooled against a cost of 100 gives 2. If the cost were zero this division
 		// would throw.
-		int _fixExpToLevel = _getItemExp / _vlueLevelExp;
-		if(_fixExpToLevel > 0)
+		int _levelsCovered = _pooledExp / _maxExpValue;
+		if(_levelsCovered > 0)
 		{
 			// Runs one extra pass so the leftover experience is stored after the last level-up.
 			// Each pass levels up while the pool is strictly above the current cost, then
 			// recomputes the cost for the new level. A pool exactly equal to the cost is stored as
 			// experience rather than spent as a level.
-			for(int i = 0; i < _fixExpToLevel + 1; i++)
+			for(int i = 0; i < _levelsCovered + 1; i++)
 			{
-				if(_getItemExp > _vlueLevelExp)
+				if(_pooledExp > _maxExpValue)
 				{
-					_getItemExp -= _vlueLevelExp;
+					_pooledExp -= _maxExpValue;
 					_Data.SetLevel(heroIndex);
 					_heroLevel++;
-					_vlueLevelExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
+					_maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, _heroLevel);
 				}
 				else
 				{
 					// This branch can run on more than one pass. Every pass writes the same
 					// leftover, so repeated writes are harmless.
-					_Data.SetExp(heroIndex, _getItemExp);
+					_Data.SetExp(heroIndex, _pooledExp);
 				}
 			}
 		}
 		else
 		{
-			_Data.SetExp(heroIndex, _getItemExp);
+			_Data.SetExp(heroIndex, _pooledExp);
 		}
 
 		// Removes one unit from the stored stack at this item's bag position. The on-screen count
@@ -356,17 +356,17 @@ public partial class MainControl : MonoBehaviour
 		// compare a second property from the resource table. Other types show no comparison.
 		if(_typeItem == 2)
 		{
-			ItemType2(_idItem);
+			CompareMainProperty(_idItem);
 		}
 		else if(_typeItem == 3)
 		{
-			ItemType2(_idItem);
-			ItemType3(_idItem);
+			CompareMainProperty(_idItem);
+			CompareSecondProperty(_idItem);
 		}
 
 	}
 
-	void ItemType2(int idItem)
+	void CompareMainProperty(int idItem)
 	{
 		switch(ItemIndexObject.GetComponent<ItemBagControl> ().namePropertyItem)
 		{
@@ -459,7 +459,7 @@ public partial class MainControl : MonoBehaviour
 		}
 	}
 
-	void ItemType3(int idItem)
+	void CompareSecondProperty(int idItem)
 	{
 		string _nameProperty1 = ItemIndexObject.GetComponent<ItemBagControl> ().namePropertyItem;
 		string _nameProperty2 = _Data._dataResource.Res[idItem - 1].PropertyType2;
@@ -483,7 +483,7 @@ public partial class MainControl : MonoBehaviour
 
 	/// <summary>
 	/// The second property is compared against the slot chosen by the item's first property. The
-	/// result is drawn in the row for the second property, so it can overwrite the row ItemType2
+	/// result is drawn in the row for the second property, so it can overwrite the row CompareMainProperty
 	/// just filled.
 	/// </summary>
 	void CompareProperty(string nameProperty2, int index)
