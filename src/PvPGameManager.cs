@@ -70,8 +70,8 @@ public class PvPGameManager : MonoBehaviour
     {
         // Random.Range with ints excludes the upper bound, so only map[0] to map[2] can be chosen;
         // map needs at least three entries.
-        int map_ = Random.Range(0, 3);
-        Instantiate(map[map_], new Vector3(0, 0, 0), Quaternion.identity);
+        int idMap = Random.Range(0, 3);
+        Instantiate(map[idMap], new Vector3(0, 0, 0), Quaternion.identity);
     }
     //Mode_1
     void SpawnHero_Mode_1()

@@ -18,9 +18,9 @@ public class PvPHistory_Mode_1 : MonoBehaviour
     /// <summary>
     /// Must be called before Start runs, because Start uses pvpSelectEnemy at once.
     /// </summary>
-    public void GetObject(PvPSelectEnemy_Mode_1 pvpSlectEnemy)
+    public void GetObject(PvPSelectEnemy_Mode_1 pvpSelectEnemy)
     {
-        pvpSelectEnemy = pvpSlectEnemy;
+        this.pvpSelectEnemy = pvpSelectEnemy;
     }
     private void Start()
     {

@@ -19,9 +19,9 @@ public class PvPHistory_Mode_2 : MonoBehaviour
     /// <summary>
     /// Must be called before Start runs, because Start uses pvpSelectEnemy at once.
     /// </summary>
-    public void GetObject(PvPSelectEnemy_Mode_2 pvpSlectEnemy)
+    public void GetObject(PvPSelectEnemy_Mode_2 pvpSelectEnemy)
     {
-        pvpSelectEnemy = pvpSlectEnemy;
+        this.pvpSelectEnemy = pvpSelectEnemy;
     }
     private void Start()
     {

@@ -279,13 +279,13 @@ public class PvPManager : MonoBehaviour
         yield return StartCoroutine(SendUserMode1(userId, userName, countryCode, timeZone, JsonUtility.ToJson(HeroSlot), JsonUtility.ToJson(_RuneData), JsonUtility.ToJson(_HeroInfo), JsonUtility.ToJson(_PvPData), countryFlag));
     }
 
-    IEnumerator SendUserMode1(string userId, string nameL, string countryL,string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+    IEnumerator SendUserMode1(string userId, string userName, string country,string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
     {
         WWWForm form = new WWWForm();
         form.AddField("InsertNewUserMode1", string.Empty);
         form.AddField("userID", userId);
-        form.AddField("userName", nameL);
-        form.AddField("country", countryL);
+        form.AddField("userName", userName);
+        form.AddField("country", country);
         form.AddField("timeZone", timeZone);
         form.AddField("itemData", itemData);
         form.AddField("runeData", runeData);
@@ -364,13 +364,13 @@ public class PvPManager : MonoBehaviour
         }
     }
 
-    IEnumerator SendUserMode2(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+    IEnumerator SendUserMode2(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
     {
         WWWForm form = new WWWForm();
         form.AddField("InsertNewUserMode2", string.Empty);
         form.AddField("userID", userId);
-        form.AddField("userName", nameL);
-        form.AddField("country", countryL);
+        form.AddField("userName", userName);
+        form.AddField("country", country);
         form.AddField("timeZone", timeZone);
         form.AddField("itemData", itemData);
         form.AddField("runeData", runeData);
@@ -414,11 +414,11 @@ public class PvPManager : MonoBehaviour
         }
         else
         {
-            TimeServer tmp = JsonUtility.FromJson<TimeServer>(w.text);
-            countryCode = tmp.country_code;
+            TimeServer timeServer = JsonUtility.FromJson<TimeServer>(w.text);
+            countryCode = timeServer.country_code;
 
-            countryFlag = tmp.location.country_flag;
-            timeZone = tmp.time_zone.id;
+            countryFlag = timeServer.location.country_flag;
+            timeZone = timeServer.time_zone.id;
         }
     }
 }

@@ -855,8 +855,8 @@ public class PvPPlayerControl : MonoBehaviour
 
                     // Armor is ignored when the roll in [0,1000) falls below xuyenGiap, a
                     // xuyenGiap-in-1000 chance.
-                    int CalCrit = UnityEngine.Random.Range(0, 1000);
-                    if (CalCrit < xuyenGiap)
+                    int pierceRoll = UnityEngine.Random.Range(0, 1000);
+                    if (pierceRoll < xuyenGiap)
                     {
                         hitInfo =
                             HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow,
@@ -980,21 +980,21 @@ public class PvPPlayerControl : MonoBehaviour
             int fixedNumBlock = (int)(ReturnBlockDamage(boQuaSatThuong) * boQuaSatThuong);
             // damageEnemy is the hit as the attacker figured it, with its skill, its crit and this
             // hero's armor.
-            int _hitInfo = (int)(damageEnemy - fixedNumBlock);
+            int hitDamage = (int)(damageEnemy - fixedNumBlock);
             // Every hit that lands takes at least 1 health, even when the reduction is larger than
             // the damage.
-            if (_hitInfo <= 0)
+            if (hitDamage <= 0)
             {
-                _hitInfo = 1;
+                hitDamage = 1;
             }
-            healthNow -= _hitInfo;
+            healthNow -= hitDamage;
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
 
             float rdPos = UnityEngine.Random.Range(-0.5f, 0.5f);
             GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2f), Quaternion.identity);
             temp.GetComponent<MeshRenderer>().sortingOrder = 20;
             temp.transform.SetParent(this.transform);
-            temp.GetComponent<TextMesh>().text = _hitInfo.ToString();
+            temp.GetComponent<TextMesh>().text = hitDamage.ToString();
 
             StartCoroutine(DelayFlyHealth(temp, rdPos));
             Destroy(temp, 1.5f);
@@ -1053,19 +1053,19 @@ public class PvPPlayerControl : MonoBehaviour
             }
             maxHealthPlayer = healthNow / healthBarImage.fillAmount;
 
-            int _hitInfo = (int)(damageEnemy - boQuaSatThuong);
-            if (_hitInfo <= 0)
+            int hitDamage = (int)(damageEnemy - boQuaSatThuong);
+            if (hitDamage <= 0)
             {
-                _hitInfo = 1;
+                hitDamage = 1;
             }
-            healthNow -= _hitInfo;
+            healthNow -= hitDamage;
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
 
             float rdPos = UnityEngine.Random.Range(-0.5f, 0.5f);
             GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2f), Quaternion.identity);
             temp.GetComponent<MeshRenderer>().sortingOrder = 20;
             temp.transform.SetParent(this.transform);
-            temp.GetComponent<TextMesh>().text = _hitInfo.ToString();
+            temp.GetComponent<TextMesh>().text = hitDamage.ToString();
 
             StartCoroutine(DelayFlyHealth(temp, rdPos));
             Destroy(temp, 1.5f);

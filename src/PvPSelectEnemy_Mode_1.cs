@@ -169,13 +169,13 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 	}
 
-	IEnumerator SendUserMode1(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+	IEnumerator SendUserMode1(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("InsertNewUserMode1", string.Empty);
 		form.AddField("userID", userId);
-		form.AddField("userName", nameL);
-		form.AddField("country", countryL);
+		form.AddField("userName", userName);
+		form.AddField("country", country);
 		form.AddField("timeZone", timeZone);
 		form.AddField("itemData", itemData);
 		form.AddField("runeData", runeData);
@@ -255,16 +255,16 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		AddEnemyMode1(4);
 	}
 
-	void AddEnemyMode1(int idHero)
+	void AddEnemyMode1(int idPos)
 	{
 
 		if (DataControl.Instance.lstPvP.Count > 0)
 		{
 			RemoveEnemyMode1();
 		}
-		DataControl.Instance.lstPvP.Add(idHero);
-		slectedHeroObject[idHero].SetActive(true);
-		anim[idHero].state.SetAnimation(0, "zhandoudaiji", true);
+		DataControl.Instance.lstPvP.Add(idPos);
+		slectedHeroObject[idPos].SetActive(true);
+		anim[idPos].state.SetAnimation(0, "zhandoudaiji", true);
 	}
 
 	void RemoveEnemyMode1()

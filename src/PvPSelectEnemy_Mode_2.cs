@@ -100,13 +100,13 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             Debug.Log(w.text);
             loadingTemp.SetActive(false);
-            string idCheck = w.text;
-            if (idCheck == "2")
+            string result = w.text;
+            if (result == "2")
             {
                 loadingTemp.SetActive(true);
                 StartCoroutine(CreateNewUserMode2());
             }
-            else if (idCheck != "0" && idCheck != string.Empty && idCheck != null)
+            else if (result != "0" && result != string.Empty && result != null)
             {
                 DataControl.Instance.SetPvPIsFreshMode(2, 0);
 
@@ -362,8 +362,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            int idCheck = int.Parse(w.text);
-            if (idCheck == 1)
+            int result = int.Parse(w.text);
+            if (result == 1)
             {
                 HeroSlots HeroSlot = DataControl.Instance.GetHeroSlotObject();
                 RuneData runeData = DataControl.Instance.GetRune();
@@ -398,8 +398,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            int idCheck = int.Parse(w.text);
-            if (idCheck == 1)
+            int result = int.Parse(w.text);
+            if (result == 1)
             {
                 DataControl.Instance.SubDiamond(50, _Main.diamondText);
                 DataControl.Instance.getUserPvP.energy = 5;
@@ -465,13 +465,13 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         }
     }
 
-    IEnumerator SendUserMode2(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+    IEnumerator SendUserMode2(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
     {
         WWWForm form = new WWWForm();
         form.AddField("InsertNewUserMode2", string.Empty);
         form.AddField("userID", userId);
-        form.AddField("userName", nameL);
-        form.AddField("country", countryL);
+        form.AddField("userName", userName);
+        form.AddField("country", country);
         form.AddField("timeZone", timeZone);
         form.AddField("itemData", itemData);
         form.AddField("runeData", runeData);
@@ -491,8 +491,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            int idCheck = int.Parse(w.text);
-            if (idCheck == 1)
+            int result = int.Parse(w.text);
+            if (result == 1)
             {
                 loadingTemp.SetActive(true);
                 StartCoroutine(GetUser(SaveGameController.userId));

@@ -119,18 +119,18 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
                 idHeroSelected1 = idHeroSelected2;
                 idHeroSelected2 = idHero;
                 HeroInfo heroInfo = DataControl.Instance.GetObjectHeroInfo();
-                int idLv1 = heroInfo.lstInfo[idHeroSelected1].level;
-                int idLv2 = heroInfo.lstInfo[idHeroSelected2].level;
-                int idPower1 = 0;
-                int idPower2 = 0;
+                int levelHero1 = heroInfo.lstInfo[idHeroSelected1].level;
+                int levelHero2 = heroInfo.lstInfo[idHeroSelected2].level;
+                int powerHero1 = 0;
+                int powerHero2 = 0;
                 int[] hero = new int[4];
                 hero = HeroRecipe.Instance.SumValueIndexHero(idHeroSelected1);
                 int skillLevel = DataControl.Instance.GetLevelSkill(idHeroSelected1, 1) + DataControl.Instance.GetLevelSkill(idHeroSelected1, 2) + DataControl.Instance.GetLevelSkill(idHeroSelected1, 3);
-                idPower1 = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
+                powerHero1 = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
                 hero = HeroRecipe.Instance.SumValueIndexHero(idHeroSelected2);
                 skillLevel = DataControl.Instance.GetLevelSkill(idHeroSelected2, 1) + DataControl.Instance.GetLevelSkill(idHeroSelected2, 2) + DataControl.Instance.GetLevelSkill(idHeroSelected2, 3);
-                idPower2 = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
-                DataControl.Instance.AddHero_Mode_2(idHeroSelected1, idLv1, idPower1, idHeroSelected2, idLv2, idPower2);
+                powerHero2 = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
+                DataControl.Instance.AddHero_Mode_2(idHeroSelected1, levelHero1, powerHero1, idHeroSelected2, levelHero2, powerHero2);
                 SetAnimHeroSelected(idHeroSelected1);
                 SetAnimHeroSelected(idHeroSelected2);
             }

@@ -9,13 +9,13 @@ public class TopRank : MonoBehaviour {
     public Text nameText;
     public Image flagImage;
     public Text powerText;
-    private string name;
+    private string userName;
     private string flag;
     private int power;
 
     public void GetObject (int id, string name, string flag, int power)
     {
-        this.name = name;
+        userName = name;
         this.power = power;
         this.flag = flag;
         if (id <= 3)
@@ -25,7 +25,7 @@ public class TopRank : MonoBehaviour {
     }
 
     void Start () {
-        nameText.text = name + "";
+        nameText.text = userName + "";
         powerText.text = power + "";
         StartCoroutine(SetFlag(flag, flagImage));
     }

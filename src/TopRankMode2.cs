@@ -13,7 +13,7 @@ public class TopRankMode2 : MonoBehaviour
 
     public Text[] powerText;
 
-    string name;
+    string userName;
     string flag;
 
     int[] power = new int[2];
@@ -24,7 +24,7 @@ public class TopRankMode2 : MonoBehaviour
     /// </summary>
     public void GetObject(int id, string name, string flag, int power1, int power2)
     {
-        this.name = name;
+        userName = name;
         power[0] = power1;
         power[1] = power2;
         this.flag = flag;
@@ -34,7 +34,7 @@ public class TopRankMode2 : MonoBehaviour
 
     private void Start()
     {
-        nameText.text = (name).ToString();
+        nameText.text = (userName).ToString();
         powerText[0].text = power[0].ToString();
         powerText[1].text = power[1].ToString();
         StartCoroutine(SetFlag(flag, flagImage));
