@@ -8,7 +8,7 @@ using Spine.Unity;
 public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 {
 	private PvPSelectEnemy_Mode_1 pvpSelectEnemy;
-	private GameObject leaderboardTemp;
+	private GameObject dialogTemp;
 	public GameObject loadingTemp;
 	private string strLeaderboard = "Dialogs/PvP/PanelLeaderboard_Mode_1";
 	private string strHistory = "Dialogs/PvP/PanelHistory_Mode_1";
@@ -281,35 +281,35 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	public void ButtonLeaderboard()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1f, 1f, 1f);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
+		dialogTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
+		dialogTemp.transform.SetParent(_Top.parentTop);
+		dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+		dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+		dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		dialogTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonHistory()
     {
-		leaderboardTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1f, 1f, 1f);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
+		dialogTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
+		dialogTemp.transform.SetParent(_Top.parentTop);
+		dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+		dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+		dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		dialogTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonReward()
     {
-		leaderboardTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1f, 1f, 1f);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
+		dialogTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
+		dialogTemp.transform.SetParent(_Top.parentTop);
+		dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+		dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+		dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		dialogTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonClose()

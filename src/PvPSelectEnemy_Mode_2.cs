@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 public class PvPSelectEnemy_Mode_2 : MonoBehaviour
 {
-    private GameObject Temp;
+    private GameObject dialogTemp;
     private PvPSelectEnemy_Mode_2 pvpSelectEnemy;
     public PvPManager _PvP;
     public TopControl _Top;
@@ -263,38 +263,38 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
 
     public void ButtonReward()
     {
-        Temp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        dialogTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
+        dialogTemp.transform.SetParent(_Top.parentTop);
+        dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 
-        Temp.GetComponent<PvPReward_Mode_2>().GetObject(pvpSelectEnemy);
+        dialogTemp.GetComponent<PvPReward_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonHistory()
     {
-        Temp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        dialogTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
+        dialogTemp.transform.SetParent(_Top.parentTop);
+        dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 
-        Temp.GetComponent<PvPHistory_Mode_2>().GetObject(pvpSelectEnemy);
+        dialogTemp.GetComponent<PvPHistory_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonLeaderboard()
     {
-        Temp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        dialogTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
+        dialogTemp.transform.SetParent(_Top.parentTop);
+        dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 
-        Temp.GetComponent<PvPLeaderbroad_Mode_2>().GetObject(pvpSelectEnemy);
+        dialogTemp.GetComponent<PvPLeaderbroad_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonClose()
