@@ -36,7 +36,7 @@ public class PvPHistory_Mode_1 : MonoBehaviour
         for (int i = 0; i < lstHistory.history.Count; i++)
         {
             maxFrame++;
-            GameObject frame = (GameObject)Instantiate(frameHistoryPrefab);
+            GameObject frame = Instantiate(frameHistoryPrefab);
             frame.transform.SetParent(parentHistory);
             // Resets the scale after parenting, since SetParent keeps world scale by default and
             // would shrink or grow the frame under a scaled canvas.

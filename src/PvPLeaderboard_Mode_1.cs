@@ -33,7 +33,7 @@ public class PvPLeaderboard_Mode_1: MonoBehaviour
         // Rank shown is list position plus one, so the server must send entries already ordered.
         for (int i = 0; i < _topRankMode1.topRank.Length; i++)
         {
-            GameObject clone = (GameObject)Instantiate(topRankPrefabs);
+            GameObject clone = Instantiate(topRankPrefabs);
             clone.transform.SetParent(parent);
             clone.transform.localScale = new Vector3(1f, 1f, 1f);
 

@@ -942,7 +942,7 @@ public class PvPPlayerControl : MonoBehaviour
     public void SetHealth(float damageEnemy, GameObject enemy, int isCrit)
     {
         float armorCal = enemy.GetComponent<PlayerControl>().armorPlayer;
-        float hitRate = UnityEngine.Random.Range((float)0f, 1f);
+        float hitRate = UnityEngine.Random.Range(0f, 1f);
 
         // Dodge roll: the hit lands only when a uniform draw in [0,1] exceeds the dodge fraction
         // from neTranh. With neTranh = 250 the fraction is 0.2, so about 80% of hits land.

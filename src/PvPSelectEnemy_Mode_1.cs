@@ -119,10 +119,10 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		int[] _sumValueIndex = new int[4];
 		_sumValueIndex = HeroRecipe.Instance.SumValueIndexHero(idHero);
 
-		int hp = (int)_sumValueIndex[0];
-		int att = (int)_sumValueIndex[1];
-		int def = (int)_sumValueIndex[2];
-		int critical = (int)_sumValueIndex[3];
+		int hp = _sumValueIndex[0];
+		int att = _sumValueIndex[1];
+		int def = _sumValueIndex[2];
+		int critical = _sumValueIndex[3];
 
 		int sumLevelSkill = DataControl.Instance.GetLevelSkill(idHero, 1) + DataControl.Instance.GetLevelSkill(idHero, 2) + DataControl.Instance.GetLevelSkill(idHero, 3);
 		int powerHero = (int)HeroRecipe.Instance.getFightValue(att, def, hp, critical, sumLevelSkill);
@@ -505,8 +505,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		{
 			pvpSelectEnemy.loadingTemp.SetActive(false);
 			Debug.Log(w.text);
-			string data = w.text;
-			if (data == "1")
+			if (w.text == "1")
 			{
 				DataControl.Instance.SetPvPIsFreshMode(1, 1);
 				DataControl.Instance.isPvP = 1;

@@ -546,8 +546,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             pvpSelectEnemy.loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            string idCheck = w.text;
-            if (idCheck == "1")//when i send equipped hero's data to server (not yet), if successful:
+            if (w.text == "1")//when i send equipped hero's data to server (not yet), if successful:
             {
                 DataControl.Instance.SetPvPIsFreshMode(2, 1);
                 DataControl.Instance.isPvP = 2;//set to know is start game PvP

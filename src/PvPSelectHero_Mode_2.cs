@@ -178,8 +178,7 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
         {
             pvpSelectEnemy.loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            string text = w.text;
-            if (text == "1")
+            if (w.text == "1")
             {
                 pvpSelectEnemy.loadingTemp.SetActive(true);
                 StartCoroutine(GetUser(SaveGameController.userId));

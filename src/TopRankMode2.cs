@@ -34,7 +34,7 @@ public class TopRankMode2 : MonoBehaviour
 
     private void Start()
     {
-        nameText.text = (userName).ToString();
+        nameText.text = userName.ToString();
         powerText[0].text = power[0].ToString();
         powerText[1].text = power[1].ToString();
         StartCoroutine(SetFlag(flag, flagImage));
