@@ -19,9 +19,9 @@ public class PvPHistory_Mode_2 : MonoBehaviour
     /// <summary>
     /// Must be called before Start runs, because Start uses pvpSelectEnemy at once.
     /// </summary>
-    public void GetObject(PvPSelectEnemy_Mode_2 pvpSlectEnemy)
+    public void GetObject(PvPSelectEnemy_Mode_2 pvpSelectEnemy)
     {
-        pvpSelectEnemy = pvpSlectEnemy;
+        this.pvpSelectEnemy = pvpSelectEnemy;
     }
     private void Start()
     {
@@ -36,7 +36,7 @@ public class PvPHistory_Mode_2 : MonoBehaviour
         for (int i = 0; i < lstHistory.history.Count; i++)
         {
             maxFrame++;
-            GameObject frame = (GameObject)Instantiate(frameHistoryPrefab);
+            GameObject frame = Instantiate(frameHistoryPrefab);
             frame.transform.SetParent(parentHistory);
             // Resets the scale after parenting, since SetParent keeps world scale by default.
             frame.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -8,7 +8,7 @@ using Spine.Unity;
 public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 {
 	private PvPSelectEnemy_Mode_1 pvpSelectEnemy;
-	private GameObject leaderboardTemp;
+	private GameObject dialogTemp;
 	public GameObject loadingTemp;
 	private string strLeaderboard = "Dialogs/PvP/PanelLeaderboard_Mode_1";
 	private string strHistory = "Dialogs/PvP/PanelHistory_Mode_1";
@@ -119,10 +119,10 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		int[] _sumValueIndex = new int[4];
 		_sumValueIndex = HeroRecipe.Instance.SumValueIndexHero(idHero);
 
-		int hp = (int)_sumValueIndex[0];
-		int att = (int)_sumValueIndex[1];
-		int def = (int)_sumValueIndex[2];
-		int critical = (int)_sumValueIndex[3];
+		int hp = _sumValueIndex[0];
+		int att = _sumValueIndex[1];
+		int def = _sumValueIndex[2];
+		int critical = _sumValueIndex[3];
 
 		int sumLevelSkill = DataControl.Instance.GetLevelSkill(idHero, 1) + DataControl.Instance.GetLevelSkill(idHero, 2) + DataControl.Instance.GetLevelSkill(idHero, 3);
 		int powerHero = (int)HeroRecipe.Instance.getFightValue(att, def, hp, critical, sumLevelSkill);
@@ -169,13 +169,13 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 	}
 
-	IEnumerator SendUserMode1(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+	IEnumerator SendUserMode1(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("InsertNewUserMode1", string.Empty);
 		form.AddField("userID", userId);
-		form.AddField("userName", nameL);
-		form.AddField("country", countryL);
+		form.AddField("userName", userName);
+		form.AddField("country", country);
 		form.AddField("timeZone", timeZone);
 		form.AddField("itemData", itemData);
 		form.AddField("runeData", runeData);
@@ -255,16 +255,16 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		AddEnemyMode1(4);
 	}
 
-	void AddEnemyMode1(int idHero)
+	void AddEnemyMode1(int idPos)
 	{
 
 		if (DataControl.Instance.lstPvP.Count > 0)
 		{
 			RemoveEnemyMode1();
 		}
-		DataControl.Instance.lstPvP.Add(idHero);
-		slectedHeroObject[idHero].SetActive(true);
-		anim[idHero].state.SetAnimation(0, "zhandoudaiji", true);
+		DataControl.Instance.lstPvP.Add(idPos);
+		slectedHeroObject[idPos].SetActive(true);
+		anim[idPos].state.SetAnimation(0, "zhandoudaiji", true);
 	}
 
 	void RemoveEnemyMode1()
@@ -281,35 +281,35 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	public void ButtonLeaderboard()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1f, 1f, 1f);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
+		dialogTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
+		dialogTemp.transform.SetParent(_Top.parentTop);
+		dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+		dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+		dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		dialogTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonHistory()
     {
-		leaderboardTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1f, 1f, 1f);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
+		dialogTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
+		dialogTemp.transform.SetParent(_Top.parentTop);
+		dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+		dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+		dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		dialogTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonReward()
     {
-		leaderboardTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1f, 1f, 1f);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
+		dialogTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
+		dialogTemp.transform.SetParent(_Top.parentTop);
+		dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+		dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+		dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		dialogTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonClose()
@@ -505,8 +505,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		{
 			pvpSelectEnemy.loadingTemp.SetActive(false);
 			Debug.Log(w.text);
-			string data = w.text;
-			if (data == "1")
+			if (w.text == "1")
 			{
 				DataControl.Instance.SetPvPIsFreshMode(1, 1);
 				DataControl.Instance.isPvP = 1;

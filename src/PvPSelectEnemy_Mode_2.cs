@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 public class PvPSelectEnemy_Mode_2 : MonoBehaviour
 {
-    private GameObject Temp;
+    private GameObject dialogTemp;
     private PvPSelectEnemy_Mode_2 pvpSelectEnemy;
     public PvPManager _PvP;
     public TopControl _Top;
@@ -100,13 +100,13 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             Debug.Log(w.text);
             loadingTemp.SetActive(false);
-            string idCheck = w.text;
-            if (idCheck == "2")
+            string result = w.text;
+            if (result == "2")
             {
                 loadingTemp.SetActive(true);
                 StartCoroutine(CreateNewUserMode2());
             }
-            else if (idCheck != "0" && idCheck != string.Empty && idCheck != null)
+            else if (result != "0" && result != string.Empty && result != null)
             {
                 DataControl.Instance.SetPvPIsFreshMode(2, 0);
 
@@ -263,38 +263,38 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
 
     public void ButtonReward()
     {
-        Temp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        dialogTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
+        dialogTemp.transform.SetParent(_Top.parentTop);
+        dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 
-        Temp.GetComponent<PvPReward_Mode_2>().GetObject(pvpSelectEnemy);
+        dialogTemp.GetComponent<PvPReward_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonHistory()
     {
-        Temp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        dialogTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
+        dialogTemp.transform.SetParent(_Top.parentTop);
+        dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 
-        Temp.GetComponent<PvPHistory_Mode_2>().GetObject(pvpSelectEnemy);
+        dialogTemp.GetComponent<PvPHistory_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonLeaderboard()
     {
-        Temp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        dialogTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
+        dialogTemp.transform.SetParent(_Top.parentTop);
+        dialogTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        dialogTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        dialogTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 
-        Temp.GetComponent<PvPLeaderbroad_Mode_2>().GetObject(pvpSelectEnemy);
+        dialogTemp.GetComponent<PvPLeaderbroad_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonClose()
@@ -362,8 +362,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            int idCheck = int.Parse(w.text);
-            if (idCheck == 1)
+            int result = int.Parse(w.text);
+            if (result == 1)
             {
                 HeroSlots HeroSlot = DataControl.Instance.GetHeroSlotObject();
                 RuneData runeData = DataControl.Instance.GetRune();
@@ -398,8 +398,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            int idCheck = int.Parse(w.text);
-            if (idCheck == 1)
+            int result = int.Parse(w.text);
+            if (result == 1)
             {
                 DataControl.Instance.SubDiamond(50, _Main.diamondText);
                 DataControl.Instance.getUserPvP.energy = 5;
@@ -465,13 +465,13 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         }
     }
 
-    IEnumerator SendUserMode2(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+    IEnumerator SendUserMode2(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
     {
         WWWForm form = new WWWForm();
         form.AddField("InsertNewUserMode2", string.Empty);
         form.AddField("userID", userId);
-        form.AddField("userName", nameL);
-        form.AddField("country", countryL);
+        form.AddField("userName", userName);
+        form.AddField("country", country);
         form.AddField("timeZone", timeZone);
         form.AddField("itemData", itemData);
         form.AddField("runeData", runeData);
@@ -491,8 +491,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            int idCheck = int.Parse(w.text);
-            if (idCheck == 1)
+            int result = int.Parse(w.text);
+            if (result == 1)
             {
                 loadingTemp.SetActive(true);
                 StartCoroutine(GetUser(SaveGameController.userId));
@@ -546,8 +546,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
         {
             pvpSelectEnemy.loadingTemp.SetActive(false);
             Debug.Log(w.text);
-            string idCheck = w.text;
-            if (idCheck == "1")//when i send equipped hero's data to server (not yet), if successful:
+            if (w.text == "1")//when i send equipped hero's data to server (not yet), if successful:
             {
                 DataControl.Instance.SetPvPIsFreshMode(2, 1);
                 DataControl.Instance.isPvP = 2;//set to know is start game PvP
