@@ -47,8 +47,7 @@ public class HeroRecipe : MonoBehaviour
         //1.生命 2.攻击 3.护甲 4.暴击
         HeroInfo HeroObject = DataControl.Instance.GetObjectHeroInfo();
         int[] lstValue = new int[4];
-        int[] lstValueIndexItem = new int[4];
-        lstValueIndexItem = GetValueIndexItem(idHero);
+        int[] lstValueIndexItem = GetValueIndexItem(idHero);
         int levelHero = HeroObject.lstInfo[idHero].level;
         int starHero = HeroObject.lstInfo[idHero].star;
         int[] lstNakeValue = new int[4];
@@ -87,8 +86,7 @@ public class HeroRecipe : MonoBehaviour
         //1.生命 2.攻击 3.护甲 4.暴击
         HeroInfo HeroObject = DataControl.Instance.GetObjectHeroInfo();
         int[] lstValue = new int[4];
-        int[] lstValueIndexItem = new int[4];
-        lstValueIndexItem = GetValueIndexItem(idHero);
+        int[] lstValueIndexItem = GetValueIndexItem(idHero);
         int levelHero = HeroObject.lstInfo[idHero].level;
         int starHero = HeroObject.lstInfo[idHero].star;
         // This computes with one star fewer, for the pre-upgrade comparison. Runes are left out,

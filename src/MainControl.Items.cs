@@ -14,10 +14,8 @@ public partial class MainControl : MonoBehaviour
 {
 	void ShowBagHeroIndex()
 	{
-		// This allocation is replaced at once by the returned array. Indices 0 to 3 hold life,
-		// attack, armor and crit, matching the slot order used below.
-		int[] _lstSumSlot = new int[4];
-		_lstSumSlot = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+		// Indices 0 to 3 hold life, attack, armor and crit, matching the slot order used below.
+		int[] _lstSumSlot = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
 		infoIndexBagText[0].text = _lstSumSlot[0].ToString();
 		infoIndexBagText[1].text = _lstSumSlot[1].ToString();
@@ -598,8 +596,7 @@ public partial class MainControl : MonoBehaviour
 	void AddItem(GameObject _itemIndexObject)
 	{
 		// Captures power before equipping so the pop-up can show the change.
-		int[] _lstSumSlotOld = new int[4];
-		_lstSumSlotOld = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+		int[] _lstSumSlotOld = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
 		int _skillLevel = _Data.GetLevelSkill(heroIndex, 1) + _Data.GetLevelSkill(heroIndex, 2) + _Data.GetLevelSkill(heroIndex, 3);
 		float _value = HeroRecipe.Instance.getFightValue(_lstSumSlotOld[1], _lstSumSlotOld[2], _lstSumSlotOld[0], _lstSumSlotOld[3], _skillLevel);
@@ -651,8 +648,7 @@ public partial class MainControl : MonoBehaviour
 
 			ShowBagHeroIndex();
 
-			int[] _lstSumSlotNew = new int[4];
-			_lstSumSlotNew = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+			int[] _lstSumSlotNew = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
 			int _skillLevel2 = _Data.GetLevelSkill(heroIndex, 1) + _Data.GetLevelSkill(heroIndex, 2) + _Data.GetLevelSkill(heroIndex, 3);
 			float _valueNew = HeroRecipe.Instance.getFightValue(_lstSumSlotNew[1], _lstSumSlotNew[2], _lstSumSlotNew[0], _lstSumSlotNew[3],_skillLevel2);

@@ -444,8 +444,7 @@ public partial class MainControl : MonoBehaviour
 
 	private void ShowValueIndexInfoSkill()
 	{
-		int[] indexValues = new int[4];
-		indexValues = HeroRecipe.Instance.SumValueIndexHero(this.heroIndex);
+		int[] indexValues = HeroRecipe.Instance.SumValueIndexHero(this.heroIndex);
 		this.infoInfoSkillText[0].text = indexValues[0].ToString();
 		this.infoInfoSkillText[1].text = indexValues[1].ToString();
 		this.infoInfoSkillText[2].text = indexValues[2].ToString();

@@ -335,8 +335,7 @@ public partial class MainControl : MonoBehaviour
 
         if (star <= 5)
         {
-            int[] itemReturn = new int[2] { 0, 0 };
-            itemReturn = HeroRecipe.Instance.getHeroStarLevelUp(heroIndex, level, star);
+            int[] itemReturn = HeroRecipe.Instance.getHeroStarLevelUp(heroIndex, level, star);
 
             var numberItem1 = 0;
             var numberItem2 = 0;
@@ -512,11 +511,9 @@ public partial class MainControl : MonoBehaviour
     private void ShowIndexUpgrateStarHero()
     {
         panelIndexUpgrateStar.SetActive(true);
-        int[] preStat = new int[4] { 0, 0, 0, 0 };
-        preStat = HeroRecipe.Instance.SumValueIndexHeroUpgrateStar(heroIndex);
+        int[] preStat = HeroRecipe.Instance.SumValueIndexHeroUpgrateStar(heroIndex);
 
-        int[] curStat = new int[4] { 0, 0, 0, 0 };
-        curStat = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+        int[] curStat = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
         for (int i = 0; i < preIndexUpgrateStarText.Length; i++)
         {
@@ -559,8 +556,7 @@ public partial class MainControl : MonoBehaviour
         int level = _Data.GetLevel(heroIndex);
         int star = _Data.GetStar(heroIndex);
         star++;
-        int[] itemReturn = new int[2] { 0, 0 };
-        itemReturn = HeroRecipe.Instance.getHeroStarLevelUp(heroIndex, level, star);
+        int[] itemReturn = HeroRecipe.Instance.getHeroStarLevelUp(heroIndex, level, star);
 
         int[] currentItem = new int[2] { 0, 0 };
 

@@ -222,8 +222,7 @@ public class PlayerControl : MonoBehaviour
                 level = 20;
 		}
         _Game.sumLevelPlayer += level;
-        int[] heroStats = new int[4];
-        heroStats = HeroRecipe.Instance.SumValueIndexHero(index);
+        int[] heroStats = HeroRecipe.Instance.SumValueIndexHero(index);
         healthNow = heroStats[0];
         damagePlayer = heroStats[1];
         // PvP halves base damage.

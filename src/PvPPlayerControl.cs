@@ -1296,8 +1296,7 @@ public class PvPPlayerControl : MonoBehaviour
     public int[] SumValueIndexHero(int idHero, int level, int star, int levelRune, HeroSlots heroSlot)
     {
         int[] valueSumResult = new int[4];                              //mang chua tong gia tri sau khi tinh toan
-        int[] valueIndexItem = new int[4];                              //mang lay gia tri cua trang bi
-        valueIndexItem = GetValueIndexItem(idHero, heroSlot);           //lay gia tri cua trang bi
+        int[] valueIndexItem = GetValueIndexItem(idHero, heroSlot);           //lay gia tri cua trang bi
         int[] nakedValueHero = new int[4];
 
         nakedValueHero[0] = (int)HeroRecipe.Instance.getNakedHP(idHero, level, star);   //dat gia tri cua HP nhan vat tu HeroRecipe

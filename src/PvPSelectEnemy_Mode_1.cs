@@ -116,8 +116,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 		int levelHero = heroInfo.lstInfo[idHero].level;
 
-		int[] _sumValueIndex = new int[4];
-		_sumValueIndex = HeroRecipe.Instance.SumValueIndexHero(idHero);
+		int[] _sumValueIndex = HeroRecipe.Instance.SumValueIndexHero(idHero);
 
 		int hp = _sumValueIndex[0];
 		int att = _sumValueIndex[1];

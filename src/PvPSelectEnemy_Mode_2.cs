@@ -446,13 +446,11 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour
             int levelHero1 = heroInfo.lstInfo[idHero1].level;
             int levelHero2 = heroInfo.lstInfo[idHero2].level;
 
-            int[] _sumValueIndex1 = new int[4];
-            _sumValueIndex1 = HeroRecipe.Instance.SumValueIndexHero(idHero1);
+            int[] _sumValueIndex1 = HeroRecipe.Instance.SumValueIndexHero(idHero1);
             int sumLevelSkill1 = DataControl.Instance.GetLevelSkill(idHero1, 1) + DataControl.Instance.GetLevelSkill(idHero1, 2) + DataControl.Instance.GetLevelSkill(idHero1, 3);
             int powerHero1 = (int)HeroRecipe.Instance.getFightValue(_sumValueIndex1[1], _sumValueIndex1[2], _sumValueIndex1[0], _sumValueIndex1[3], sumLevelSkill1);
 
-            int[] _sumValueIndex2 = new int[4];
-            _sumValueIndex2 = HeroRecipe.Instance.SumValueIndexHero(idHero2);
+            int[] _sumValueIndex2 = HeroRecipe.Instance.SumValueIndexHero(idHero2);
             int sumLevelSkill2 = DataControl.Instance.GetLevelSkill(idHero2, 1) + DataControl.Instance.GetLevelSkill(idHero2, 2) + DataControl.Instance.GetLevelSkill(idHero2, 3);
             int powerHero2 = (int)HeroRecipe.Instance.getFightValue(_sumValueIndex2[1], _sumValueIndex2[2], _sumValueIndex2[0], _sumValueIndex2[3], sumLevelSkill2);
 

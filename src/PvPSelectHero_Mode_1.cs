@@ -91,8 +91,7 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
                 powerText[i].gameObject.SetActive(true);
                 priceHeroObject[i].SetActive(false);
 
-                int[] hero = new int[4];
-                hero = HeroRecipe.Instance.SumValueIndexHero(i);
+                int[] hero = HeroRecipe.Instance.SumValueIndexHero(i);
                 int skillLevel = DataControl.Instance.GetLevelSkill(i, 1) + DataControl.Instance.GetLevelSkill(i, 2) + DataControl.Instance.GetLevelSkill(i, 3);
                 powerText[i].text = LocalizationManager.GetTranslation("pvp_btn_power") + ": " + ((int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel)).ToString();
             }
@@ -111,8 +110,7 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
                 HeroInfo heroInfo = DataControl.Instance.GetObjectHeroInfo();
                 int lv = heroInfo.lstInfo[idHero].level;
                 int heroPower = 0;
-                int[] hero = new int[4];
-                hero = HeroRecipe.Instance.SumValueIndexHero(idHero);
+                int[] hero = HeroRecipe.Instance.SumValueIndexHero(idHero);
                 int skillLevel = DataControl.Instance.GetLevelSkill(idHero, 1) + DataControl.Instance.GetLevelSkill(idHero, 2) + DataControl.Instance.GetLevelSkill(idHero, 3);
                 heroPower = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
                 DataControl.Instance.AddHero_Mode_1(idHero, lv, heroPower);

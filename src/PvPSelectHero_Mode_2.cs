@@ -98,8 +98,7 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
                 powerText[i].gameObject.SetActive(true);
                 priceHeroObject[i].SetActive(false);
 
-                int[] hero = new int[4];
-                hero = HeroRecipe.Instance.SumValueIndexHero(i);
+                int[] hero = HeroRecipe.Instance.SumValueIndexHero(i);
                 int skillLevel = DataControl.Instance.GetLevelSkill(i, 1) + DataControl.Instance.GetLevelSkill(i, 2) + DataControl.Instance.GetLevelSkill(i, 3);
                 powerText[i].text = LocalizationManager.GetTranslation("pvp_btn_power") + ": " + ((int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel)).ToString();
             }
@@ -123,8 +122,7 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
                 int levelHero2 = heroInfo.lstInfo[idHeroSelected2].level;
                 int powerHero1 = 0;
                 int powerHero2 = 0;
-                int[] hero = new int[4];
-                hero = HeroRecipe.Instance.SumValueIndexHero(idHeroSelected1);
+                int[] hero = HeroRecipe.Instance.SumValueIndexHero(idHeroSelected1);
                 int skillLevel = DataControl.Instance.GetLevelSkill(idHeroSelected1, 1) + DataControl.Instance.GetLevelSkill(idHeroSelected1, 2) + DataControl.Instance.GetLevelSkill(idHeroSelected1, 3);
                 powerHero1 = (int)HeroRecipe.Instance.getFightValue(hero[1], hero[2], hero[0], hero[3], skillLevel);
                 hero = HeroRecipe.Instance.SumValueIndexHero(idHeroSelected2);
