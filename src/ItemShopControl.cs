@@ -10,7 +10,7 @@ public class ItemShopControl : MonoBehaviour
     public MainControl _Main;
     public GameObject panelItemShop;
     public GameObject[] lstImage;
-    GameObject[] lst;
+    GameObject[] itemCards;
 
     Vector2 prePos, curPos;
     int countItem;
@@ -39,7 +39,7 @@ public class ItemShopControl : MonoBehaviour
 
     void Start()
     {
-        lst = lstImage;
+        itemCards = lstImage;
     }
 
     void Update()
@@ -100,24 +100,24 @@ public class ItemShopControl : MonoBehaviour
 
     void Left()
     {
-        lst[0].transform.DOLocalMoveX(-450, 0.5f);
-        lst[0].transform.DOScale(0.8f, 0.5f);
-        lst[0].GetComponent<Canvas>().sortingOrder = 22;
-        lst[1].transform.DOLocalMoveX(10, 0.5f);
-        lst[1].transform.DOScale(0.8f, 0.5f);
-        lst[1].GetComponent<Canvas>().sortingOrder = 21;
-        lst[2].transform.DOLocalMoveX(-220, 0.5f);
-        lst[2].transform.DOScale(1, 0.5f);
-        lst[2].GetComponent<Canvas>().sortingOrder = 23;
+        itemCards[0].transform.DOLocalMoveX(-450, 0.5f);
+        itemCards[0].transform.DOScale(0.8f, 0.5f);
+        itemCards[0].GetComponent<Canvas>().sortingOrder = 22;
+        itemCards[1].transform.DOLocalMoveX(10, 0.5f);
+        itemCards[1].transform.DOScale(0.8f, 0.5f);
+        itemCards[1].GetComponent<Canvas>().sortingOrder = 21;
+        itemCards[2].transform.DOLocalMoveX(-220, 0.5f);
+        itemCards[2].transform.DOScale(1, 0.5f);
+        itemCards[2].GetComponent<Canvas>().sortingOrder = 23;
 
         GameObject[] pos = new GameObject[3];
         for (int i = 0; i < pos.Length; i++)
         {
-            pos[i] = lst[i];
+            pos[i] = itemCards[i];
         }
-        lst[0] = pos[2];
-        lst[1] = pos[0];
-        lst[2] = pos[1];
+        itemCards[0] = pos[2];
+        itemCards[1] = pos[0];
+        itemCards[2] = pos[1];
         countItem--;
         if (countItem < 0)
         {
@@ -128,24 +128,24 @@ public class ItemShopControl : MonoBehaviour
 
     void Right()
     {
-        lst[0].transform.DOLocalMoveX(10, 0.5f);
-        lst[0].transform.DOScale(0.8f, 0.5f);
-        lst[0].GetComponent<Canvas>().sortingOrder = 22;
-        lst[1].transform.DOLocalMoveX(-220, 0.5f);
-        lst[1].transform.DOScale(1f, 0.5f);
-        lst[1].GetComponent<Canvas>().sortingOrder = 23;
-        lst[2].transform.DOLocalMoveX(-450, 0.5f);
-        lst[2].transform.DOScale(0.8f, 0.5f);
-        lst[2].GetComponent<Canvas>().sortingOrder = 21;
+        itemCards[0].transform.DOLocalMoveX(10, 0.5f);
+        itemCards[0].transform.DOScale(0.8f, 0.5f);
+        itemCards[0].GetComponent<Canvas>().sortingOrder = 22;
+        itemCards[1].transform.DOLocalMoveX(-220, 0.5f);
+        itemCards[1].transform.DOScale(1f, 0.5f);
+        itemCards[1].GetComponent<Canvas>().sortingOrder = 23;
+        itemCards[2].transform.DOLocalMoveX(-450, 0.5f);
+        itemCards[2].transform.DOScale(0.8f, 0.5f);
+        itemCards[2].GetComponent<Canvas>().sortingOrder = 21;
 
         GameObject[] pos = new GameObject[3];
         for (int i = 0; i < pos.Length; i++)
         {
-            pos[i] = lst[i];
+            pos[i] = itemCards[i];
         }
-        lst[0] = pos[1];
-        lst[1] = pos[2];
-        lst[2] = pos[0];
+        itemCards[0] = pos[1];
+        itemCards[1] = pos[2];
+        itemCards[2] = pos[0];
         countItem++;
         if (countItem > 2)
         {
